@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class RaceMapManager : MonoBehaviour
+{
+
+    public RaceMenuManager RaceMenu;
+
+   
+
+   
+    
+
+    public void Display()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Opens the gangs screen in the cases store and asks MenuController to spend energy.
+    /// </summary>
+    public void GangsButtonClicked()
+    {
+
+        MenuController.instance.DisplayScreen(MenuState.GANGS, consumeEnergy: true, storeType: StoreTypes.Cases);
+        
+    }
+
+    public void SeriesButtonClicked()
+    {
+
+    }
+    public void ShowRoomButtonClicked()
+    {
+
+        MenuController.instance.ShowroomButtonClicked();
+
+    }
+    public void GarageButtonClicked()
+    {
+
+        MenuController.instance.GarageButtonClicked();
+
+    }
+}
