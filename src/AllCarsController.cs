@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Newtonsoft.Json;
-using CodeStage.AntiCheat.Detectors;
 
 /// <summary>
 /// Persistent singleton holding the car catalogue and the player's owned cars, which are stored as

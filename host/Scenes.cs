@@ -1,0 +1,10 @@
+// The scenes that the game loads, by name.
+using UnityEngine.StandIn;
+
+static class Scenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("mainmenu", MainMenu.Build);
+    }
+}

@@ -1,0 +1,10 @@
+public enum AudioType
+{
+	UI_CLICK,
+	UI_POPUP,
+	UI_PURCHASE,
+	UI_MINIGAMETICK,
+	CRASH,
+	HIT,
+	NEAR_PASS
+}

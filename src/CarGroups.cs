@@ -1,0 +1,8 @@
+public enum CarGroups
+{
+	A,
+	B,
+	C,
+	D,
+	E
+}

@@ -1,0 +1,8 @@
+public enum CoinTransactionType
+{
+	PUSH,
+	DAILYBONUS,
+	UPGRADE,
+	MINIGAME,
+	LEVELPURCHASE
+}

@@ -1,0 +1,9 @@
+public enum GameType
+{
+	Racing,
+	Missions,
+	Police,
+	Customizable,
+	Multiplayer,
+	Story
+}

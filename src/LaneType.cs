@@ -1,0 +1,5 @@
+public enum LaneType
+{
+	Oneway,
+	Twoway
+}

@@ -1,0 +1,7 @@
+public enum LevelType
+{
+	Forest,
+	Desert,
+	Winter,
+	City
+}

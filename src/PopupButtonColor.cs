@@ -1,0 +1,5 @@
+public enum PopupButtonColor
+{
+	YELLOW,
+	GRAY
+}

@@ -1,0 +1,6 @@
+public enum WeatherType
+{
+	Day,
+	Evening,
+	Night
+}

@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.Events: events with listeners added from code (or by the host's scenes, where
+// Unity would wire them in the inspector).
+using System;
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        protected static void Call(Action call)
+        {
+            try { call(); } catch (Exception e) { Engine.LogException(e); }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (var l in listeners.ToArray()) Call(() => l()); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) Call(() => l(arg0)); }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the rendering components that the scripts touch. Nothing is drawn; they keep their state.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class Canvas : Behaviour { }
+}

@@ -1,0 +1,51 @@
+using System.Diagnostics;
+using Newtonsoft.Json.Linq;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game's host as the player starts it, on a prefs file of its own, with typed commands.
+/// </summary>
+public sealed class HostRun : IDisposable
+{
+    readonly string folder = Directory.CreateTempSubdirectory("game-test-").FullName;
+
+    public string Prefs => Path.Combine(folder, "prefs.json");
+
+    public string DataFolder => folder;
+
+    static string HostDll => Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "Game.Tests"), "host"), "Host.dll");
+
+    /// <summary>One start of the game: the commands, one a line; returns what it printed.</summary>
+    public string Run(params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + HostDll + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = folder,
+        };
+        start.Environment["PREFS"] = Prefs;
+        using var process = Process.Start(start);
+        var output = process.StandardOutput.ReadToEndAsync();
+        var errors = process.StandardError.ReadToEndAsync();
+        try { process.StandardInput.Write(string.Join("\n", commands) + "\n"); process.StandardInput.Close(); }
+        catch (IOException) { }
+        if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("host did not end"); }
+        Assert.Equal("", errors.Result);
+        Assert.DoesNotContain("exception:", output.Result);
+        return output.Result;
+    }
+
+    /// <summary>What each "show" printed, in order (the lines printed before it come with it).</summary>
+    public string[] Screens(params string[] commands) => Run(commands).Split("\n\n");
+
+    public JObject Saved => JObject.Parse(File.ReadAllText(Prefs));
+
+    public void Save(string key, object value)
+    {
+        var prefs = File.Exists(Prefs) ? Saved : new JObject();
+        prefs[key] = JToken.FromObject(value);
+        File.WriteAllText(Prefs, prefs.ToString());
+    }
+
+    public void Dispose() => Directory.Delete(folder, true);
+}
