@@ -77,6 +77,7 @@ static class Commands
         if (type == typeof(string)) return arg;
         if (type.IsEnum) return Enum.Parse(type, arg, true);
         if (type == typeof(GameObject)) return Find(arg);
+        if (type == typeof(CarData)) return AllCarsController.GetMyCarWithId(arg) ?? throw new HostError("no car " + arg);
         if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type) ?? throw new HostError("no " + type.Name + " at " + arg);
         return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }

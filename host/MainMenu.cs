@@ -1,22 +1,32 @@
-// Scene "mainmenu": the app-wide controllers, the car catalogue and the menu's popups, with the inspector
-// values that the jobs need; each popup's container starts hidden.
+// Scene "mainmenu": the app-wide controllers, the car catalogue, the menu's screens and popups, with the
+// inspector values that the jobs need; each popup's container starts hidden.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static Kit;
 
-static class MainMenu
+static partial class MainMenu
 {
     public static void Build()
     {
         Obj("ApplicationController").AddComponent<ApplicationController>();
         Obj("DataController").AddComponent<DataController>();
+        Obj("MenuController").AddComponent<MenuController>();
         Catalogue();
+        Inventory();
         var sound = Obj("MenuSoundController").AddComponent<MenuSoundController>();
         sound.uiSounds = Many(Enum.GetValues(typeof(AudioType)).Length, i => new AudioClip { name = ((AudioType)i).ToString() });
+        sound.menuMusic = sound.gameObject.AddComponent<AudioSource>();
+        sound.miniGameMusic = sound.gameObject.AddComponent<AudioSource>();
+        sound.menuMusic.loop = sound.miniGameMusic.loop = true;
         var canvas = Obj("Canvas");
         canvas.AddComponent<Canvas>();
+        TopMenu(canvas);
+        Fuel(canvas);
+        Store(canvas);
+        InventoryScreens(canvas);
+        Wheel(canvas);
         Popup(canvas);
         FreeCarPopup(canvas);
         DailyLoginBonus(canvas);

@@ -36,13 +36,17 @@ public class CaseController : MonoBehaviour
 
 	/// <summary>
 	/// Start overwrites any instance found earlier by the lazy getter, and lastSpeeds must exist
-	/// before startMovement averages it.
+	/// before startMovement averages it. Every piece gets its face-down look once.
 	/// </summary>
 	private void Start()
 	{
 		CaseController._instance = this;
 		this.currentPieces = this.standartPieces;
 		this.lastSpeeds = new List<float>();
+		foreach (CasePiece piece in base.GetComponentsInChildren<CasePiece>(true))
+		{
+			piece.prepare();
+		}
 	}
 
 	/// <summary>
@@ -162,13 +166,13 @@ public class CaseController : MonoBehaviour
 	public void buttonBuyCoinsClicked()
 	{
 		MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
-		StoreController.instance.display(StoreTypes.Gold);
+		ShopManager.instance.Display(StoreTypes.Gold);
 	}
 
 	public void buttonBuyTicketsClicked()
 	{
 		MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
-		StoreController.instance.display(StoreTypes.Cases);
+		ShopManager.instance.Display(StoreTypes.Cases);
 	}
 
 	public void buttonStandartCaseClicked()
@@ -381,6 +385,9 @@ public class CaseController : MonoBehaviour
 		// activePiece is whatever piece last entered the trigger under the pin, not necessarily
 		// winningPiece.
 		CaseController.activePiece.scaleAndDisplay();
+		// The revealed card goes to the player's inventory.
+		CaseCardData won = CaseController.activePiece.data.cardData;
+		InventoryController.instance.AddCard(new Card { type = won.type, carGroup = won.carGroup, stage = won.star, count = won.amount });
 		float startTime = Time.time;
 		// Alpha climbs from 0 to 0.5 over half a second, darkening the background behind the card.
 		while (startTime + 0.5f > Time.time)

@@ -6,13 +6,16 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// Persistent singleton holding the player's saved state. Every value lives under its own key in
-/// ObscuredPrefs, so it is read back on the next start; a change of coins or tickets raises its event.
+/// ObscuredPrefs, so it is read back on the next start; a change of coins, golds, tickets, level or VIP level raises its event.
 /// </summary>
 public class DataController : MonoBehaviour
 {
 	public delegate void valueChangedDelegate();
 	public static event valueChangedDelegate coinsChanged;
 	public static event valueChangedDelegate ticketsChanged;
+	public static event valueChangedDelegate goldsChanged;
+	public static event valueChangedDelegate levelChanged;
+	public static event valueChangedDelegate vipLevelChanged;
 
 	private static DataController _instance;
 	public static DataController instance {
@@ -48,9 +51,107 @@ public class DataController : MonoBehaviour
 		set { ObscuredPrefs.SetBool("adFree", value); }
 	}
 
+	public string playerName {
+		get { return ObscuredPrefs.GetString("playerName", string.Empty); }
+		set { ObscuredPrefs.SetString("playerName", value); }
+	}
+
 	public int playerLevel {
 		get { return ObscuredPrefs.GetInt("playerLevel", 1); }
-		set { ObscuredPrefs.SetInt("playerLevel", value); }
+		set {
+			ObscuredPrefs.SetInt("playerLevel", value);
+			if (levelChanged != null) {
+				levelChanged();
+			}
+		}
+	}
+
+	/// <summary>
+	/// XP earned within the current level.
+	/// </summary>
+	public int playerXP {
+		get { return ObscuredPrefs.GetInt("playerXP", 0); }
+		set {
+			ObscuredPrefs.SetInt("playerXP", value);
+			if (levelChanged != null) {
+				levelChanged();
+			}
+		}
+	}
+
+	public int getMaxXpForLevel(int forLevel) {
+		return 1000 * forLevel;
+	}
+
+	/// <summary>
+	/// The level with the progress into the next one, e.g. 4.35.
+	/// </summary>
+	public float level {
+		get { return playerLevel + (float)playerXP / getMaxXpForLevel(playerLevel); }
+	}
+
+	/// <summary>
+	/// VIP levels start at 1.
+	/// </summary>
+	public int playerVipLevel {
+		get { return ObscuredPrefs.GetInt("playerVipLevel", 1); }
+		set {
+			ObscuredPrefs.SetInt("playerVipLevel", value);
+			if (vipLevelChanged != null) {
+				vipLevelChanged();
+			}
+		}
+	}
+
+	public int golds {
+		get { return ObscuredPrefs.GetInt("golds", 0); }
+		set {
+			ObscuredPrefs.SetInt("golds", value);
+			if (goldsChanged != null) {
+				goldsChanged();
+			}
+		}
+	}
+
+	public bool shouldDisplayTrainerForCaseOpen {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForCaseOpen", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForCaseOpen", value); }
+	}
+
+	public DateTime nextFreeStandardCaseDate {
+		get { return getDate("nextFreeStandardCaseDate"); }
+		set { setDate("nextFreeStandardCaseDate", value); }
+	}
+
+	public DateTime nextFreePremiumCaseDate {
+		get { return getDate("nextFreePremiumCaseDate"); }
+		set { setDate("nextFreePremiumCaseDate", value); }
+	}
+
+	/// <summary>
+	/// A date never saved is long past.
+	/// </summary>
+	DateTime getDate(string key) {
+		string saved = ObscuredPrefs.GetString(key, string.Empty);
+		return saved.Length == 0 ? DateTime.MinValue : DateTime.Parse(saved, null, System.Globalization.DateTimeStyles.RoundtripKind);
+	}
+
+	void setDate(string key, DateTime value) {
+		ObscuredPrefs.SetString(key, value.ToString("o"));
+	}
+
+	public int standardCaseOpenCount {
+		get { return ObscuredPrefs.GetInt("standardCaseOpenCount", 0); }
+		set { ObscuredPrefs.SetInt("standardCaseOpenCount", value); }
+	}
+
+	public int premiumCaseOpenCount {
+		get { return ObscuredPrefs.GetInt("premiumCaseOpenCount", 0); }
+		set { ObscuredPrefs.SetInt("premiumCaseOpenCount", value); }
+	}
+
+	public bool isGarageItemPurchased(string carModel, GarageItem item) {
+		return ObscuredPrefs.GetBool("garageItem_" + carModel + "_" + item.type + "_" + item.index, false);
 	}
 
 	public string referrer {
@@ -89,6 +190,11 @@ public class DataController : MonoBehaviour
 	public void addCoins(int amount, CoinTransactionType type) {
 		coins += amount;
 		storeTransaction(type, amount);
+	}
+
+	public void removeCoins(int amount, CoinTransactionType type) {
+		coins -= amount;
+		storeTransaction(type, -amount);
 	}
 
 	void storeTransaction(CoinTransactionType type, int amount) {

@@ -42,11 +42,11 @@ public class ExtraLifeUIController : MonoBehaviour {
     }
 
 	void OnEnable() {
-		StoreController.ticketPurchased += ticketPurchased;
+		ShopManager.ticketPurchased += ticketPurchased;
 	}
 
 	void OnDisable() {
-		StoreController.ticketPurchased -= ticketPurchased;
+		ShopManager.ticketPurchased -= ticketPurchased;
 	}
 
 	private void ticketPurchased() {
@@ -62,7 +62,7 @@ public class ExtraLifeUIController : MonoBehaviour {
 		if (DataController.instance.tickets < ticketsNeeded) {
 			// Pauses the game while the store is open; hide restores the time scale.
 			Time.timeScale = 0;
-			StoreController.instance.display(StoreTypes.Cases);
+			ShopManager.instance.Display(StoreTypes.Cases);
 		} else {
 			hide();
 			GameController.instance.playerContinuesWithTicket(isRace);

@@ -102,13 +102,13 @@ public class FreeOffer : MonoBehaviour {
 	}
 
 	public void buttonClicked(){
-		StoreController.instance.buttonOfferClicked(this);
+		ShopManager.instance.buttonOfferClicked(this);
 	}
 
 	private void downloadIcon(){
 		// Loading runs on the store controller, so it continues even if this offer's object is
 		// inactive; the null check covers an offer destroyed before the image arrives.
-		Utilities.loadImageWithCache (offerData.appIcon, StoreController.instance, delegate(Texture2D tex) {
+		Utilities.loadImageWithCache (offerData.appIcon, ShopManager.instance, delegate(Texture2D tex) {
 			if (appIcon != null && tex != null) {
 				appIcon.texture = tex;
 			}

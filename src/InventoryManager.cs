@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using I2;
 
 /// <summary>
 /// Builds the inventory screen from InventoryController's cases and cards and shows one item type
@@ -44,8 +43,8 @@ public class InventoryManager : MonoBehaviour
         Card card = new Card();
 
         card = new Card();
-        card.type = Utilities.RandomEnumValue<CardTypes>();
-        card.carGroup = Utilities.RandomEnumValue<CarGroups>();
+        card.type = CaseOpeningManager.RandomEnumValue<CardTypes>();
+        card.carGroup = CaseOpeningManager.RandomEnumValue<CarGroups>();
         // Random.Range with ints excludes the upper bound, so stage is 1 to 6.
         card.stage = Random.Range(1, 7);
         InventoryController.instance.AddCard(card);
@@ -57,8 +56,8 @@ public class InventoryManager : MonoBehaviour
 
         Case caseData = new Case();
 
-        caseData.type = Utilities.RandomEnumValue<CaseTypes>();
-        caseData.optaining = Utilities.RandomEnumValue<CaseObtainingTypes>();
+        caseData.type = CaseOpeningManager.RandomEnumValue<CaseTypes>();
+        caseData.optaining = CaseOpeningManager.RandomEnumValue<CaseObtainingTypes>();
         // Seconds since the Unix epoch, in UTC, as a double.
         caseData.loadTime =
             (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
@@ -177,8 +176,7 @@ public class InventoryManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only children whose name equals the filter name stay visible. With ALL, only objects named
-    /// "ALL" match.
+    /// Only children whose name equals the filter name stay visible; ALL shows every child.
     /// </summary>
     public void FilterInventory(int filterType)
     {
@@ -186,7 +184,7 @@ public class InventoryManager : MonoBehaviour
         string filter = currentFilter.ToString();
         foreach (Transform child in Container.transform)
         {
-            if (child.name == filter)
+            if (child.name == filter || currentFilter == InventoryItemType.ALL)
                 child.gameObject.SetActive(true);
             else
                 child.gameObject.SetActive(false);

@@ -532,7 +532,7 @@ public class MapController : MonoBehaviour {
 			PopupController.display(LocalizationManager.GetTranslation("warning"), LocalizationManager.GetTranslation("notenoughcoinsforitem"));
 			PopupController.addButton(LocalizationManager.GetTranslation("no"), null, PopupButtonColor.GRAY);
 			// "Yes" opens the gold store, and "no" just closes the popup.
-			PopupController.addButton(LocalizationManager.GetTranslation("yes"), delegate {StoreController.instance.display(StoreTypes.Gold);}, PopupButtonColor.YELLOW);
+			PopupController.addButton(LocalizationManager.GetTranslation("yes"), delegate {ShopManager.instance.Display(StoreTypes.Gold);}, PopupButtonColor.YELLOW);
 		}
 	}
 
@@ -1079,7 +1079,7 @@ public class MapController : MonoBehaviour {
 	/// The store is closed before the scene switch, in case it is open when a match is found.
 	/// </summary>
 	void onMultiPlayerGameReady(GameData gameData) {
-        StoreController.instance.hide(true);
+        ShopManager.instance.Hide();
         searchingGO.SetActive(false);
 		startMultiPlayerGame();
 	}
@@ -1141,7 +1141,7 @@ public class MapController : MonoBehaviour {
     }
 
     public void goToVIPPanel() {
-        StoreController.instance.display(StoreTypes.BlackMarket);
+        ShopManager.instance.Display(StoreTypes.BlackMarket);
     }
 
     /// <summary>

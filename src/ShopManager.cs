@@ -1,7 +1,28 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Services;
 
 public class ShopManager : MonoBehaviour {
+
+    public delegate void ticketPurchasedHandler();
+    public static event ticketPurchasedHandler ticketPurchased;
+
+    private static ShopManager _instance;
+
+    /// <summary>
+    /// The store hides its own object, so the search takes inactive objects too.
+    /// </summary>
+    public static ShopManager instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = Resources.FindObjectsOfTypeAll<ShopManager>()[0];
+            }
+            return _instance;
+        }
+    }
 
     public GameObject GoldPackagesTab;
     public GameObject CagesTab;
@@ -14,6 +35,10 @@ public class ShopManager : MonoBehaviour {
     public GameObject SelectedCaseCardsContainer;
     public GameObject CardPrefab;
     public GameObject[] TabButtons;
+    /// <summary>
+    /// Coin price of each case, indexed by CaseTypes.
+    /// </summary>
+    public int[] casePrices;
 
     private CaseTypes selectedCardType = new CaseTypes();
 
@@ -79,8 +104,13 @@ public class ShopManager : MonoBehaviour {
 
     public void CaseButtonOnClick(int type)
     {
-        // Adds the case to the inventory right away, marked as bought with coin. No coin is
-        // checked or taken here.
+        if (DataController.instance.coins < casePrices[type])
+        {
+            PopupController.display("SORRY", "You don't have enough coins");
+            PopupController.addButton("OK", null, PopupButtonColor.YELLOW);
+            return;
+        }
+        DataController.instance.removeCoins(casePrices[type], CoinTransactionType.PURCHASECASE);
         Case tempCase = new Case { type = (CaseTypes)type, optaining = CaseObtainingTypes.PURCHASECOIN };
         InventoryController.instance.AddCase(tempCase);
         Debug.Log("Case sent to Inventory !!");
@@ -143,7 +173,7 @@ public class ShopManager : MonoBehaviour {
             CurrentCardGO.transform.localPosition   = new Vector3(CurrentCardGO.transform.localPosition.x, CurrentCardGO.transform.localPosition.y, 0);
             // The preview cards are random each time and are not the case's real drops. With stage
             // 0, every star is hidden.
-            Card Car                                = new Card { type = Utilities.RandomEnumValue<CardTypes>(), carGroup = Utilities.RandomEnumValue<CarGroups>(), stage = 0, count = 1 };
+            Card Car                                = new Card { type = CaseOpeningManager.RandomEnumValue<CardTypes>(), carGroup = CaseOpeningManager.RandomEnumValue<CarGroups>(), stage = 0, count = 1 };
 
             SetCardInfos(CurrentCardGO, Car);
             SetCardStageStars(GetChild.Object(CurrentCardGO, "Stars"), Car.stage);
@@ -198,6 +228,41 @@ public class ShopManager : MonoBehaviour {
     public void CaseOpenOnClick()
     {
 
+    }
+
+    /// <summary>
+    /// A real-money gold or ticket pack goes through the app store; only a paid one is added.
+    /// </summary>
+    public void PackButtonOnClick(string id)
+    {
+        MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
+        AppStore.Purchase(id, delegate(bool paid)
+        {
+            if (!paid)
+            {
+                return;
+            }
+            GoldPackData goldPack = ApplicationController.instance.storedata.getGoldPackWithID(id);
+            TicketPackData ticketPack = ApplicationController.instance.storedata.getTicketPackWithID(id);
+            if (goldPack != null)
+            {
+                DataController.instance.golds += goldPack.golds;
+            }
+            if (ticketPack != null)
+            {
+                DataController.instance.tickets += ticketPack.ticket;
+                if (ticketPurchased != null)
+                {
+                    ticketPurchased();
+                }
+            }
+        });
+    }
+
+    public void buttonOfferClicked(FreeOffer offer)
+    {
+        MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
+        offer.offerData.offerStarted = true;
     }
 
     public InventoryItemType GetCardTag(CardTypes type)

@@ -153,7 +153,7 @@ public class TopMenuController : MonoBehaviour
     {
         MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
         // The VIP button also opens the BlackMarket store.
-        StoreController.instance.display(StoreTypes.BlackMarket);
+        ShopManager.instance.Display(StoreTypes.BlackMarket);
     }
 
     #endregion

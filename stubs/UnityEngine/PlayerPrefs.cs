@@ -23,7 +23,7 @@ namespace UnityEngine
             {
                 if (values == null)
                     values = File.Exists(FilePath)
-                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, object>()
+                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) ?? new Dictionary<string, object>()
                         : new Dictionary<string, object>();
                 return values;
             }

@@ -13,4 +13,11 @@ namespace UnityEngine
     }
 
     public class Canvas : Behaviour { }
+
+    /// <summary>Plays no animation; it keeps the state that was asked for last.</summary>
+    public class Animator : Behaviour
+    {
+        public string currentState { get; private set; } = "";
+        public void Play(string stateName) { currentState = stateName; }
+    }
 }

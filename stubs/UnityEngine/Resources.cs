@@ -25,6 +25,14 @@ namespace UnityEngine
             return blank;
         }
 
+        /// <summary>The scene's objects of a type, inactive ones too.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (var o in StandIn.Engine.SceneObjects(typeof(T), true)) found.Add((T)o);
+            return found.ToArray();
+        }
+
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
 
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }

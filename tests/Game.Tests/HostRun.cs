@@ -16,7 +16,8 @@ public sealed class HostRun : IDisposable
 
     static string HostDll => Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "Game.Tests"), "host"), "Host.dll");
 
-    /// <summary>One start of the game: the commands, one a line; returns what it printed.</summary>
+    /// <summary>One start of the game: the commands, one a line ("sleep S" waits S seconds of real time
+    /// before the next); returns what it printed.</summary>
     public string Run(params string[] commands)
     {
         var start = new ProcessStartInfo("dotnet", "\"" + HostDll + "\"")
@@ -27,7 +28,16 @@ public sealed class HostRun : IDisposable
         using var process = Process.Start(start);
         var output = process.StandardOutput.ReadToEndAsync();
         var errors = process.StandardError.ReadToEndAsync();
-        try { process.StandardInput.Write(string.Join("\n", commands) + "\n"); process.StandardInput.Close(); }
+        try
+        {
+            foreach (var command in commands)
+            {
+                if (command.StartsWith("sleep ")) { Thread.Sleep(TimeSpan.FromSeconds(double.Parse(command.Substring(6)))); continue; }
+                process.StandardInput.WriteLine(command);
+                process.StandardInput.Flush();
+            }
+            process.StandardInput.Close();
+        }
         catch (IOException) { }
         if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("host did not end"); }
         Assert.Equal("", errors.Result);

@@ -221,7 +221,7 @@ namespace UnityEngine.StandIn
                     fixedAccumulator -= Time.fixedDeltaTime;
                     Time.FixedStep();
                     Time.inFixedStep = true;
-                    try { CallAll("FixedUpdate"); }
+                    try { CallAll("FixedUpdate"); BoxCollider2D.StepTriggers(); }
                     finally { Time.inFixedStep = false; }
                 }
                 RunStarts();

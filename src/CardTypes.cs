@@ -1,0 +1,17 @@
+public enum CardTypes
+{
+	ENGINE,
+	ECU,
+	GEARBOX,
+	TIRE,
+	CHIP,
+	NITRO,
+	PAINT,
+	DECAL,
+	RIM,
+	WINDOW,
+	NEON,
+	CALIPER,
+	DRAW,
+	BLUEPRINT
+}

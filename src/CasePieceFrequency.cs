@@ -1,0 +1,5 @@
+public enum CasePieceFrequency
+{
+	Uncommon,
+	Epic
+}

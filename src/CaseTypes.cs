@@ -1,0 +1,7 @@
+public enum CaseTypes
+{
+	BRONZE,
+	SILVER,
+	GOLD,
+	EXTREME
+}

@@ -1,0 +1,9 @@
+public enum FreeOfferType
+{
+	FBLIKE,
+	SIGNIN,
+	RATE,
+	MAIL,
+	APP,
+	TWITTER
+}

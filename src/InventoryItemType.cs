@@ -1,0 +1,9 @@
+public enum InventoryItemType
+{
+	ALL,
+	CASE,
+	BLUEPRINT,
+	UPGRADE,
+	CUSTOMIZATION,
+	DRAW
+}

@@ -1,0 +1,9 @@
+public enum MenuState
+{
+	HOME,
+	GANGS,
+	RACES,
+	RACEINFO,
+	MAP,
+	GARAGE
+}

@@ -1,0 +1,7 @@
+public enum StoreTypes
+{
+	Gold,
+	Cases,
+	Packages,
+	BlackMarket
+}
