@@ -26,6 +26,7 @@ static class Commands
                 case "call": Call(rest); break;
                 case "click": Click(rest); break;
                 case "toggle": Toggle(rest); break;
+                case "slide": Slide(rest); break;
                 case "show": Show(); break;
                 default: Engine.Log("error: unknown command " + verb); break;
             }
@@ -122,6 +123,14 @@ static class Commands
         if (space < 0) throw new HostError("toggle PATH on|off");
         var toggle = FindActive(rest.Substring(0, space)).GetComponent<Toggle>() ?? throw new HostError("no Toggle at " + rest.Substring(0, space));
         toggle.isOn = rest.Substring(space + 1) == "on";
+    }
+
+    static void Slide(string rest)
+    {
+        int space = rest.LastIndexOf(' ');
+        if (space < 0) throw new HostError("slide PATH VALUE");
+        var slider = FindActive(rest.Substring(0, space)).GetComponent<Slider>() ?? throw new HostError("no Slider at " + rest.Substring(0, space));
+        slider.value = float.Parse(rest.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>Each active Text that shows something, as PATH: text, in hierarchy order; a blank line ends it.</summary>

@@ -1,4 +1,5 @@
-// Helpers for the scene builders: objects, texts, images and buttons laid out as a scene file holds them.
+// Helpers for the scene builders: objects, texts, images and buttons laid out as a scene file holds them;
+// an object under a UI object is a UI object too (it has a RectTransform).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +9,7 @@ static class Kit
     public static GameObject Obj(string name, GameObject parent = null, bool active = true)
     {
         var go = new GameObject(name);
+        if (parent != null && parent.transform is RectTransform) go.AddComponent<RectTransform>();
         if (parent != null) go.transform.SetParent(parent.transform, false);
         go.SetActive(active);
         return go;

@@ -10,7 +10,7 @@ static partial class MainMenu
 {
     public static void Build()
     {
-        Obj("ApplicationController").AddComponent<ApplicationController>();
+        Countries(Obj("ApplicationController").AddComponent<ApplicationController>());
         Obj("DataController").AddComponent<DataController>();
         Obj("MenuController").AddComponent<MenuController>();
         Catalogue();
@@ -27,6 +27,10 @@ static partial class MainMenu
         Store(canvas);
         InventoryScreens(canvas);
         Wheel(canvas);
+        Profile(canvas);
+        CountryBox(Obj("container", Obj("ProfileEditor", canvas)));
+        PlayCenter(canvas);
+        Trainer(canvas);
         Popup(canvas);
         FreeCarPopup(canvas);
         DailyLoginBonus(canvas);

@@ -16,6 +16,8 @@ public class DataController : MonoBehaviour
 	public static event valueChangedDelegate goldsChanged;
 	public static event valueChangedDelegate levelChanged;
 	public static event valueChangedDelegate vipLevelChanged;
+	public delegate void sfxVolumeChangedDelegate(float volume);
+	public static event sfxVolumeChangedDelegate sfxVolumeChanged;
 
 	private static DataController _instance;
 	public static DataController instance {
@@ -103,6 +105,43 @@ public class DataController : MonoBehaviour
 		}
 	}
 
+	public int vipPoint {
+		get { return ObscuredPrefs.GetInt("vipPoint", 0); }
+		set { ObscuredPrefs.SetInt("vipPoint", value); }
+	}
+
+	public int getMaxVipPointForVipLevel(int vipLevel) {
+		return 100 * vipLevel;
+	}
+
+	public float sfxVolume {
+		get { return ObscuredPrefs.GetFloat("sfxVolume", 1f); }
+		set {
+			ObscuredPrefs.SetFloat("sfxVolume", value);
+			if (sfxVolumeChanged != null) {
+				sfxVolumeChanged(value);
+			}
+		}
+	}
+
+	public float musicVolume {
+		get { return ObscuredPrefs.GetFloat("musicVolume", 1f); }
+		set { ObscuredPrefs.SetFloat("musicVolume", value); }
+	}
+
+	public bool rejectedSignIn {
+		get { return ObscuredPrefs.GetBool("rejectedSignIn", false); }
+		set { ObscuredPrefs.SetBool("rejectedSignIn", value); }
+	}
+
+	/// <summary>
+	/// When the quests were last opened, in seconds since the Unix epoch.
+	/// </summary>
+	public int featureUsageQuests {
+		get { return ObscuredPrefs.GetInt("featureUsageQuests", 0); }
+		set { ObscuredPrefs.SetInt("featureUsageQuests", value); }
+	}
+
 	public int golds {
 		get { return ObscuredPrefs.GetInt("golds", 0); }
 		set {
@@ -111,6 +150,56 @@ public class DataController : MonoBehaviour
 				goldsChanged();
 			}
 		}
+	}
+
+	public bool shouldDisplayTrainerForScenario {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForScenario", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForScenario", value); }
+	}
+
+	public bool shouldDisplayTrainerForMap {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForMap", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForMap", value); }
+	}
+
+	public bool shouldDisplayTrainerForFreeMode {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForFreeMode", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForFreeMode", value); }
+	}
+
+	public bool shouldDisplayTrainerForPoliceMode {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForPoliceMode", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForPoliceMode", value); }
+	}
+
+	public bool shouldDisplayTrainerForCustomizableMode {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForCustomizableMode", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForCustomizableMode", value); }
+	}
+
+	public bool shouldDisplayTrainerForOnlineMode {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForOnlineMode", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForOnlineMode", value); }
+	}
+
+	public bool shouldDisplayTrainerForPolice {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForPolice", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForPolice", value); }
+	}
+
+	public bool shouldDisplayTrainerForUpgrade {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForUpgrade", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForUpgrade", value); }
+	}
+
+	public bool shouldDisplayTrainerForFinalRace {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForFinalRace", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForFinalRace", value); }
+	}
+
+	public bool shouldDisplayTrainerForTheEnd {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForTheEnd", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForTheEnd", value); }
 	}
 
 	public bool shouldDisplayTrainerForCaseOpen {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Persistent singleton for the menu's sounds. Each UI sound plays on a free AudioSource of a pool,
 /// so sounds can overlap; uiSounds is indexed by AudioType. The menu and mini-game music loop on
-/// their own sources.
+/// their own sources. Sounds play at the player's effects volume and music at the music volume.
 /// </summary>
 public class MenuSoundController : MonoBehaviour
 {
@@ -40,11 +40,12 @@ public class MenuSoundController : MonoBehaviour
 			pool.Add(source);
 		}
 		source.clip = uiSounds[(int)type];
+		source.volume = DataController.instance.sfxVolume;
 		source.Play();
 	}
 
 	public static void startMenuMusic() {
-		instance.menuMusic.volume = 1f;
+		instance.menuMusic.volume = DataController.instance.musicVolume;
 		instance.menuMusic.Play();
 	}
 
@@ -54,7 +55,7 @@ public class MenuSoundController : MonoBehaviour
 
 	public static void startMiniGameMusic() {
 		instance.StopAllCoroutines();
-		instance.miniGameMusic.volume = 1f;
+		instance.miniGameMusic.volume = DataController.instance.musicVolume;
 		instance.miniGameMusic.Play();
 	}
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using I2.Loc;
+using Services;
 
 
 /// <summary>
@@ -79,11 +80,6 @@ public class PlayCenterController : MonoBehaviour {
 	}
 	
 	void authenticationFailed(int error) {
-		// A failure only matters while logged in. A failed attempt while logged out changes
-		// nothing.
-		if(!ApplicationController.isLoggedIn)
-			return;
-		
 		Debug.Log("auth_fail");
 		ApplicationController.isLoggedIn = false;
 		DataController.instance.rejectedSignIn = true;
@@ -150,8 +146,7 @@ public class PlayCenterController : MonoBehaviour {
 		MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
 			
 		taskAfterSignIn = TaskAfterSignIn.NONE;
-		
-		
+		SignIn.Authenticate(authenticationSucceeded, authenticationFailed);
 	}
 	public void buttonSignoutClicked() {
 		MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);

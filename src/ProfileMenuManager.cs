@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using I2.Loc;
+using Services;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -491,6 +492,7 @@ public class ProfileMenuManager : MonoBehaviour
    public void OnRevertPurchasesClick()
    {
        Debug.Log("RevertPurchases Clicked");
+       AppStore.RestorePurchases();
    }
 
    #endregion

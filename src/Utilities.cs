@@ -33,4 +33,11 @@ public static class Utilities
 		}
 		callback(www.texture);
 	}
+
+	/// <summary>
+	/// Seconds since the Unix epoch.
+	/// </summary>
+	public static int currentTimestamp {
+		get { return (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds; }
+	}
 }

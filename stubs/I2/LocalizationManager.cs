@@ -52,6 +52,18 @@ namespace I2.Loc
             return rows;
         }
 
+        public static string CurrentLanguage
+        {
+            get { Load(); return current; }
+            set { Load(); if (languages.Contains(value)) current = value; }
+        }
+
+        public static List<string> GetAllLanguages(bool SkipDisabled = true)
+        {
+            Load();
+            return new List<string>(languages);
+        }
+
         public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
             bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
         {

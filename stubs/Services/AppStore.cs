@@ -1,4 +1,5 @@
-// Stand-in for the app store's billing: no purchase is ever paid; the answer comes in the next frame.
+// Stand-in for the app store's billing: no purchase is ever paid (the answer comes in the next frame)
+// and a restore finds nothing.
 using System;
 using UnityEngine.StandIn;
 
@@ -10,6 +11,11 @@ namespace Services
         {
             Engine.Log("app store: " + sku + " was not paid");
             Engine.NextFrame(() => paid(false));
+        }
+
+        public static void RestorePurchases()
+        {
+            Engine.Log("app store: no purchases to restore");
         }
     }
 }

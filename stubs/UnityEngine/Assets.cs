@@ -22,13 +22,28 @@ namespace UnityEngine
         public Texture2D texture = new Texture2D();
     }
 
-    public class Shader : Object { }
+    public class Shader : Object
+    {
+        static readonly List<string> ids = new List<string>();
+
+        public static int PropertyToID(string name)
+        {
+            if (!ids.Contains(name)) ids.Add(name);
+            return ids.IndexOf(name);
+        }
+
+        internal static string NameOf(int id) { return ids[id]; }
+    }
 
     public class Material : Object
     {
         public Shader shader;
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material() { }
-        public Material(Material source) { shader = source.shader; name = source.name; }
+        public Material(Material source) { shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
+
+        public void SetFloat(int id, float value) { properties[Shader.NameOf(id)] = value; }
+        public void SetVector(int id, Vector4 value) { properties[Shader.NameOf(id)] = value; }
     }
 
     public class AudioClip : Object

@@ -1,0 +1,6 @@
+public enum PrizeType
+{
+	CASE,
+	GOLD,
+	COIN
+}

@@ -1,0 +1,8 @@
+public enum ProfileWindowType
+{
+	PROFILE = 1,
+	MISSIONS,
+	DAILYMISSIONS,
+	ACHIEVEMENTS,
+	SETTINGS
+}
