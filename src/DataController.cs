@@ -18,6 +18,9 @@ public class DataController : MonoBehaviour
 	public static event valueChangedDelegate vipLevelChanged;
 	public delegate void sfxVolumeChangedDelegate(float volume);
 	public static event sfxVolumeChangedDelegate sfxVolumeChanged;
+	public delegate void qualityChangedDelegate(int level);
+	public static event qualityChangedDelegate qualityChanged;
+	public static event valueChangedDelegate cameraChanged;
 
 	private static DataController _instance;
 	public static DataController instance {
@@ -45,7 +48,110 @@ public class DataController : MonoBehaviour
 
 	public int qualityLevel {
 		get { return ObscuredPrefs.GetInt("qualityLevel", 2); }
-		set { ObscuredPrefs.SetInt("qualityLevel", value); }
+		set {
+			ObscuredPrefs.SetInt("qualityLevel", value);
+			if (qualityChanged != null) {
+				qualityChanged(value);
+			}
+		}
+	}
+
+	public static int playCount {
+		get { return ObscuredPrefs.GetInt("playCount", 0); }
+		set { ObscuredPrefs.SetInt("playCount", value); }
+	}
+
+	public GameType selectedGameType {
+		get { return (GameType)ObscuredPrefs.GetInt("selectedGameType", (int)GameType.Racing); }
+		set { ObscuredPrefs.SetInt("selectedGameType", (int)value); }
+	}
+
+	public LevelType selectedLevel {
+		get { return (LevelType)ObscuredPrefs.GetInt("selectedLevel", (int)LevelType.Forest); }
+		set { ObscuredPrefs.SetInt("selectedLevel", (int)value); }
+	}
+
+	public LaneType selectedLaneType {
+		get { return (LaneType)ObscuredPrefs.GetInt("selectedLaneType", (int)LaneType.Oneway); }
+		set { ObscuredPrefs.SetInt("selectedLaneType", (int)value); }
+	}
+
+	public WeatherType getSelectedWeatherForLevel(LevelType level) {
+		return (WeatherType)ObscuredPrefs.GetInt("selectedWeather_" + level, (int)WeatherType.Day);
+	}
+
+	public bool customizableModeIsRacing {
+		get { return ObscuredPrefs.GetBool("customizableModeIsRacing", false); }
+		set { ObscuredPrefs.SetBool("customizableModeIsRacing", value); }
+	}
+
+	public float customizableModePoliceRate {
+		get { return ObscuredPrefs.GetFloat("customizableModePoliceRate", 0f); }
+		set { ObscuredPrefs.SetFloat("customizableModePoliceRate", value); }
+	}
+
+	/// <summary>
+	/// "snow", "rain" or empty for the level's own weather.
+	/// </summary>
+	public string customizableModeWeatherMode {
+		get { return ObscuredPrefs.GetString("customizableModeWeatherMode", string.Empty); }
+		set { ObscuredPrefs.SetString("customizableModeWeatherMode", value); }
+	}
+
+	/// <summary>
+	/// Traffic drives on the right, in lanes 2 and 3.
+	/// </summary>
+	public bool trafficDirRight {
+		get { return ObscuredPrefs.GetBool("trafficDirRight", true); }
+		set { ObscuredPrefs.SetBool("trafficDirRight", value); }
+	}
+
+	public CameraMode cameraMode {
+		get { return (CameraMode)ObscuredPrefs.GetInt("cameraMode", (int)CameraMode.BACK); }
+		set {
+			ObscuredPrefs.SetInt("cameraMode", (int)value);
+			if (cameraChanged != null) {
+				cameraChanged();
+			}
+		}
+	}
+
+	public ControlMode controlMode {
+		get { return (ControlMode)ObscuredPrefs.GetInt("controlMode", (int)ControlMode.Tilt); }
+		set { ObscuredPrefs.SetInt("controlMode", (int)value); }
+	}
+
+	public float sensitivity {
+		get { return ObscuredPrefs.GetFloat("sensitivity", 0.5f); }
+		set { ObscuredPrefs.SetFloat("sensitivity", value); }
+	}
+
+	public bool speedUnitKMH {
+		get { return ObscuredPrefs.GetBool("speedUnitKMH", true); }
+		set { ObscuredPrefs.SetBool("speedUnitKMH", value); }
+	}
+
+	public int wins {
+		get { return ObscuredPrefs.GetInt("wins", 0); }
+		set { ObscuredPrefs.SetInt("wins", value); }
+	}
+
+	public void addLoseRaceForRace(LevelType level, int raceId) {
+		ObscuredPrefs.SetInt("lostRaces_" + level + "_" + raceId, getLoseRaceCountForRace(level, raceId) + 1);
+	}
+
+	public int getLoseRaceCountForRace(LevelType level, int raceId) {
+		return ObscuredPrefs.GetInt("lostRaces_" + level + "_" + raceId, 0);
+	}
+
+	public int lastClaimedDailyBonusDayNumber {
+		get { return ObscuredPrefs.GetInt("lastClaimedDailyBonusDayNumber", 0); }
+		set { ObscuredPrefs.SetInt("lastClaimedDailyBonusDayNumber", value); }
+	}
+
+	public DateTime nextBonusDate {
+		get { return getDate("nextBonusDate"); }
+		set { setDate("nextBonusDate", value); }
 	}
 
 	public bool adFree {
@@ -200,6 +306,26 @@ public class DataController : MonoBehaviour
 	public bool shouldDisplayTrainerForTheEnd {
 		get { return ObscuredPrefs.GetBool("shouldDisplayTrainerForTheEnd", true); }
 		set { ObscuredPrefs.SetBool("shouldDisplayTrainerForTheEnd", value); }
+	}
+
+	public bool shouldDisplayTutorialForControls {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTutorialForControls", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTutorialForControls", value); }
+	}
+
+	public bool shouldDisplayTutorialForNitro {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTutorialForNitro", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTutorialForNitro", value); }
+	}
+
+	public bool shouldDisplayTutorialForHighSpeed {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTutorialForHighSpeed", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTutorialForHighSpeed", value); }
+	}
+
+	public bool shouldDisplayTutorialForFrontLift {
+		get { return ObscuredPrefs.GetBool("shouldDisplayTutorialForFrontLift", true); }
+		set { ObscuredPrefs.SetBool("shouldDisplayTutorialForFrontLift", value); }
 	}
 
 	public bool shouldDisplayTrainerForCaseOpen {

@@ -1,4 +1,3 @@
-using PreviewLabs;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using PreviewLabs;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

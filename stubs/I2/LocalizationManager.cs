@@ -72,4 +72,11 @@ namespace I2.Loc
             return terms.TryGetValue(Term, out var values) && column < values.Length && values[column].Length > 0 ? values[column] : Term;
         }
     }
+
+    /// <summary>The terms that scripts read as fields.</summary>
+    public static class ScriptLocalization
+    {
+        public static string multiplayer { get { return LocalizationManager.GetTranslation("multiplayer"); } }
+        public static string Level { get { return LocalizationManager.GetTranslation("Level"); } }
+    }
 }

@@ -90,4 +90,9 @@ namespace UnityEngine.UI
             }
         }
     }
+
+    public class LayoutElement : UIBehaviour
+    {
+        public float preferredWidth, preferredHeight;
+    }
 }

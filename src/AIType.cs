@@ -1,0 +1,7 @@
+public enum AIType
+{
+	TRAFFIC,
+	POLICE,
+	SPORT,
+	RACER
+}

@@ -1,0 +1,7 @@
+public enum CameraMode
+{
+	FAR,
+	HOOD,
+	INTERIOR,
+	BACK
+}

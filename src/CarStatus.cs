@@ -1,0 +1,7 @@
+public enum CarStatus
+{
+	NORMAL,
+	CRASHED,
+	BLINKING,
+	SMALL_HIT
+}

@@ -1,0 +1,5 @@
+public enum CarType
+{
+	PLAYER,
+	OPPONENT
+}

@@ -1,0 +1,8 @@
+public enum CollisionType
+{
+	NONE,
+	FRONT,
+	BACK,
+	RIGHT,
+	LEFT
+}

@@ -1,0 +1,5 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameOverController : MonoBehaviour { public void Display() {} public void Hide() {} }

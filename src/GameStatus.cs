@@ -1,0 +1,8 @@
+public enum GameStatus
+{
+	STARTING,
+	INGAME,
+	PAUSED,
+	GAMEOVER,
+	SCENARIO
+}

@@ -1,0 +1,4 @@
+public enum NotificationType
+{
+	OPPOSITE_DIRECTION
+}

@@ -1,0 +1,10 @@
+public enum RaceMode
+{
+	Normal,
+	NoCrash,
+	Nitro,
+	NoTraffic,
+	Elimination,
+	Timed,
+	Boss
+}

@@ -1,0 +1,6 @@
+public enum RaceState
+{
+	None,
+	Win,
+	Lost
+}

@@ -1,0 +1,8 @@
+public enum RacingType
+{
+	NormalRacing,
+	GangRacing,
+	DailyRacing,
+	Customized,
+	Race
+}

@@ -1,0 +1,6 @@
+public enum TutorialStep
+{
+	FRONTLIFT,
+	NITRO,
+	HIGHSPEED
+}

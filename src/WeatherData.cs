@@ -1,0 +1,5 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class WeatherData { public Transform skyLight; public bool isLightsOpen; public Material skyboxTexture; }
