@@ -27,6 +27,7 @@ static class Commands
                 case "click": Click(rest); break;
                 case "toggle": Toggle(rest); break;
                 case "slide": Slide(rest); break;
+                case "key": Key(rest); break;
                 case "show": Show(); break;
                 default: Engine.Log("error: unknown command " + verb); break;
             }
@@ -123,6 +124,13 @@ static class Commands
         if (space < 0) throw new HostError("toggle PATH on|off");
         var toggle = FindActive(rest.Substring(0, space)).GetComponent<Toggle>() ?? throw new HostError("no Toggle at " + rest.Substring(0, space));
         toggle.isOn = rest.Substring(space + 1) == "on";
+    }
+
+    static void Key(string rest)
+    {
+        var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length != 2 || (words[1] != "down" && words[1] != "up")) throw new HostError("key KEYCODE down|up");
+        Keyboard.Set((KeyCode)Enum.Parse(typeof(KeyCode), words[0], true), words[1] == "down");
     }
 
     static void Slide(string rest)

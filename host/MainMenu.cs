@@ -13,6 +13,7 @@ static partial class MainMenu
         Countries(Obj("ApplicationController").AddComponent<ApplicationController>());
         Obj("DataController").AddComponent<DataController>();
         Obj("MenuController").AddComponent<MenuController>();
+        Racing();
         Catalogue();
         Inventory();
         var sound = Obj("MenuSoundController").AddComponent<MenuSoundController>();

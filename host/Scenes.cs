@@ -6,5 +6,7 @@ static class Scenes
     public static void Register()
     {
         Engine.RegisterScene("mainmenu", MainMenu.Build);
+        Engine.RegisterScene("game", GameScene.Build);
+        Engine.RegisterScene("village_day", GameScene.Build);
     }
 }
