@@ -29,6 +29,7 @@ static class Commands
                 case "slide": Slide(rest); break;
                 case "key": Key(rest); break;
                 case "show": Show(); break;
+                case "where": Where(rest); break;
                 default: Engine.Log("error: unknown command " + verb); break;
             }
         }
@@ -139,6 +140,13 @@ static class Commands
         if (space < 0) throw new HostError("slide PATH VALUE");
         var slider = FindActive(rest.Substring(0, space)).GetComponent<Slider>() ?? throw new HostError("no Slider at " + rest.Substring(0, space));
         slider.value = float.Parse(rest.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Where the object at PATH stands in the world.</summary>
+    static void Where(string path)
+    {
+        var t = Find(path).transform;
+        Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles);
     }
 
     /// <summary>Each active Text that shows something, as PATH: text, in hierarchy order; a blank line ends it.</summary>

@@ -1,6 +1,10 @@
 // Scene "game" (RaceMenuManager loads it as "village_day"): the race. The traffic, the level with its sound
-// and weather, and the in-game UI are built in GameTraffic.cs, GameLevel.cs and GameUI.cs.
+// and weather, and the in-game UI are built in GameTraffic.cs, GameLevel.cs and GameUI.cs; here the game's
+// director, the camera, the scenery and the prefabs of the player's cars with their parts.
+using System.IO;
+using RootMotion.FinalIK;
 using UnityEngine;
+using UnityEngine.StandIn;
 using static Kit;
 
 static partial class GameScene
@@ -15,5 +19,122 @@ static partial class GameScene
 
     static void World()
     {
+        var director = Obj("GameController");
+        var game = director.AddComponent<GameController>();
+        game.flagCamera = Obj("flagCamera", director, false);
+        game.flagAnimator = game.flagCamera.AddComponent<Animator>();
+        game.finishLinePrefab = Engine.NewAsset("FinishLine");
+        game.connectionLostLabel = Label(Obj("connectionLost", director, false), "label", "CONNECTION LOST").transform.parent.gameObject;
+        game.waitingOpponentGO = Obj("waitingOpponent", director, false);
+
+        var cameraGO = Obj("Main Camera");
+        cameraGO.tag = "MainCamera";
+        var camera = cameraGO.AddComponent<CameraController>();
+        camera.enabled = false;
+        camera.cam = cameraGO.AddComponent<Camera>();
+        camera.cameraSettings = new[] {
+            new CameraSettings { name = "far", mode = CameraMode.FAR, fov = 60f }, new CameraSettings { name = "hood", mode = CameraMode.HOOD, fov = 70f },
+            new CameraSettings { name = "interior", mode = CameraMode.INTERIOR, fov = 65f }, new CameraSettings { name = "back", mode = CameraMode.BACK, fov = 60f },
+        };
+        camera.skyboxGO = Obj("skybox", cameraGO);
+        camera.waterDrops = Obj("waterDrops", cameraGO, false);
+        camera.snowDrops = Obj("snowDrops", cameraGO, false);
+        camera.lightning = Obj("lightning", cameraGO, false);
+        camera.cameraShakeCurveX = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0.05f), new Keyframe(1f, 0f));
+
+        var train = Obj("Train").AddComponent<LocomotiveController>();
+        train.startPos = Obj("trainStart").transform;
+        train.startPos.position = new Vector3(-40f, 0f, 100f);
+        train.endPos = Obj("trainEnd").transform;
+        train.endPos.position = new Vector3(-40f, 0f, 600f);
+        train.speed = 20f;
+        train.startDelay = 1f;
+        Obj("Windmill").AddComponent<Pervane>();
+        Obj("Billboard").AddComponent<MeshRenderer>().gameObject.AddComponent<PanelSignal>();
+        var capture = Obj("CaptureScreen").AddComponent<CaptureScreen>();
+        capture.savePath = Application.persistentDataPath;
+        capture.fileName = "screenshot";
+        capture.startOnPlay = false;
+        PlayerCar();
+        Prefabs();
+    }
+
+    /// <summary>The keyboard car prototype on its own part of the road.</summary>
+    static void PlayerCar()
+    {
+        var go = Obj("PlayerCar");
+        go.transform.position = new Vector3(12f, 0f, 0f);
+        var car = go.AddComponent<PlayerCar>();
+        car.frontTarget = Obj("frontTarget").transform;
+        car.frontTarget.position = new Vector3(12f, 0f, 1.2f);
+        car.rearTarget = Obj("rearTarget").transform;
+        car.rearTarget.position = new Vector3(12f, 0f, -1.2f);
+        foreach (var wheel in new[] { "frontLeftWheel", "frontRightWheel", "rearLeftWheel", "rearRightWheel" })
+            typeof(PlayerCar).GetField(wheel).SetValue(car, Obj(wheel, go).transform);
+        car.LFWheelTransform = car.frontLeftWheel;
+        car.RFWheelTransform = car.frontRightWheel;
+    }
+
+    static void Prefabs()
+    {
+        foreach (var model in new[] { "scooter_50", "enduro_250", "sport_600" }) Resources.Register("Cars/" + model, CarPrefab(model));
+        foreach (var folder in new[] { "street", "offroad" })
+        {
+            var tire = Engine.NewAsset("model");
+            var orbit = Obj("orbit", tire);
+            Obj("rim", orbit).AddComponent<MeshRenderer>();
+            Obj("blur", orbit).AddComponent<MeshRenderer>();
+            Resources.Register("Tires/" + folder + "/model", tire);
+        }
+        Resources.Register("Decals/flames/decal", new Texture2D(256, 256) { name = "decal" });
+        foreach (var path in new[] { "Effects/muzzle", "Particles/crashParticle", "Particles/Sparkles" })
+            Resources.Register(path, Engine.NewAsset(Path.GetFileName(path)).AddComponent<ParticleSystem>().gameObject);
+        var exhaust = Engine.NewAsset("exhaust").AddComponent<ExhaustController>();
+        exhaust.fire = Obj("fire", exhaust.gameObject).AddComponent<ParticleSystem>();
+        Resources.Register("Effects/exhaust", exhaust.gameObject);
+        var rider = Engine.NewAsset("Rider");
+        rider.AddComponent<BipedIK>();
+        rider.AddComponent<RiderController>().riderPelvis = Obj("pelvis", rider).transform;
+        Resources.Register("Driver/Rider", rider);
+    }
+
+    static Material Paint(string name, string shader) { return new Material { name = name, shader = Shader.Find(shader) }; }
+
+    /// <summary>A bike with the parts CarController drives: axles with wheel containers, body, steering, pivots, lights, exhaust.</summary>
+    static GameObject CarPrefab(string model)
+    {
+        var go = Engine.NewAsset(model);
+        var car = go.AddComponent<CarController>();
+        car.model = model;
+        car.bodyShader = Shader.Find("Car/Body");
+        car.bodyWithDecalShader = Shader.Find("Car/BodyDecal");
+        var body = Obj("body", go);
+        body.AddComponent<MeshRenderer>().sharedMaterials = new[] { Paint("body", "Car/Body"), Paint("color", "Car/Body"), Paint("tire", "Car/Tire") };
+        car.bodyTransform = body.transform;
+        car.steeringTransform = Obj("steering", body).transform;
+        Obj("rightHandIK", car.steeringTransform.gameObject);
+        Obj("leftHandIK", car.steeringTransform.gameObject);
+        foreach (var pivot in new[] { "spineIK", "lookIK", "rightFootIK", "leftFootIK", "pelvisPos" }) Obj(pivot, body);
+        car.interiorContainer = Obj("interior", body, false).transform;
+        car.exteriorContainer = Obj("exterior", body).transform;
+        car.shadowTransform = Obj("shadow", go).transform;
+        car.headlight = Obj("headlight", body);
+        car.stoplight = Obj("stoplight", body, false);
+        car.glows = Obj("glows", body, false);
+        car.mirrors = Obj("mirrors", body);
+        car.camPivot = Obj("camPivot", body).transform;
+        car.camPivot.localPosition = new Vector3(0f, 1.2f, 0.1f);
+        car.headPivot = Obj("headPivot", body).transform;
+        car.headPivot.localPosition = new Vector3(0f, 1.45f, 0f);
+        car.frontAxle = Obj("frontAxle", go).transform;
+        car.frontAxle.localPosition = new Vector3(0f, 0f, 0.7f);
+        car.rearAxle = Obj("rearAxle", go).transform;
+        car.rearAxle.localPosition = new Vector3(0f, 0f, -0.7f);
+        car.wheelContainers = new[] { Obj("wheel", car.frontAxle.gameObject).transform, Obj("wheel", car.rearAxle.gameObject).transform };
+        foreach (var wheel in car.wheelContainers) wheel.localPosition = new Vector3(0f, 0.323f, 0f);
+        car.muzzleContainers = new[] { Obj("muzzle", go).transform };
+        car.muzzleContainers[0].localPosition = new Vector3(0.15f, 0.4f, -0.9f);
+        car.enabled = false;
+        return go;
     }
 }

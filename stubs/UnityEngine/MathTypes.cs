@@ -94,6 +94,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public List<Keyframe> keys = new List<Keyframe>();
+        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys.AddRange(keys); }
 
         public float Evaluate(float time)
