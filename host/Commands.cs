@@ -142,11 +142,15 @@ static class Commands
         slider.value = float.Parse(rest.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Where the object at PATH stands in the world.</summary>
+    /// <summary>Where each object at PATH (same-named objects all) stands in the world.</summary>
     static void Where(string path)
     {
-        var t = Find(path).transform;
-        Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles);
+        var found = Engine.Roots().Select(r => r.transform).ToList();
+        var names = path.Split('/');
+        found = found.Where(t => t.name == names[0]).ToList();
+        foreach (var name in names.Skip(1)) found = found.SelectMany(t => t.Cast<Transform>().Where(c => c.name == name)).ToList();
+        if (found.Count == 0) throw new HostError("nothing at " + path);
+        foreach (var t in found) Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles + (t.gameObject.activeInHierarchy ? "" : " inactive"));
     }
 
     /// <summary>Each active Text that shows something, as PATH: text, in hierarchy order; a blank line ends it.</summary>

@@ -10,7 +10,9 @@ static partial class MainMenu
 {
     public static void Build()
     {
-        Countries(Obj("ApplicationController").AddComponent<ApplicationController>());
+        var app = Obj("ApplicationController").AddComponent<ApplicationController>();
+        Countries(app);
+        StorePacks(app);
         Obj("DataController").AddComponent<DataController>();
         Obj("MenuController").AddComponent<MenuController>();
         Racing();
@@ -23,8 +25,7 @@ static partial class MainMenu
         sound.menuMusic.loop = sound.miniGameMusic.loop = true;
         var canvas = Obj("Canvas");
         canvas.AddComponent<Canvas>();
-        TopMenu(canvas);
-        Fuel(canvas);
+        TopMenu(canvas).fuelManager = Fuel(canvas);
         Store(canvas);
         InventoryScreens(canvas);
         Wheel(canvas);
@@ -70,7 +71,7 @@ static partial class MainMenu
         };
     }
 
-    static void Popup(GameObject canvas)
+    internal static void Popup(GameObject canvas)
     {
         var go = Obj("Popup", canvas);
         var popup = go.AddComponent<PopupController>();

@@ -38,7 +38,7 @@ static partial class MainMenu
         return new RaceData {
             id = id, racingType = RacingType.GangRacing, raceMode = mode, weatherType = WeatherType.Day, difficulty = 0.3f + 0.1f * id,
             distance = distance, trafficRate = mode == RaceMode.NoTraffic ? 0f : 0.5f, trafficMobility = 0.3f, time = mode == RaceMode.Elimination ? 20f : 90f,
-            racers = new[] { RacerLabels.Player }.Concat(racers).ToArray(), prizeCard = CardTypes.ENGINE, prizeCoin = prizeCoin, prizeXP = prizeCoin / 2,
+            racers = racers, prizeCard = CardTypes.ENGINE, prizeCoin = prizeCoin, prizeXP = prizeCoin / 2,
         };
     }
 }

@@ -7,14 +7,14 @@ using static Kit;
 
 static partial class MainMenu
 {
-    static void Inventory()
+    internal static void Inventory()
     {
         var inventory = Obj("InventoryController").AddComponent<InventoryController>();
         inventory.caseIcons = Many(4, i => Art("case_" + (CaseTypes)i));
         inventory.cardIcons = Many(Enum.GetValues(typeof(CardTypes)).Length, i => Art("card_" + (CardTypes)i));
     }
 
-    static void TopMenu(GameObject canvas)
+    static TopMenuController TopMenu(GameObject canvas)
     {
         var go = Obj("TopMenu", canvas);
         var top = go.AddComponent<TopMenuController>();
@@ -32,9 +32,10 @@ static partial class MainMenu
         Btn(top.containerGO, "fuelButton", null, top.FuelButtonClicked);
         Btn(top.containerGO, "levelButton", null, top.LevelButtonClicked);
         Btn(top.containerGO, "vipButton", null, top.VipLevelButtonClicked);
+        return top;
     }
 
-    static void Fuel(GameObject canvas)
+    internal static FuelManager Fuel(GameObject canvas)
     {
         var go = Obj("Fuel", canvas);
         var fuel = go.AddComponent<FuelManager>();
@@ -50,7 +51,7 @@ static partial class MainMenu
         fuel.minusButton = Btn(fuel.container, "minus", "-", fuel.MinusButtonClicked);
         fuel.fullWithCoinButton = Btn(fuel.container, "fill", "FILL", fuel.FullWithCoin);
         Btn(fuel.container, "close", null, fuel.CloseButtonClicked);
-        GameObject.Find("Canvas/TopMenu").GetComponent<TopMenuController>().fuelManager = fuel;
+        return fuel;
     }
 
     /// <summary>A card as the store, inventory and case opening show it: Name, Type, Icon, Class and six Stars.</summary>
@@ -70,7 +71,7 @@ static partial class MainMenu
         return card;
     }
 
-    static void Store(GameObject canvas)
+    internal static void Store(GameObject canvas)
     {
         var go = Obj("Store", canvas, false);
         var store = go.AddComponent<ShopManager>();
@@ -105,7 +106,10 @@ static partial class MainMenu
         Btn(store.CaseInfo, "close", null, store.CloseCaseInfo);
         store.CardPrefab = CardPrefab("StoreCard", false, false);
         Btn(go, "close", null, store.Hide);
-        var app = GameObject.Find("ApplicationController").GetComponent<ApplicationController>();
+    }
+
+    static void StorePacks(ApplicationController app)
+    {
         app.storedata = new StoreData {
             goldPacks = new System.Collections.Generic.List<GoldPackData> {
                 new GoldPackData { sku = "gold_pack_small", golds = 100, price = "0.99" },

@@ -1,5 +1,5 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class CarPositionData { }
+/// <summary>
+/// A car's place on the road; CarController only declares fields of this type, so it holds nothing.
+/// </summary>
+public class CarPositionData {
+}

@@ -136,6 +136,17 @@ public class DataController : MonoBehaviour
 		set { ObscuredPrefs.SetInt("wins", value); }
 	}
 
+	/// <summary>
+	/// The best score on a level in a weather and lane type; 0 before the first game there.
+	/// </summary>
+	public int getHighScore(LevelType level, WeatherType weather, LaneType lane) {
+		return ObscuredPrefs.GetInt("highScore_" + level + "_" + weather + "_" + lane, 0);
+	}
+
+	public void setHighScore(LevelType level, WeatherType weather, LaneType lane, int score) {
+		ObscuredPrefs.SetInt("highScore_" + level + "_" + weather + "_" + lane, score);
+	}
+
 	public void addLoseRaceForRace(LevelType level, int raceId) {
 		ObscuredPrefs.SetInt("lostRaces_" + level + "_" + raceId, getLoseRaceCountForRace(level, raceId) + 1);
 	}

@@ -1,5 +1,13 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class WeatherData { public Transform skyLight; public bool isLightsOpen; public Material skyboxTexture; }
+/// <summary>
+/// The sky of one weather: the sky light that the camera carries along, whether it is on, and the
+/// skybox's texture (none hides the skybox).
+/// </summary>
+[System.Serializable]
+public class WeatherData {
+	public WeatherType type;
+	public Transform skyLight;
+	public bool isLightsOpen;
+	public Texture skyboxTexture;
+}
