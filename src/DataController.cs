@@ -80,6 +80,21 @@ public class DataController : MonoBehaviour
 		return (WeatherType)ObscuredPrefs.GetInt("selectedWeather_" + level, (int)WeatherType.Day);
 	}
 
+	public void setSelectedWeatherForLevel(LevelType level, WeatherType weather) {
+		ObscuredPrefs.SetInt("selectedWeather_" + level, (int)weather);
+	}
+
+	/// <summary>
+	/// Every level can be played by day; the other weathers are bought.
+	/// </summary>
+	public bool isWeatherUnlockedForLevel(LevelType level, WeatherType weather) {
+		return ObscuredPrefs.GetBool("weatherUnlocked_" + level + "_" + weather, weather == WeatherType.Day);
+	}
+
+	public void unlockWeatherForLevel(LevelType level, WeatherType weather) {
+		ObscuredPrefs.SetBool("weatherUnlocked_" + level + "_" + weather, true);
+	}
+
 	public bool customizableModeIsRacing {
 		get { return ObscuredPrefs.GetBool("customizableModeIsRacing", false); }
 		set { ObscuredPrefs.SetBool("customizableModeIsRacing", value); }
@@ -170,6 +185,11 @@ public class DataController : MonoBehaviour
 		set { ObscuredPrefs.SetBool("adFree", value); }
 	}
 
+	public string playerCountry {
+		get { return ObscuredPrefs.GetString("playerCountry", string.Empty); }
+		set { ObscuredPrefs.SetString("playerCountry", value); }
+	}
+
 	public string playerName {
 		get { return ObscuredPrefs.GetString("playerName", string.Empty); }
 		set { ObscuredPrefs.SetString("playerName", value); }
@@ -220,6 +240,13 @@ public class DataController : MonoBehaviour
 				vipLevelChanged();
 			}
 		}
+	}
+
+	/// <summary>
+	/// The customizable mode needs VIP level 5.
+	/// </summary>
+	public bool customizableModeLocked {
+		get { return playerVipLevel < 5; }
 	}
 
 	public int vipPoint {

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// The player's cases and cards, saved in ObscuredPrefs after every change, with the icons the
-/// inventory screens show. caseIcons is indexed by CaseTypes and cardIcons by CardTypes.
+/// inventory screens show. caseIcons and caseSmallIcons are indexed by CaseTypes, cardIcons by CardTypes.
 /// </summary>
 public class InventoryController : MonoBehaviour
 {
@@ -15,6 +15,7 @@ public class InventoryController : MonoBehaviour
 	public static int[] cardCountForCase = { 2, 3, 4, 5 };
 
 	public Sprite[] caseIcons;
+	public Sprite[] caseSmallIcons;
 	public Sprite[] cardIcons;
 
 	[HideInInspector] public List<Case> cases;

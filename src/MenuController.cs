@@ -21,4 +21,9 @@ public class MenuController : MonoBehaviour
 	public void GoToBack() {
 		menuState = previousMenuState;
 	}
+
+	public void DisplayScreen(MenuState state, bool consumeEnergy, StoreTypes storeType) {}
+	public void ShowroomButtonClicked() {}
+	public void GarageButtonClicked() {}
+	public void ShowLoadingScreen() {}
 }

@@ -54,7 +54,7 @@ public class ProfileEditorController : MonoBehaviour {
 		countrySelectBox.close();
 		// if profile is completed and it was displayed from tutorial, first scenario trainer will be displayed
 		if (DataController.instance.shouldDisplayTrainerForScenario){
-			TrainerController.display(TrainingTypes.Scenario, time: 60, fromProfileEnd: true);
+			TrainerController.display(TrainingTypes.Scenario);
 		}	
 	}
 	public void buttonOkClicked() {

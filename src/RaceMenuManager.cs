@@ -451,7 +451,7 @@ public class RaceMenuManager : MonoBehaviour {
         AllCarsController.currentMyCarData.useFuel(RacingController.instance.currentGang.fuelPerRace);
         
         MenuController.instance.ShowLoadingScreen();
-        MenuSoundController.stopMainMenuMusic();
+        MenuSoundController.stopMenuMusic();
         SceneManager.LoadScene("village_day");
     }
 

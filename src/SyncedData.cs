@@ -13,6 +13,8 @@ public class SyncedData
 	public List<string> skus;
 	public List<ExitApp> exitApps;
 	public string countryCode;
+	public List<Promotion> promotions;
+	public bool multiplayerEnabled;
 
 	public delegate void syncedDataDelegate();
 	public static event syncedDataDelegate settingsReady;

@@ -40,4 +40,21 @@ public static class Utilities
 	public static int currentTimestamp {
 		get { return (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds; }
 	}
+
+	/// <summary>
+	/// A copy of the prefab as the parent's last child, keeping the prefab's local layout.
+	/// </summary>
+	public static GameObject AddChild(GameObject parent, GameObject prefab) {
+		GameObject child = UnityEngine.Object.Instantiate(prefab, parent.transform, false);
+		return child;
+	}
+
+	/// <summary>
+	/// Destroys every child of the parent; they are gone at the end of the frame.
+	/// </summary>
+	public static void ClearChilds(GameObject parent) {
+		foreach (Transform child in parent.transform) {
+			UnityEngine.Object.Destroy(child.gameObject);
+		}
+	}
 }

@@ -52,10 +52,20 @@ namespace I2.Loc
             return rows;
         }
 
+        public delegate void OnLocalizeCallback();
+        public static event OnLocalizeCallback OnLocalizeEvent;
+
+        /// <summary>A change of language raises OnLocalizeEvent, so shown texts can be localized again.</summary>
         public static string CurrentLanguage
         {
             get { Load(); return current; }
-            set { Load(); if (languages.Contains(value)) current = value; }
+            set
+            {
+                Load();
+                if (!languages.Contains(value)) return;
+                current = value;
+                if (OnLocalizeEvent != null) OnLocalizeEvent();
+            }
         }
 
         public static List<string> GetAllLanguages(bool SkipDisabled = true)

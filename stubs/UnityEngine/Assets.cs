@@ -68,6 +68,23 @@ namespace UnityEngine
         }
     }
 
+    public enum RenderTextureFormat { ARGB32 }
+
+    /// <summary>A render target; cameras render nothing into it, so its pixels stay blank.</summary>
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+        public int antiAliasing = 1;
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
+        public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth, format); }
+        public static void ReleaseTemporary(RenderTexture temp) { }
+    }
+
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
+    }
+
     public class Sprite : Object
     {
         public Texture2D texture = new Texture2D();

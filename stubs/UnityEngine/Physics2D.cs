@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics, the one part that the game needs: each FixedUpdate, a BoxCollider2D
+// Stand-in for Unity's physics. Of the 2D physics, the one part that the game needs: each FixedUpdate, a BoxCollider2D
 // that starts to overlap another (boxes in world space, scaled) sends OnTriggerEnter2D to both objects.
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -6,6 +6,11 @@ using UnityEngine.StandIn;
 namespace UnityEngine
 {
     public class Collider2D : Behaviour { }
+
+    /// <summary>The 3D physics parts that the scripts only remove from a showroom model.</summary>
+    public class BoxCollider : Component { }
+
+    public class Rigidbody : Component { }
 
     public class BoxCollider2D : Collider2D
     {

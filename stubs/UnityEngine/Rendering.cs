@@ -84,6 +84,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        public RenderTexture targetTexture;
+        public void Render() { }
         public bool orthographic;
         public float orthographicSize = 360f;
         public int pixelWidth { get { return Screen.width; } }

@@ -95,4 +95,28 @@ namespace UnityEngine.UI
     {
         public float preferredWidth, preferredHeight;
     }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+    }
+
+    /// <summary>Setting the text raises onValueChanged, as typing does.</summary>
+    public class InputField : Selectable
+    {
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        string textField = "";
+
+        public string text
+        {
+            get { return textField; }
+            set
+            {
+                if (value == textField) return;
+                textField = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
 }

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GarageCameraController : MonoBehaviour {
+	public void SetCameraType(CameraType type) {}
+}

@@ -1,0 +1,5 @@
+public enum ShowroomState
+{
+	CarSelect,
+	ViewMode
+}
