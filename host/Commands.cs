@@ -28,6 +28,7 @@ static class Commands
                 case "toggle": Toggle(rest); break;
                 case "slide": Slide(rest); break;
                 case "key": Key(rest); break;
+                case "text": Text(rest); break;
                 case "show": Show(); break;
                 case "where": Where(rest); break;
                 default: Engine.Log("error: unknown command " + verb); break;
@@ -132,6 +133,14 @@ static class Commands
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length != 2 || (words[1] != "down" && words[1] != "up")) throw new HostError("key KEYCODE down|up");
         Keyboard.Set((KeyCode)Enum.Parse(typeof(KeyCode), words[0], true), words[1] == "down");
+    }
+
+    static void Text(string rest)
+    {
+        int space = rest.IndexOf(' ');
+        string path = space < 0 ? rest : rest.Substring(0, space);
+        var field = FindActive(path).GetComponent<InputField>() ?? throw new HostError("no InputField at " + path);
+        field.text = space < 0 ? "" : rest.Substring(space + 1);
     }
 
     static void Slide(string rest)

@@ -25,6 +25,8 @@ static partial class MainMenu
         sound.menuMusic.loop = sound.miniGameMusic.loop = true;
         var canvas = Obj("Canvas");
         canvas.AddComponent<Canvas>();
+        Home(canvas);
+        Map(canvas);
         TopMenu(canvas).fuelManager = Fuel(canvas);
         Store(canvas);
         InventoryScreens(canvas);

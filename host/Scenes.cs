@@ -8,5 +8,6 @@ static class Scenes
         Engine.RegisterScene("mainmenu", MainMenu.Build);
         Engine.RegisterScene("game", GameScene.Build);
         Engine.RegisterScene("village_day", GameScene.Build);
+        Engine.RegisterScene("showroom", Showroom.Build);
     }
 }

@@ -1,0 +1,10 @@
+// Scene "showroom".
+using UnityEngine;
+using static Kit;
+
+static class Showroom
+{
+    public static void Build()
+    {
+    }
+}
