@@ -1,5 +1,6 @@
 // The typed commands: what a player's taps and keys, and a scene's wired buttons, would do.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -86,16 +87,28 @@ static class Commands
         return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// <summary>An object by its path of names from the scene root, joined by "/".</summary>
+    /// <summary>
+    /// The objects at a path of names from the scene root, joined by "/"; "name#2" is the second of the
+    /// same-named objects there.
+    /// </summary>
+    static List<Transform> FindAll(string path)
+    {
+        var found = Engine.Roots().Select(r => r.transform).ToList();
+        bool first = true;
+        foreach (var part in path.Split('/'))
+        {
+            var name = part.Split('#')[0];
+            var candidates = first ? found : found.SelectMany(t => t.Cast<Transform>());
+            first = false;
+            found = candidates.Where(t => t.name == name).ToList();
+            if (part.Contains('#')) found = found.Skip(int.Parse(part.Split('#')[1]) - 1).Take(1).ToList();
+        }
+        return found;
+    }
+
     static GameObject Find(string path)
     {
-        string rootName = path.Split('/')[0];
-        foreach (var root in Engine.Roots().Where(r => r.name == rootName))
-        {
-            var t = path == rootName ? root.transform : root.transform.Find(path.Substring(rootName.Length + 1));
-            if (t != null) return t.gameObject;
-        }
-        throw new HostError("nothing at " + path);
+        return FindAll(path).FirstOrDefault()?.gameObject ?? throw new HostError("nothing at " + path);
     }
 
     static GameObject FindActive(string path)
@@ -154,10 +167,7 @@ static class Commands
     /// <summary>Where each object at PATH (same-named objects all) stands in the world.</summary>
     static void Where(string path)
     {
-        var found = Engine.Roots().Select(r => r.transform).ToList();
-        var names = path.Split('/');
-        found = found.Where(t => t.name == names[0]).ToList();
-        foreach (var name in names.Skip(1)) found = found.SelectMany(t => t.Cast<Transform>().Where(c => c.name == name)).ToList();
+        var found = FindAll(path);
         if (found.Count == 0) throw new HostError("nothing at " + path);
         foreach (var t in found) Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles + (t.gameObject.activeInHierarchy ? "" : " inactive"));
     }

@@ -159,21 +159,10 @@ static partial class GameScene
         life.skipIcon = Obj("skipIcon", panel);
         Btn(panel, "continue", "CONTINUE", life.buttonContinueClicked);
         Btn(panel, "cancel", "NO THANKS", life.buttonCancelClicked);
-        var clips = go.AddComponent<ExtraLifeClips>();
-        clips.animator = life.animator;
-        clips.panel = panel;
-    }
-
-    /// <summary>
-    /// What the dialog's two animation clips do, which the Animator stand-in does not play:
-    /// "extraLifeAppear" brings the panel in, "extraLifeDisappear" takes it away.
-    /// </summary>
-    class ExtraLifeClips : MonoBehaviour
-    {
-        public Animator animator;
-        public GameObject panel;
-
-        void LateUpdate() { panel.SetActive(animator.currentState == "extraLifeAppear"); }
+        var clip = go.AddComponent<AnimatorClip>();
+        clip.animator = life.animator;
+        clip.state = "extraLifeAppear";
+        clip.target = panel;
     }
 
     static void Racing(GameObject canvas, InputController input, FuelManager fuel)

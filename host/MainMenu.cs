@@ -32,7 +32,8 @@ static partial class MainMenu
         InventoryScreens(canvas);
         Wheel(canvas);
         Profile(canvas);
-        CountryBox(Obj("container", Obj("ProfileEditor", canvas)));
+        ProfileEditor(canvas);
+        Promotion(canvas);
         PlayCenter(canvas);
         Trainer(canvas);
         Popup(canvas);

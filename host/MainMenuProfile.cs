@@ -99,6 +99,42 @@ static partial class MainMenu
         trainer.maskMaterial = new Material { name = "trainerMask" };
     }
 
+    static void ProfileEditor(GameObject canvas)
+    {
+        var go = Obj("ProfileEditor", canvas);
+        var editor = go.AddComponent<ProfileEditorController>();
+        editor.container = Obj("container", go, false);
+        editor.nameInput = Obj("name", editor.container).AddComponent<InputField>();
+        editor.nameInput.textComponent = Label(editor.nameInput.gameObject, "text");
+        editor.nameInput.onValueChanged.AddListener(editor.nameChanged);
+        editor.countrySelectBox = CountryBox(editor.container);
+        editor.countrySelectBox.eventListener = new CountrySelectBox.CountrySelectBoxEvent();
+        editor.countrySelectBox.eventListener.AddListener(editor.countryChanged);
+        Btn(editor.container, "ok", "OK", editor.buttonOkClicked);
+        Btn(editor.container, "cancel", "CANCEL", editor.buttonCancelClicked);
+    }
+
+    static void Promotion(GameObject canvas)
+    {
+        var go = Obj("Promotion", canvas);
+        var promotion = go.AddComponent<PromotionController>();
+        promotion.enabled = false;
+        promotion.container = Obj("container", go, false);
+        promotion.box = Obj("box", promotion.container).AddComponent<RectTransform>();
+        promotion.image = Obj("image", promotion.box.gameObject).AddComponent<RawImage>();
+        promotion.oldPriceLabel = Label(promotion.box.gameObject, "oldPrice");
+        promotion.priceLabel = Label(promotion.box.gameObject, "price");
+        promotion.timeLeftLabel = Label(promotion.box.gameObject, "timeLeft");
+        promotion.bottomGO = Obj("bottom", promotion.box.gameObject);
+        Btn(promotion.box.gameObject, "buy", "BUY", promotion.buttonBuyClicked);
+        Btn(promotion.box.gameObject, "close", null, promotion.hide);
+        promotion.popupAnimation = go.AddComponent<Animator>();
+        var clip = go.AddComponent<AnimatorClip>();
+        clip.animator = promotion.popupAnimation;
+        clip.state = "popupOpen";
+        clip.target = promotion.container;
+    }
+
     /// <summary>The profile editor's dropdown of countries, with its hidden list and option template.</summary>
     static CountrySelectBox CountryBox(GameObject parent)
     {

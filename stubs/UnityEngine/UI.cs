@@ -101,11 +101,12 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition, verticalNormalizedPosition;
     }
 
-    /// <summary>Setting the text raises onValueChanged, as typing does.</summary>
+    /// <summary>Its textComponent shows the text; setting the text raises onValueChanged, as typing does.</summary>
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public Text textComponent;
         string textField = "";
 
         public string text
@@ -115,6 +116,7 @@ namespace UnityEngine.UI
             {
                 if (value == textField) return;
                 textField = value;
+                if (textComponent != null) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }

@@ -78,14 +78,16 @@ public class ProfileTests
     }
 
     [Fact]
-    public void CountryDropdownListsAndSelects()
+    public void CountryDropdownListsAndSelectsRaisingItsEvent()
     {
         using var game = new HostRun();
-        var screens = game.Screens("click Canvas/ProfileEditor/container/country", "show", "click Canvas/list/mask/contents/item(Clone)", "show");
+        var screens = game.Screens("wait 0.1", "call ProfileEditorController display", "click Canvas/ProfileEditor/container/country", "show",
+            "click Canvas/list/mask/contents/item(Clone)#2", "show", "call ProfileEditorController buttonOkClicked");
         foreach (var country in new[] { "Türkiye", "Germany", "United Kingdom", "United States" })
             Assert.Contains("Canvas/list/mask/contents/item(Clone)/label: " + country, screens[0]);
-        Assert.Contains("Canvas/ProfileEditor/container/country/label: Türkiye", screens[1]);
+        Assert.Contains("Canvas/ProfileEditor/container/country/label: Germany", screens[1]);
         Assert.DoesNotContain("Canvas/list/", screens[1]);
+        Assert.Equal("DE", (string)game.Saved["playerCountry"]);
     }
 
     [Fact]
