@@ -1,5 +1,5 @@
-// Scene "mainmenu", continued: the racing data that RacingController keeps for the whole run (two gangs with
-// their races and bosses, the daily races, the racers).
+// Scene "mainmenu", continued: the racing data that RacingController keeps for the whole run (a gang a
+// region with its races and boss, the daily races, the racers).
 using System.Linq;
 using UnityEngine;
 using static Kit;
@@ -25,6 +25,12 @@ static partial class MainMenu
                 Race(0, RaceMode.NoCrash, 2000, 1500, RacerLabels.Racer4),
                 Race(1, RaceMode.Nitro, 1500, 1800),
                 Race(2, RaceMode.Boss, 3000, 3000, RacerLabels.Racer5, RacerLabels.Racer6),
+            } },
+            new Gangs { name = "Ice Breakers", boss = RacerLabels.Racer4, levelType = LevelType.Winter, levelLock = 5, fuelPerRace = 1, prizeCase = CaseTypes.GOLD, races = new[] {
+                Race(0, RaceMode.Normal, 2500, 2000, RacerLabels.Racer1, RacerLabels.Racer5), Race(1, RaceMode.Boss, 3000, 4000, RacerLabels.Racer4),
+            } },
+            new Gangs { name = "City Kings", boss = RacerLabels.Racer5, levelType = LevelType.City, levelLock = 8, fuelPerRace = 1, prizeCase = CaseTypes.GOLD, races = new[] {
+                Race(0, RaceMode.NoCrash, 3000, 3000, RacerLabels.Racer2, RacerLabels.Racer6), Race(1, RaceMode.Boss, 3500, 6000, RacerLabels.Racer5),
             } },
         };
         racing.dailyRaces = Enumerable.Range(0, 6).Select(i => new Weekdays {

@@ -35,4 +35,46 @@ public class MenuTests
         Assert.DoesNotContain("Canvas/Promotion", screens[2]);
         Assert.False(game.Saved.ContainsKey("golds"));
     }
+
+    [Fact]
+    public void MapSwitchesRegionsBuysWeathersAndStartsTheChosenGame()
+    {
+        using var game = new HostRun();
+        var screens = game.Screens("wait 0.1", "call MapController display false", "toggle Canvas/Map/container/regions/Desert on",
+            "where Canvas/Map/container/scroll/map/Desert", "where Canvas/Map/container/scroll/map/Forest", "show",
+            "toggle Canvas/Map/container/regions/Winter on", "toggle Canvas/Map/container/modes/Police on", "toggle Canvas/Map/container/weathers/Night on",
+            "click Canvas/Map/container/weathers/buy", "show", "click Canvas/Popup/container/buttons/button2", "show");
+        Assert.Equal(1f, RaceTests.Where(screens[0], "Canvas/Map/container/scroll/map/Desert")[0][6]);
+        Assert.Equal(0f, RaceTests.Where(screens[0], "Canvas/Map/container/scroll/map/Forest")[0][6]);
+        Assert.Contains("Canvas/Map/container/title: DESERT", screens[0]);
+        Assert.Contains("Canvas/Map/container/weathers/Night/score: 3,000", screens[1]);
+        Assert.Contains("Canvas/Popup/container/title: WARNING", screens[1]);
+        Assert.Contains("Canvas/Store/GoldPackages/title: GOLD", screens[2]);
+        Assert.Equal(2, (int)game.Saved["selectedGameType"]);
+
+        game.Save("coins", 5000);
+        screens = game.Screens("wait 0.1", "call MapController display false", "toggle Canvas/Map/container/regions/Winter on",
+            "toggle Canvas/Map/container/modes/Police on", "toggle Canvas/Map/container/weathers/Night on", "click Canvas/Map/container/weathers/buy",
+            "click Canvas/Map/container/weathers/play", "wait 3", "where Rain(Clone)", "where Canvas/Police/container");
+        Assert.Equal(2000, (int)game.Saved["coins"]);
+        Assert.Equal(1, (int)game.Saved["weatherUnlocked_Winter_Night"]);
+        Assert.Equal(2, (int)game.Saved["selectedWeather_Winter"]);
+        Assert.Single(RaceTests.Where(screens[0], "Rain(Clone)"));
+        Assert.Equal(1f, RaceTests.Where(screens[0], "Canvas/Police/container")[0][6]);
+    }
+
+    [Fact]
+    public void CustomizableModeStartsTheGameWithItsSettings()
+    {
+        using var game = new HostRun();
+        var screens = game.Screens("wait 0.1", "call MapController display false", "toggle Canvas/Map/container/modes/Customizable on", "show",
+            "click Canvas/Map/container/customizable/try", "toggle Canvas/Customize/container/racing on", "toggle Canvas/Customize/container/rain on",
+            "slide Canvas/Customize/container/police 0.4", "click Canvas/Customize/container/start", "wait 3", "where Rain(Clone)", "show");
+        Assert.Contains("Canvas/Map/container/customizable/vipLock: Requires VIP level 5", screens[0]);
+        Assert.Single(RaceTests.Where(screens[1], "Rain(Clone)"));
+        Assert.Contains("Canvas/Racing/hud/position/value: 3/3", screens[1]);
+        Assert.Equal(1, (int)game.Saved["customizableModeIsRacing"]);
+        Assert.Equal(0.4, (double)game.Saved["customizableModePoliceRate"], 3);
+        Assert.Equal("rain", (string)game.Saved["customizableModeWeatherMode"]);
+    }
 }
