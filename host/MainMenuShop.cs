@@ -11,6 +11,7 @@ static partial class MainMenu
     {
         var inventory = Obj("InventoryController").AddComponent<InventoryController>();
         inventory.caseIcons = Many(4, i => Art("case_" + (CaseTypes)i));
+        inventory.caseSmallIcons = Many(4, i => Art("case_small_" + (CaseTypes)i));
         inventory.cardIcons = Many(Enum.GetValues(typeof(CardTypes)).Length, i => Art("card_" + (CardTypes)i));
     }
 
@@ -27,7 +28,7 @@ static partial class MainMenu
         top.levelLabel = Label(top.containerGO, "level");
         top.levelBar = Picture(top.containerGO, "levelBar");
         top.vipLevelLabel = Label(top.containerGO, "vipLevel");
-        top.backButtonGO = Btn(top.containerGO, "back", null, null, false).gameObject;
+        top.backButtonGO = Btn(top.containerGO, "back", null, () => MenuController.instance.GoToBack(), false).gameObject;
         top.profileButton = Btn(top.containerGO, "profile").GetComponent<RectTransform>();
         Btn(top.containerGO, "fuelButton", null, top.FuelButtonClicked);
         Btn(top.containerGO, "levelButton", null, top.LevelButtonClicked);

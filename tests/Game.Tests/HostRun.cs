@@ -26,13 +26,23 @@ public sealed class HostRun : IDisposable
         };
         start.Environment["PREFS"] = Prefs;
         using var process = Process.Start(start);
-        var output = process.StandardOutput.ReadToEndAsync();
+        var output = new System.Text.StringBuilder();
+        int screensShown = 0, showsSent = 0;
+        process.OutputDataReceived += (_, e) => { lock (output) { if (e.Data == "") screensShown++; if (e.Data != null) output.Append(e.Data + "\n"); } };
+        process.BeginOutputReadLine();
         var errors = process.StandardError.ReadToEndAsync();
         try
         {
             foreach (var command in commands)
             {
-                if (command.StartsWith("sleep ")) { Thread.Sleep(TimeSpan.FromSeconds(double.Parse(command.Substring(6)))); continue; }
+                if (command.StartsWith("sleep "))
+                {
+                    // The host first catches up with the screens asked for, so the pause falls after them.
+                    while (Volatile.Read(ref screensShown) < showsSent && !process.HasExited) Thread.Sleep(10);
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(command.Substring(6))));
+                    continue;
+                }
+                if (command == "show") showsSent++;
                 process.StandardInput.WriteLine(command);
                 process.StandardInput.Flush();
             }
@@ -40,9 +50,10 @@ public sealed class HostRun : IDisposable
         }
         catch (IOException) { }
         if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("host did not end"); }
+        process.WaitForExit();
         Assert.Equal("", errors.Result);
-        Assert.DoesNotContain("exception:", output.Result);
-        return output.Result;
+        Assert.DoesNotContain("exception:", output.ToString());
+        return output.ToString();
     }
 
     /// <summary>What each "show" printed, in order (the lines printed before it come with it).</summary>

@@ -77,4 +77,22 @@ public class MenuTests
         Assert.Equal(0.4, (double)game.Saved["customizableModePoliceRate"], 3);
         Assert.Equal("rain", (string)game.Saved["customizableModeWeatherMode"]);
     }
+
+    [Fact]
+    public void HomeHubOpensTheScreensAndBackReturns()
+    {
+        using var game = new HostRun();
+        float Active(string output, string path) => RaceTests.Where(output, path).Last()[6];
+        var output = game.Run("wait 0.1", "click Canvas/Home/gangs", "where Canvas/RaceMenu/gangs", "where Canvas/Home", "click Canvas/TopMenu/container/back",
+            "where Canvas/RaceMenu", "click Canvas/Home/map", "where Canvas/Map/container", "click Canvas/Map/container/back", "where Canvas/Map/container",
+            "click Canvas/Home/garage", "where Canvas/Inventory", "click Canvas/TopMenu/container/back", "where Canvas/Inventory", "where Canvas/Home",
+            "click Canvas/Home/showroom", "where Canvas/Home");
+        var home = RaceTests.Where(output, "Canvas/Home");
+        Assert.Equal(new[] { 0f, 1f }, home.Select(p => p[6]));
+        Assert.Equal(1f, RaceTests.Where(output, "Canvas/RaceMenu/gangs")[0][6]);
+        Assert.Equal(0f, Active(output, "Canvas/RaceMenu"));
+        Assert.Equal(new[] { 1f, 0f }, RaceTests.Where(output, "Canvas/Map/container").Select(p => p[6]));
+        Assert.Equal(new[] { 1f, 0f }, RaceTests.Where(output, "Canvas/Inventory").Select(p => p[6]));
+        Assert.EndsWith("error: nothing at Canvas/Home\n", output);
+    }
 }

@@ -236,8 +236,8 @@ namespace UnityEngine.StandIn
                         try { item.Value(); } catch (Exception e) { LogException(e); }
                     }
                 CallAll("LateUpdate");
-                RunCoroutines(true);
                 FlushDestroy();
+                RunCoroutines(true);
                 if (pendingScene != null) LoadNow(pendingScene);
             }
             finally { inFrame = false; }
