@@ -61,8 +61,18 @@ static class Commands
             int at = rest.IndexOf(words[1] + " ", StringComparison.Ordinal) + words[1].Length + 1;
             args = new[] { rest.Substring(at).Trim() };
         }
-        else method = candidates.FirstOrDefault(m => args.Length <= m.GetParameters().Length && args.Length >= m.GetParameters().Count(p => !p.IsOptional))
-            ?? throw new HostError(words[0] + "." + words[1] + " takes other arguments");
+        object[] values = null;
+        // Among overloads, the first whose parameters the arguments convert to.
+        foreach (var m in method != null ? new List<MethodInfo> { method } : candidates)
+        {
+            var ps = m.GetParameters();
+            if (args.Length > ps.Length || args.Length < ps.Count(p => !p.IsOptional)) continue;
+            try { values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray(); }
+            catch (Exception e) when (e is HostError || e is InvalidCastException || e is FormatException || e is ArgumentException) { continue; }
+            method = m;
+            break;
+        }
+        if (values == null) throw new HostError(words[0] + "." + words[1] + " takes other arguments");
         object target = null;
         if (!method.IsStatic)
         {
@@ -70,10 +80,11 @@ static class Commands
                 ?? Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(c => type.IsInstanceOfType(c))
                 ?? throw new HostError("no " + words[0] + " in the scene");
         }
-        var ps = method.GetParameters();
-        var values = new object[ps.Length];
-        for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
-        try { method.Invoke(target, values); }
+        try
+        {
+            var result = method.Invoke(target, values);
+            if (method.ReturnType != typeof(void) && !(result is System.Collections.IEnumerator)) Engine.Log("= " + (result ?? "null"));
+        }
         catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
     }
 

@@ -1,6 +1,6 @@
 // Scene "game" (RaceMenuManager loads it as "village_day"): the race. The traffic, the level with its sound
 // and weather, and the in-game UI are built in GameTraffic.cs, GameLevel.cs and GameUI.cs; here the game's
-// director, the camera, the scenery and the prefabs of the player's cars with their parts.
+// director, the camera, the scenery and the effects' prefabs (the bikes' are in CarPrefabs.cs).
 using System.IO;
 using RootMotion.FinalIK;
 using UnityEngine;
@@ -77,16 +77,7 @@ static partial class GameScene
 
     static void Prefabs()
     {
-        foreach (var model in new[] { "scooter_50", "enduro_250", "sport_600" }) Resources.Register("Cars/" + model, CarPrefab(model));
-        foreach (var folder in new[] { "street", "offroad" })
-        {
-            var tire = Engine.NewAsset("model");
-            var orbit = Obj("orbit", tire);
-            Obj("rim", orbit).AddComponent<MeshRenderer>();
-            Obj("blur", orbit).AddComponent<MeshRenderer>();
-            Resources.Register("Tires/" + folder + "/model", tire);
-        }
-        Resources.Register("Decals/flames/decal", new Texture2D(256, 256) { name = "decal" });
+        CarPrefabs.Register();
         foreach (var path in new[] { "Effects/muzzle", "Particles/crashParticle", "Particles/Sparkles" })
             Resources.Register(path, Engine.NewAsset(Path.GetFileName(path)).AddComponent<ParticleSystem>().gameObject);
         var exhaust = Engine.NewAsset("exhaust").AddComponent<ExhaustController>();
@@ -96,45 +87,5 @@ static partial class GameScene
         rider.AddComponent<BipedIK>();
         rider.AddComponent<RiderController>().riderPelvis = Obj("pelvis", rider).transform;
         Resources.Register("Driver/Rider", rider);
-    }
-
-    static Material Paint(string name, string shader) { return new Material { name = name, shader = Shader.Find(shader) }; }
-
-    /// <summary>A bike with the parts CarController drives: axles with wheel containers, body, steering, pivots, lights, exhaust.</summary>
-    static GameObject CarPrefab(string model)
-    {
-        var go = Engine.NewAsset(model);
-        var car = go.AddComponent<CarController>();
-        car.model = model;
-        car.bodyShader = Shader.Find("Car/Body");
-        car.bodyWithDecalShader = Shader.Find("Car/BodyDecal");
-        var body = Obj("body", go);
-        body.AddComponent<MeshRenderer>().sharedMaterials = new[] { Paint("body", "Car/Body"), Paint("color", "Car/Body"), Paint("tire", "Car/Tire") };
-        car.bodyTransform = body.transform;
-        car.steeringTransform = Obj("steering", body).transform;
-        Obj("rightHandIK", car.steeringTransform.gameObject);
-        Obj("leftHandIK", car.steeringTransform.gameObject);
-        foreach (var pivot in new[] { "spineIK", "lookIK", "rightFootIK", "leftFootIK", "pelvisPos" }) Obj(pivot, body);
-        car.interiorContainer = Obj("interior", body, false).transform;
-        car.exteriorContainer = Obj("exterior", body).transform;
-        car.shadowTransform = Obj("shadow", go).transform;
-        car.headlight = Obj("headlight", body);
-        car.stoplight = Obj("stoplight", body, false);
-        car.glows = Obj("glows", body, false);
-        car.mirrors = Obj("mirrors", body);
-        car.camPivot = Obj("camPivot", body).transform;
-        car.camPivot.localPosition = new Vector3(0f, 1.2f, 0.1f);
-        car.headPivot = Obj("headPivot", body).transform;
-        car.headPivot.localPosition = new Vector3(0f, 1.45f, 0f);
-        car.frontAxle = Obj("frontAxle", go).transform;
-        car.frontAxle.localPosition = new Vector3(0f, 0f, 0.7f);
-        car.rearAxle = Obj("rearAxle", go).transform;
-        car.rearAxle.localPosition = new Vector3(0f, 0f, -0.7f);
-        car.wheelContainers = new[] { Obj("wheel", car.frontAxle.gameObject).transform, Obj("wheel", car.rearAxle.gameObject).transform };
-        foreach (var wheel in car.wheelContainers) wheel.localPosition = new Vector3(0f, 0.323f, 0f);
-        car.muzzleContainers = new[] { Obj("muzzle", go).transform };
-        car.muzzleContainers[0].localPosition = new Vector3(0.15f, 0.4f, -0.9f);
-        car.enabled = false;
-        return go;
     }
 }

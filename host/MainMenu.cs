@@ -17,6 +17,7 @@ static partial class MainMenu
         Obj("MenuController").AddComponent<MenuController>();
         Racing();
         Catalogue();
+        CarPrefabs.Renderer();
         Inventory();
         var sound = Obj("MenuSoundController").AddComponent<MenuSoundController>();
         sound.uiSounds = Many(Enum.GetValues(typeof(AudioType)).Length, i => new AudioClip { name = ((AudioType)i).ToString() });

@@ -9,5 +9,6 @@ static class Scenes
         Engine.RegisterScene("game", GameScene.Build);
         Engine.RegisterScene("village_day", GameScene.Build);
         Engine.RegisterScene("showroom", Showroom.Build);
+        Engine.RegisterScene("tirestudio", TireStudioScene.Build);
     }
 }

@@ -282,6 +282,7 @@ public class ShowRoomManager : MonoBehaviour
 	public void BuyButtonClicked(){}
 	public void GetButtonClicked()
 	{
+		if(InventoryController.instance.GetDrawsForCar(currentCarData.group, currentCarData.draws) >= currentCarData.draws){
 		InventoryController.instance.RemoveDrawsForCar(currentCarData.group, currentCarData.draws, currentCarData.draws);
 		
 		AllCarsController.instance.AddToMyCars(currentCarData.model, currentCarData.name);
@@ -290,6 +291,7 @@ public class ShowRoomManager : MonoBehaviour
 		DrawCount.text = "Mevcut Çizim : " + InventoryController.instance.GetDrawsForCar(currentCarData.group, currentCarData.draws).ToString();
 		
 		Debug.Log("Araç Alındı !!");
+		}else
 		Debug.Log("Çizim Yetersiz !!");
 	}
 	/// <summary>

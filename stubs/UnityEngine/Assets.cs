@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         public virtual int width { get; protected set; } = 8;
         public virtual int height { get; protected set; } = 8;
+        public override string ToString() { return name + " " + width + "x" + height; }
     }
 
     public enum TextureFormat { RGB24, ARGB32 }

@@ -95,4 +95,79 @@ public class MenuTests
         Assert.Equal(new[] { 1f, 0f }, RaceTests.Where(output, "Canvas/Inventory").Select(p => p[6]));
         Assert.EndsWith("error: nothing at Canvas/Home\n", output);
     }
+
+    [Fact]
+    public void RaceMenuListsGangsRacesAndCarsAndStartsARaceWithItsFuel()
+    {
+        using var game = new HostRun();
+        game.Save("Racer3_currentRace", 2);
+        var screens = game.Screens("wait 0.1", "click Canvas/Home/gangs", "show", "click Canvas/RaceMenu/gangs/scroll/list/GangItem(Clone)",
+            "where Canvas/RaceMenu/gangRaces/scroll/map/races/RaceItem(Clone)", "where Canvas/RaceMenu/gangRaces/scroll/map/ring",
+            "click Canvas/RaceMenu/gangRaces/scroll/map/races/RaceItem(Clone)", "wait 0.1", "show",
+            "click Canvas/RaceMenu/gangRaces/scroll/map/races/BossItem(Clone)", "wait 0.1", "show",
+            "click Canvas/RaceMenu/gangRaces/scroll/map/races/RaceItem(Clone)#3", "wait 0.1", "show",
+            "click Canvas/RaceMenu/raceInfo/race", "wait 0.5", "show");
+        Assert.Contains("GangItem(Clone)/gang: Forest Riders", screens[0]);
+        Assert.Contains("GangItem(Clone)/title: Rider 3", screens[0]);
+        Assert.Contains("GangItem(Clone)/progress: 2/4", screens[0]);
+        var races = RaceTests.Where(screens[1], "Canvas/RaceMenu/gangRaces/scroll/map/races/RaceItem(Clone)");
+        Assert.Equal(3, races.Count);
+        Assert.Equal(races[2][0], RaceTests.Where(screens[1], "Canvas/RaceMenu/gangRaces/scroll/map/ring")[0][0]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/completed: COMPLETED", screens[1]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/rewards/coin/value: 120", screens[1]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/locked: LOCKED", screens[2]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/title: TIMED RACE", screens[3]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/cars/scooter_50_1/PRank/value: 150", screens[3]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/cars/scooter_50_1/Fuel/value: 5", screens[3]);
+        Assert.Contains("Canvas/RaceMenu/raceInfo/race/label: RACE", screens[3]);
+        Assert.Contains("Canvas/Racing/hud/message: <color=FF0000>TIMED RACE</color>", screens[4]);
+        Assert.Equal(4, (int)game.Saved["fuel_scooter_50_1"]);
+
+        game.Save("fuel_scooter_50_1", 0);
+        screens = game.Screens("wait 0.1", "click Canvas/Home/gangs", "click Canvas/RaceMenu/gangs/scroll/list/GangItem(Clone)",
+            "click Canvas/RaceMenu/gangRaces/scroll/map/races/RaceItem(Clone)#3", "wait 0.1", "click Canvas/RaceMenu/raceInfo/race",
+            "click Canvas/RaceMenu/raceInfo/fuel", "show", "call MenuController ShowLoadingScreen", "show");
+        Assert.Contains("error: Canvas/RaceMenu/raceInfo/race is not interactable", screens[0]);
+        Assert.Contains("Canvas/Fuel/container/currentFuel: 0/5", screens[0]);
+        Assert.Contains("Canvas/Loading/container/racers/racer1/pr: 150", screens[1]);
+    }
+
+    [Fact]
+    public void ShowroomListsSelectsGetsWithBlueprintsAndViews()
+    {
+        using var game = new HostRun();
+        game.Save("carCurrentTires_enduro_250", 1);
+        game.Save("inventoryCards", "[{\"type\":13,\"carGroup\":1,\"stage\":1,\"count\":7},{\"type\":12,\"carGroup\":1,\"stage\":1,\"count\":5}]");
+        var screens = game.Screens("wait 0.1", "click Canvas/Home/showroom", "show", "click Canvas/CarList/list/enduro_250", "show",
+            "where CarContainer/enduro_250(Clone)/frontAxle/wheel/model(Clone)/offroad", "click Canvas/GetButton", "show", "click Canvas/GetButton",
+            "click Canvas/CarArea", "show", "wait 1", "where Main Camera", "key Escape down", "key Escape up", "wait 1", "where Main Camera", "show",
+            "click Canvas/back", "show");
+        Assert.Contains("Canvas/CarList/list/sport_600/Name: Sport 600", screens[0]);
+        Assert.Contains("Canvas/CarList/list/sport_600/PRank/value: 270", screens[0]);
+        Assert.Contains("Canvas/CarProperties/Name: Scooter 50", screens[0]);
+        Assert.Contains("Canvas/CarProperties/MaxSpeed: 150", screens[1]);
+        Assert.Contains("Canvas/GetButton/count: Mevcut Çizim : 10", screens[1]);
+        Assert.Single(RaceTests.Where(screens[2], "CarContainer/enduro_250(Clone)/frontAxle/wheel/model(Clone)/offroad"));
+        Assert.Contains("Canvas/GetButton/count: Mevcut Çizim : 2", screens[2]);
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches((string)game.Saved["myCarIds"], "uniqueId").Count);
+        Assert.Contains("Çizim Yetersiz !!", screens[3]);
+        Assert.Equal("Canvas/back/label: BACK", screens[3].Split('\n').Last(l => l.StartsWith("Canvas/")));
+        var cameras = RaceTests.Where(screens[4], "Main Camera");
+        Assert.Equal(-2.5f, cameras[0][2], 1);
+        Assert.Equal(-4f, cameras[1][2], 1);
+        Assert.Contains("Canvas/CarProperties/Name: Enduro 250", screens[4]);
+        Assert.Contains("Canvas/Home/gangs/label: GANGS", screens[5]);
+    }
+
+    [Fact]
+    public void CarThumbnailsAndTheTireStudio()
+    {
+        using var game = new HostRun();
+        var output = game.Run("wait 0.1", "call CarRenderController getCarTexture scooter_50_1", "load tirestudio", "where carPos/model(Clone)/street",
+            "key RightArrow down", "key RightArrow up", "where carPos/model(Clone)/offroad", "key Space down", "key Space up", "wait 0.1");
+        Assert.Contains("=  247x174", output);
+        Assert.Single(RaceTests.Where(output, "carPos/model(Clone)/street"));
+        Assert.Single(RaceTests.Where(output, "carPos/model(Clone)/offroad"));
+        Assert.True(File.Exists(Path.Combine(game.DataFolder, "Assets", "Resources", "Tires", "offroad", "icon.png")));
+    }
 }
