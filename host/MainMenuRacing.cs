@@ -34,7 +34,7 @@ static partial class MainMenu
             } },
         };
         racing.dailyRaces = Enumerable.Range(0, 6).Select(i => new Weekdays {
-            levelType = (LevelType)(i % 4), prizeCoin = 500 * (i + 1), raceData = Race(0, RaceMode.Normal, 1500 + 250 * i, 500 * (i + 1), RacerLabels.Racer1),
+            levelType = (LevelType)(i % 4), prizeCoin = 500 * (i + 1), raceData = Race(0, RaceMode.Normal, 1500 + 250 * i, 500 * (i + 1)),
         }).ToArray();
         foreach (var daily in racing.dailyRaces) daily.raceData.racingType = RacingType.DailyRacing;
     }

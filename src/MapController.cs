@@ -585,6 +585,7 @@ public class MapController : MonoBehaviour {
 	}
 
 	public void gotoDailyRace() {
+        RacingController.instance.currentBonusDay = DailyBonusController.currentBonusDay;
         RacingController.instance.currentRacingType = RacingType.DailyRacing;
         DataController.instance.selectedGameType = GameType.Racing;
         hideMenu(true);

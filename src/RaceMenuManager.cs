@@ -396,6 +396,7 @@ public class RaceMenuManager : MonoBehaviour {
         MenuController.instance.DisplayScreen(MenuState.RACEINFO, true, StoreTypes.Cases);
         RacingController.instance.currentGangId = gangId;
         RacingController.instance.currentGang.currentRaceId = raceId;
+        RacingController.instance.currentRacingType = RacingType.Race;
         UpdateRaceInfo(RacingController.instance.gangsRaces[gangId].races[raceId], isDone, isLocked);
     }
 
