@@ -450,6 +450,10 @@ public class RaceMenuManager : MonoBehaviour {
         GGAnalytics.instance.SendUIEvent("Race", "Race Info");
         // Fuel is spent before the scene loads, whether or not the race is then finished.
         AllCarsController.currentMyCarData.useFuel(RacingController.instance.currentGang.fuelPerRace);
+        DataController.instance.selectedGameType = GameType.Racing;
+        ApplicationController.currentLevelType = RacingController.instance.currentGang.levelType;
+        ApplicationController.currentWeatherType = RacingController.instance.currentRace.weatherType;
+        ApplicationController.currentLaneType = LaneType.Oneway;
         
         MenuController.instance.ShowLoadingScreen();
         MenuSoundController.stopMenuMusic();
