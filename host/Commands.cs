@@ -32,6 +32,7 @@ static class Commands
                 case "text": Text(rest); break;
                 case "show": Show(); break;
                 case "where": Where(rest); break;
+                case "pause": Engine.Background(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                 default: Engine.Log("error: unknown command " + verb); break;
             }
         }
@@ -180,7 +181,9 @@ static class Commands
     {
         var found = FindAll(path);
         if (found.Count == 0) throw new HostError("nothing at " + path);
-        foreach (var t in found) Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles + (t.gameObject.activeInHierarchy ? "" : " inactive"));
+        foreach (var t in found)
+            Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles + (t.gameObject.activeInHierarchy ? "" : " inactive")
+                + (t.GetComponent<ParticleSystem>()?.isPlaying == true ? " playing" : ""));
     }
 
     /// <summary>Each active Text that shows something, as PATH: text, in hierarchy order; a blank line ends it.</summary>

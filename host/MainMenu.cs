@@ -14,6 +14,7 @@ static partial class MainMenu
         Countries(app);
         StorePacks(app);
         Obj("DataController").AddComponent<DataController>();
+        Obj("MultiplayerConnection").AddComponent<MultiplayerConnection>();
         Obj("MenuController").AddComponent<MenuController>();
         Racing();
         Catalogue();

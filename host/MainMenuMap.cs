@@ -1,6 +1,6 @@
 // Scene "mainmenu", continued: the map with its four regions (each with its gang's race points and three
 // weathers, Day free and the others for coins), the game-mode toggles with their panels, the race info, and
-// the customizable mode's panel. The online room's objects are left to the loader's blanks.
+// the customizable mode's panel, the online mode's room buttons and the room panel with its search.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,7 +66,24 @@ static partial class MainMenu
         map.weatherNextButton = Btn(weathers, "play", "PLAY", map.gotoGame).gameObject;
 
         map.onlineContainer = Obj("online", c, false);
-        map.roomInfoContainer = Obj("roomInfo", c, false);
+        map.onlineBg = Picture(map.onlineContainer, "bg");
+        for (int i = 0; i < 3; i++) { int room = i; Btn(map.onlineContainer, "room" + (i + 1), "ROOM " + (i + 1), () => MultiplayerConnection.Instance.SelectRoom(room)); }
+        var roomInfo = map.roomInfoContainer = Obj("roomInfo", c, false);
+        map.roomBg = Picture(roomInfo, "bg");
+        map.roomTitle = Label(roomInfo, "title");
+        map.roomOnline = Label(roomInfo, "online");
+        map.roomPrize = Label(roomInfo, "bet");
+        map.roomDistance = Label(roomInfo, "distance");
+        map.roomGO = Obj("room", roomInfo);
+        map.findButtonGO = Btn(map.roomGO, "find", "FIND OPPONENT", map.buttonFindClicked).gameObject;
+        map.searchingGO = Obj("searching", roomInfo, false);
+        Label(map.searchingGO, "label", "SEARCHING...");
+        Btn(map.searchingGO, "cancel", "CANCEL", map.buttonCancelSearchClicked);
+        map.roomLockGO = Obj("lock", roomInfo, false);
+        Label(map.roomLockGO, "label", "WIN A RACE OF THIS REGION FIRST");
+        map.vipLockGO = Obj("vipLock", roomInfo, false);
+        map.roomLockedLabel = Label(map.vipLockGO, "label");
+        Btn(map.vipLockGO, "vip", "VIP", map.goToVIPPanel);
         map.dailyContainer = Obj("daily", c, false);
         Btn(map.dailyContainer, "race", "RACE", map.gotoDailyRace);
         map.customizableContainer = Obj("customizable", c, false);

@@ -125,6 +125,8 @@ public class CarController : MonoBehaviour
 
         CarController carController = carObject.GetComponent<CarController>();
         carController.carType = CarType.OPPONENT;
+        carController.carData = AllCarsController.GetCarWithModel(model);
+        carController.SetTires(AllCarsController.instance.tires[tireID]);
         carController.PrepareForGame();
         carController.SetOpponentShaders(
            AllCarsController.instance.allBodyColors[bodyColorID],
@@ -872,8 +874,40 @@ public class CarController : MonoBehaviour
     }
 
     
+    /// <summary>
+    /// Replays the opponent's recorded track by the race's time, from the end of the countdown: the
+    /// car goes between the two samples around it, at its z along the road less the distance that
+    /// the road has looped.
+    /// </summary>
     private void UpdateOpponent() {
-        
+        if (GameController.gameStatus == GameStatus.STARTING) {
+            return;
+        }
+        MultiplayerConnection.Recorded track = MultiplayerConnection.GameData.MultiplayerData;
+        while ((nextCarPositionData == null || nextCarPositionData.time <= GameController.gameTime) && track.HasCarPositionDataLeft) {
+            previousCarPositionData = nextCarPositionData;
+            nextCarPositionData = track.GetNextCarPositionData();
+        }
+        if (previousCarPositionData == null) {
+            return;
+        }
+        float sampleTime = nextCarPositionData.time - previousCarPositionData.time;
+        float t = sampleTime > 0f ? Mathf.Clamp01((GameController.gameTime - previousCarPositionData.time) / sampleTime) : 1f;
+        opponentPosition = Vector3.Lerp(previousCarPositionData.position, nextCarPositionData.position, t) - new Vector3(0f, 0f, totalDistance);
+        steeringAngle = Mathf.Lerp(previousCarPositionData.steeringAngle, nextCarPositionData.steeringAngle, t);
+        if (sampleTime > 0f) {
+            currentSpeed = (nextCarPositionData.position.z - previousCarPositionData.position.z) / sampleTime / speedFactor;
+        }
+
+        frontAxle.position = new Vector3(opponentPosition.x, LevelController.instance.getPosY(opponentPosition.z), opponentPosition.z);
+        rearAxle.LookAt(frontAxle);
+        Vector3 rearAxlePos = rearAxle.rotation * new Vector3(0f, 0f, -axleDistance) + frontAxle.position;
+        rearAxlePos.y = LevelController.instance.getPosY(rearAxlePos.z);
+        rearAxle.position = rearAxlePos;
+        carTransform.position = (frontAxle.position + rearAxle.position) / 2;
+        carTransform.LookAt(frontAxle);
+
+        SetDrivingDinamics();
     }
 
 

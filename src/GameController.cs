@@ -263,7 +263,8 @@ public class GameController : MonoBehaviour
 
 	public void playCrashParticleAtPos(Vector3 position, bool isSelf)
 	{
-		
+		this.crashParticleGO.transform.position = position;
+		this.crashParticle.Play(true);
 	}
 
 	public void playSparkParticleAtPos(Vector3 position, bool isSelf)

@@ -1049,7 +1049,7 @@ public class MapController : MonoBehaviour {
         }
         else
         {
-            roomDistance.text = (MultiplayerConnection.SelectedRoomType.TargetDistance) / 1609.344f + " MI";
+            roomDistance.text = MultiplayerConnection.SelectedRoomType.TargetDistance * 1000f / 1609.344f + " MI";
         }
 
         roomBg.color = MultiplayerConnection.SelectedRoomType.Color;

@@ -30,5 +30,7 @@ namespace UnityEngine
         }
 
         internal static void FixedStep() { fixedTimeField += fixedDeltaTime; }
+
+        internal static void Suspend(float seconds) { realTime += seconds; }
     }
 }

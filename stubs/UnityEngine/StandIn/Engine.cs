@@ -195,6 +195,14 @@ namespace UnityEngine.StandIn
             foreach (var mb in behaviours.ToArray()) if (!mb.destroyed && mb.isActiveAndEnabled) Send(mb, name, args);
         }
 
+        /// <summary>The app goes to the background for that much real time, in which no frame runs, and comes back.</summary>
+        public static void Background(float seconds)
+        {
+            SendToAll("OnApplicationPause", true);
+            Time.Suspend(seconds);
+            SendToAll("OnApplicationPause", false);
+        }
+
         static void RunStarts()
         {
             while (pendingStart.Count > 0)

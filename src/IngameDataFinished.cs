@@ -1,0 +1,4 @@
+public class IngameDataFinished : IngameData {
+	public IngameDataFinished(float time) : base(time, 3) {
+	}
+}
