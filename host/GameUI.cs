@@ -3,6 +3,7 @@
 // message popups, the store with the inventory it fills, the loading screen) and the tutorial prefab UI/Tutorial. The controllers that GameController
 // enables in carReady start disabled; the race, police and online HUDs too, so their Start runs once the car
 // and the traffic exist.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -268,8 +269,7 @@ static partial class GameScene
     }
 
     /// <summary>
-    /// The prefab UI/Tutorial: the two-step controls panel and the one-time panels. Its buttons are plain objects:
-    /// Instantiate does not copy listeners, so the copy's handlers are reached with "call TutorialController".
+    /// The prefab UI/Tutorial: the two-step controls panel and the one-time panels, each button wired to its handler.
     /// </summary>
     static void Tutorial()
     {
@@ -286,18 +286,18 @@ static partial class GameScene
         tutorial.descriptionLabel = Label(c, "description");
         tutorial.phoneTransform = Obj("phone", c).transform;
         tutorial.carIconGO = Obj("carIcon", c, false);
-        tutorial.buttonGO = Label(Obj("next", c, false), "label", "NEXT").transform.parent.gameObject;
-        tutorial.highSpeedGO = Panel(go, "highSpeed", "Ride above 100 km/h for a high speed bonus!");
-        tutorial.frontLiftGO = Panel(go, "frontLift", "Lift the front wheel for a bonus!");
-        tutorial.nitroGO = Panel(go, "nitro", "Near passes fill your nitro. Press nitro to boost!");
+        tutorial.buttonGO = Btn(c, "next", "NEXT", tutorial.buttonClicked, false).gameObject;
+        tutorial.highSpeedGO = Panel(go, "highSpeed", "Ride above 100 km/h for a high speed bonus!", tutorial.highSpeedButtonClicked);
+        tutorial.frontLiftGO = Panel(go, "frontLift", "Lift the front wheel for a bonus!", tutorial.frontLiftButtonClicked);
+        tutorial.nitroGO = Panel(go, "nitro", "Near passes fill your nitro. Press nitro to boost!", tutorial.nitroButtonClicked);
         Resources.Register("UI/Tutorial", go);
     }
 
-    static GameObject Panel(GameObject parent, string name, string text)
+    static GameObject Panel(GameObject parent, string name, string text, Action onClick)
     {
         var panel = Obj(name, parent, false);
         Label(panel, "description", text);
-        Label(Obj("ok", panel), "label", "OK");
+        Btn(panel, "ok", "OK", onClick);
         return panel;
     }
 }

@@ -1,7 +1,9 @@
 // Helpers for the scene builders: objects, texts, images and buttons laid out as a scene file holds them;
 // an object under a UI object is a UI object too (it has a RectTransform).
 using System;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 static class Kit
@@ -27,14 +29,16 @@ static class Kit
         return Obj(name, parent).AddComponent<Image>();
     }
 
-    /// <summary>A button with an Image; a label child when given; a wired handler when given.</summary>
+    /// <summary>A button with an Image; a label child when given; a wired handler when given: a component's method is
+    /// a persistent call, as the inspector wires it.</summary>
     public static Button Btn(GameObject parent, string name, string label = null, Action onClick = null, bool active = true)
     {
         var go = Obj(name, parent, active);
         go.AddComponent<Image>();
         var button = go.AddComponent<Button>();
         if (label != null) Label(go, "label", label);
-        if (onClick != null) button.onClick.AddListener(() => onClick());
+        if (onClick?.Target is UnityEngine.Object) UnityEventTools.AddPersistentListener(button.onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), onClick.Target, onClick.Method));
+        else if (onClick != null) button.onClick.AddListener(() => onClick());
         return button;
     }
 

@@ -171,6 +171,7 @@ static partial class MainMenu
         wheel.topPin = Obj("topPin", wheel.container).AddComponent<RectTransform>();
         wheel.topPin.localPosition = new Vector3(0f, 100f, 0f);
         wheel.topPin.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 20f);
+        wheel.topPin.gameObject.AddComponent<Rigidbody2D>();
         wheel.bottomPin = Obj("bottomPin", wheel.container).AddComponent<RectTransform>();
         wheel.fadeSprite = Picture(wheel.container, "fade");
         wheel.wheelAnimator = Obj("wheel", wheel.container).AddComponent<Animator>();
@@ -196,14 +197,15 @@ static partial class MainMenu
         return new CasePieceData { type = type, frequency = frequency, chance = chance };
     }
 
-    /// <summary>Eight pieces a strip, the datas in turn, each as wide as the step between them.</summary>
+    /// <summary>Eight pieces a strip, the datas in turn, each as wide as the step between them; the first starts at the pin,
+    /// so one is under the pin at every stop that the wheel chooses.</summary>
     static RectTransform Strip(GameObject container, string name, CasePieceData[] datas, bool active)
     {
         var strip = Obj(name, container, active).AddComponent<RectTransform>();
         for (int i = 0; i < 8; i++)
         {
             var go = Obj("piece" + (i + 1), strip.gameObject);
-            go.AddComponent<RectTransform>().localPosition = new Vector3(i * pieceWidth, 0f, 0f);
+            go.AddComponent<RectTransform>().localPosition = new Vector3((i + 0.5f) * pieceWidth, 0f, 0f);
             go.AddComponent<BoxCollider2D>().size = new Vector2(pieceWidth, 300f);
             var piece = go.AddComponent<CasePiece>();
             var d = datas[i % datas.Length];

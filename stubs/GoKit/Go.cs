@@ -79,7 +79,7 @@ public static class Go
         {
             if (tween.target == null) { tweens.Remove(tween); continue; }
             tween.elapsed += tween.config.updateType == GoUpdateType.TimeScaleIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
-            float t = tween.duration <= 0 ? 1f : Mathf.Clamp01(tween.elapsed / tween.duration);
+            float t = tween.elapsed >= tween.duration - 1e-5f ? 1f : tween.elapsed / tween.duration;
             foreach (var p in tween.config.properties) p(tween.target, Ease(tween.config.easeType, t), false);
             if (t >= 1f) tweens.Remove(tween);
         }

@@ -1,8 +1,21 @@
-// Stand-in for UnityEngine.Events: events with listeners added from code (or by the host's scenes, where
-// Unity would wire them in the inspector).
+// Stand-in for UnityEngine.Events: events with listeners added from code, and the persistent calls that a scene or
+// prefab wires in the inspector (the host's scenes add them through UnityEventTools, as the editor does), which
+// Instantiate keeps, pointed at the copy.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.StandIn;
+
+namespace UnityEditor.Events
+{
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+        {
+            unityEvent.persistentCalls.Add(new KeyValuePair<UnityEngine.Object, MethodInfo>((UnityEngine.Object)call.Target, call.Method));
+        }
+    }
+}
 
 namespace UnityEngine.Events
 {
@@ -12,6 +25,8 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        internal readonly List<KeyValuePair<Object, MethodInfo>> persistentCalls = new List<KeyValuePair<Object, MethodInfo>>();
+
         protected static void Call(Action call)
         {
             try { call(); } catch (Exception e) { Engine.LogException(e); }
@@ -25,7 +40,11 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToArray()) Call(() => l()); }
+        public void Invoke()
+        {
+            foreach (var p in persistentCalls.ToArray()) Call(() => p.Value.Invoke(p.Key, null));
+            foreach (var l in listeners.ToArray()) Call(() => l());
+        }
     }
 
     [Serializable]

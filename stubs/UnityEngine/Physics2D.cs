@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics. Of the 2D physics, the one part that the game needs: each FixedUpdate, a BoxCollider2D
-// that starts to overlap another (boxes in world space, scaled) sends OnTriggerEnter2D to both objects.
+// that starts to overlap another (boxes in world space, scaled) sends OnTriggerEnter2D to both objects, when one of
+// the two carries a Rigidbody2D, as in Unity.
 using System.Collections.Generic;
 using UnityEngine.StandIn;
 
@@ -11,6 +12,8 @@ namespace UnityEngine
     public class BoxCollider : Component { }
 
     public class Rigidbody : Component { }
+
+    public class Rigidbody2D : Component { }
 
     public class BoxCollider2D : Collider2D
     {
@@ -36,6 +39,7 @@ namespace UnityEngine
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
+                    if (live[i].GetComponent<Rigidbody2D>() == null && live[j].GetComponent<Rigidbody2D>() == null) continue;
                     if (!live[i].WorldBox().Overlaps(live[j].WorldBox())) continue;
                     var pair = (live[i], live[j]);
                     now.Add(pair);

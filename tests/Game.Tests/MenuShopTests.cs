@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 /// <summary>Issue 3: the top bar, fuel, the store, the inventory and the case wheel.</summary>
@@ -97,16 +99,30 @@ public class MenuShopTests
         Assert.Equal(50, (int)game.Saved["coins"]);
         string piece = Line(screens[2], "/groupLabel: C").Split("/groupLabel")[0];
         string title = Line(screens[2], piece + "/titleLabel: ").Split(": ")[1];
-        Assert.Contains("Canvas/Inventory/Container/UPGRADE/Name: " + title, screens[2]);
+        Assert.Matches("Canvas/Inventory/Container/\\w+/Name: " + title, screens[2]);
 
-        game.Save("tickets", 5);
+        // Seven spins in a row, the free ones first; each reveals the piece that stopped under the pin (x 0).
+        game.Save("nextFreeStandardCaseDate", DateTime.Now.AddHours(-1).ToString("o"));
+        game.Save("coins", 350);
+        game.Save("tickets", 25);
         game.Save("playerVipLevel", 3);
-        screens = game.Screens("call CaseController display", "call CaseController buttonPremiumCaseClicked", "wait 30",
-            "call CaseController buttonPremiumCaseClicked", "show");
+        var spins = new[] { "standard", "standard", "premium", "premium", "standard", "premium", "standard" }.SelectMany(button => new[] { "click Canvas/Wheel/container/" + button, "wait 16" }
+            .Concat(Enumerable.Range(1, 8).Select(i => "where Canvas/Wheel/container/piece" + i)).Append("show").Append("wait 9"));
+        screens = game.Screens(spins.Prepend("call CaseController display").Concat(new[] { "click Canvas/Wheel/container/standard", "show",
+            "click Canvas/Wheel/container/premium", "show", "click Canvas/Wheel/container/back", "call InventoryManager Display", "show" }).ToArray());
+        for (int spin = 0; spin < 7; spin++)
+        {
+            var revealed = Regex.Match(screens[spin], @"container/(piece\d): position \((-?[\d.]+),");
+            Assert.InRange(float.Parse(revealed.Groups[2].Value, CultureInfo.InvariantCulture), -124f, 124f);
+            string card = Line(screens[spin], "container/" + revealed.Groups[1].Value + "/titleLabel: ").Split(": ")[1];
+            Assert.Matches("Canvas/Inventory/Container/\\w+/Name: " + card, screens[9]);
+        }
         Assert.Equal(50, (DateTime.Parse((string)game.Saved["nextFreePremiumCaseDate"]) - DateTime.Now).TotalMinutes, 0);
-        Assert.Contains("Canvas/Popup/container/message: You don't have enough tickets.", screens[0]);
+        Assert.Contains("Canvas/Popup/container/message: You don't have enough coins for this item.", screens[7]);
+        Assert.Contains("Canvas/Popup/container/message: You don't have enough tickets.", screens[8]);
+        Assert.Equal(50, (int)game.Saved["coins"]);
         Assert.Equal(5, (int)game.Saved["tickets"]);
-        Assert.Equal(2, JArray.Parse((string)game.Saved["inventoryCards"]).Count);
+        Assert.DoesNotContain("Canvas/Wheel/container", screens[9]);
     }
 
     static string Line(string screen, string part) => screen.Split('\n').First(l => l.Contains(part));

@@ -153,9 +153,9 @@ public class RaceTests
     public void TutorialsStopTimeAndShowOnceEach()
     {
         using var game = FreeRide(tutorials: true);
-        var screens = game.Screens("load game", "show", "where sport_600(Clone)", "wait 2", "where sport_600(Clone)", "call TutorialController buttonClicked", "show",
-            "call TutorialController buttonClicked", "wait 4.5", "key UpArrow down", "wait 8", "show", "where sport_600(Clone)", "wait 1", "where sport_600(Clone)",
-            "call TutorialController highSpeedButtonClicked", "wait 4", "call GameController playerMadeNearPass 1", "show", "call TutorialController nitroButtonClicked", "wait 1", "show");
+        var screens = game.Screens("load game", "show", "where sport_600(Clone)", "wait 3.1", "where sport_600(Clone)", "click Tutorial(Clone)/controls/next", "show",
+            "wait 4.1", "click Tutorial(Clone)/controls/next", "wait 4.5", "key UpArrow down", "wait 8", "show", "where sport_600(Clone)", "wait 1", "where sport_600(Clone)",
+            "click Tutorial(Clone)/highSpeed/ok", "wait 4", "call GameController playerMadeNearPass 1", "show", "click Tutorial(Clone)/nitro/ok", "wait 1", "show");
         Assert.Contains("Tutorial(Clone)/controls/gas: GAS", screens[0]);
         var stopped = Where(screens[1], "sport_600(Clone)");
         Assert.Equal(stopped[0][2], stopped[1][2]);

@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        /// <summary>What steps in a component's Update of its own (GoKit's tweens), before the coroutines resume.</summary>
         internal static readonly List<Action> tickers = new List<Action>();
         static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 
@@ -234,9 +235,9 @@ namespace UnityEngine.StandIn
                 }
                 RunStarts();
                 CallAll("Update");
+                foreach (var tick in tickers.ToArray()) tick();
                 RunInvokes();
                 RunCoroutines(false);
-                foreach (var tick in tickers.ToArray()) tick();
                 foreach (var item in later.ToArray())
                     if (item.Key < Time.frameCount)
                     {

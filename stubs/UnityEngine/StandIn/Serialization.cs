@@ -1,5 +1,6 @@
 // What Unity's serializer does for the stand-in: the field values a loaded scene leaves before Awake
-// (ApplyDefaults) and the copy that Instantiate makes of a hierarchy, its references pointed at the clone (Clone).
+// (ApplyDefaults) and the copy that Instantiate makes of a hierarchy, its references and the events' persistent calls
+// pointed at the clone (Clone); listeners added at run time are not copied.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -177,7 +178,14 @@ namespace UnityEngine.StandIn
             result = value;
             if (value == null || type.IsPrimitive || type.IsEnum || type == typeof(string)) return true;
             if (value is Object o) { result = map.TryGetValue(o, out var mapped) ? mapped : o; return true; }
-            if (value is Events.UnityEventBase) { result = Activator.CreateInstance(value.GetType()); return true; }
+            if (value is Events.UnityEventBase wired)
+            {
+                var copy = (Events.UnityEventBase)Activator.CreateInstance(value.GetType());
+                foreach (var p in wired.persistentCalls)
+                    copy.persistentCalls.Add(new KeyValuePair<Object, MethodInfo>(map.TryGetValue(p.Key, out var target) ? target : p.Key, p.Value));
+                result = copy;
+                return true;
+            }
             if (type.IsValueType) return true;
             if (depth > 10) return false;
             if (value is Array array)
