@@ -176,14 +176,14 @@ static class Commands
         slider.value = float.Parse(rest.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Where each object at PATH (same-named objects all) stands in the world.</summary>
+    /// <summary>Where each object at PATH (same-named objects all) stands in the world, and what it shows.</summary>
     static void Where(string path)
     {
         var found = FindAll(path);
         if (found.Count == 0) throw new HostError("nothing at " + path);
         foreach (var t in found)
             Engine.Log(path + ": position " + t.position + " rotation " + t.eulerAngles + (t.gameObject.activeInHierarchy ? "" : " inactive")
-                + (t.GetComponent<ParticleSystem>()?.isPlaying == true ? " playing" : ""));
+                + (t.GetComponent<ParticleSystem>()?.isPlaying == true ? " playing" : "") + (t.GetComponent<RawImage>()?.texture is Texture picture ? " texture " + picture : ""));
     }
 
     /// <summary>Each active Text that shows something, as PATH: text, in hierarchy order; a blank line ends it.</summary>

@@ -23,6 +23,7 @@ static partial class MainMenu
     {
         var go = Obj("Profile", canvas, false);
         var profile = go.AddComponent<ProfileMenuManager>();
+        canvas.transform.Find("TopMenu/container/profile").GetComponent<Button>().onClick.AddListener(profile.Display);
         var bar = Obj("bar", go);
         Action[] tabs = { profile.OnProfileButtonClick, profile.OnMissionsButtonClick, profile.OnDailyMissionsButtonClick, profile.OnAchievementsButtonClick, profile.OnSettingsButtonClick };
         profile.barButtons = Many(5, i => Btn(bar, ((ProfileWindowType)(i + 1)).ToString(), ((ProfileWindowType)(i + 1)).ToString(), tabs[i]).gameObject);

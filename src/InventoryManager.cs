@@ -273,6 +273,8 @@ public class InventoryManager : MonoBehaviour
                 break;
             case CardTypes.DRAW: tag = InventoryItemType.DRAW;
                 break;
+            case CardTypes.BLUEPRINT: tag = InventoryItemType.BLUEPRINT;
+                break;
         }
 
         return tag;

@@ -156,6 +156,7 @@ public class MultiplayerConnection : MonoBehaviour {
 		Run run = JsonConvert.DeserializeObject<Run>(json);
 		OpponentCarData = run.Player.CarData;
 		OpponentCarPicture = CarRenderController.instance.getCarTexture(OpponentCarData);
+		AllCarsController.playerCarPhoto = CarRenderController.instance.getCarTexture(CarData);
 		GameData = new GameData { IsPlayer1 = !run.IsPlayer1, Opponent = run.Player, MultiplayerData = new Recorded(run.Track, run.Events) };
 		if (GameReady != null) {
 			GameReady(GameData);

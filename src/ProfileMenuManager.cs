@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using Services;
 using UnityEngine;
@@ -308,6 +309,10 @@ public class ProfileMenuManager : MonoBehaviour
    {
       foreach (MissionItem mission in missions)
       {
+         if (ObscuredPrefs.GetBool("MissionCollected_" + mission.id, false))
+         {
+            continue;
+         }
          GameObject g = Instantiate(missionPrefab);
          MissionListItem item = g.GetComponent<MissionListItem>();
          item.SetMission(mission);
@@ -362,9 +367,36 @@ public class ProfileMenuManager : MonoBehaviour
    }
    public void OnMissionCollectClicked(String Id)
    {
-      
-      
-      
+      MissionItem mission = GetMissionItemById(Id).GetMission();
+      if (!mission.completed)
+      {
+         return;
+      }
+      ObscuredPrefs.SetBool("MissionCollected_" + Id, true);
+      GivePrize(mission.prizeType, mission.prizeValue);
+      RemoveMissionById(Id);
+   }
+
+   /// <summary>
+   /// A collected prize: coins, golds, or that many cases to the inventory.
+   /// </summary>
+   void GivePrize(PrizeType prizeType, int prizeValue)
+   {
+      if (prizeType == PrizeType.COIN)
+      {
+         DataController.instance.addCoins(prizeValue, CoinTransactionType.GAMEPLAY);
+      }
+      else if (prizeType == PrizeType.GOLD)
+      {
+         DataController.instance.golds += prizeValue;
+      }
+      else if (prizeType == PrizeType.CASE)
+      {
+         for (int i = 0; i < prizeValue; i++)
+         {
+            InventoryController.instance.AddCase(new Case());
+         }
+      }
    }
    
    #endregion
@@ -375,6 +407,10 @@ public class ProfileMenuManager : MonoBehaviour
    {
       foreach (DailyMission mission in dailyMissions)
       {
+         if (ObscuredPrefs.GetBool("DailyMissionCollected_" + mission.id, false))
+         {
+            continue;
+         }
          GameObject g = Instantiate(dailyMissionPrefab);
          DailyMissionListItem item = g.GetComponent<DailyMissionListItem>();
          item.SetMission(mission);
@@ -422,7 +458,14 @@ public class ProfileMenuManager : MonoBehaviour
    }
    public void OnDailyMissionCollectClicked(String Id)
    {
-
+      DailyMission mission = GetDailyMissionItemById(Id).GetMission();
+      if (!mission.completed)
+      {
+         return;
+      }
+      ObscuredPrefs.SetBool("DailyMissionCollected_" + Id, true);
+      GivePrize(mission.prizeType, mission.prizeValue);
+      RemoveDailyMissionById(Id);
    }
    #endregion
 

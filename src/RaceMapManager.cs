@@ -13,6 +13,28 @@ public class RaceMapManager : MonoBehaviour
     public void Display()
     {
         gameObject.SetActive(true);
+        ShowPromotion();
+    }
+
+    void OnEnable()
+    {
+        SyncedData.settingsReady += ShowPromotion;
+    }
+
+    void OnDisable()
+    {
+        SyncedData.settingsReady -= ShowPromotion;
+    }
+
+    /// <summary>
+    /// Once the remote settings are in, the hub shows the promotion that has not been closed yet.
+    /// </summary>
+    void ShowPromotion()
+    {
+        if (ApplicationController.instance.syncedData.promotions != null && PromotionController.hasPromotion)
+        {
+            PromotionController.display();
+        }
     }
 
     public void Hide()

@@ -293,6 +293,10 @@ public class ShopManager : MonoBehaviour {
                 returnType = InventoryItemType.DRAW;
                 break;
 
+            case CardTypes.BLUEPRINT:
+                returnType = InventoryItemType.BLUEPRINT;
+                break;
+
             default:
 
                 break;

@@ -1,5 +1,6 @@
 // Stand-in for the I2 Localization library: the terms and languages come from I2/terms.csv beside the program
-// (a key column, then one column a language); a missing term shows as its key.
+// (a key column, then one column a language); a missing term shows as its key. The chosen language is kept in
+// PlayerPrefs and set again at the next start, as the library does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +13,7 @@ namespace I2.Loc
         static List<string> languages;
         static Dictionary<string, string[]> terms;
         static string current;
+        const string LanguageKey = "I2 Language";
 
         static void Load()
         {
@@ -20,7 +22,7 @@ namespace I2.Loc
             var rows = ReadCsv(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "I2", "terms.csv")));
             languages = rows[0].GetRange(1, rows[0].Count - 1);
             foreach (var row in rows.GetRange(1, rows.Count - 1)) terms[row[0]] = row.GetRange(1, row.Count - 1).ToArray();
-            current = languages[0];
+            current = languages.Contains(PlayerPrefs.GetString(LanguageKey, "")) ? PlayerPrefs.GetString(LanguageKey, "") : languages[0];
         }
 
         static List<List<string>> ReadCsv(string text)
@@ -64,6 +66,7 @@ namespace I2.Loc
                 Load();
                 if (!languages.Contains(value)) return;
                 current = value;
+                PlayerPrefs.SetString(LanguageKey, value);
                 if (OnLocalizeEvent != null) OnLocalizeEvent();
             }
         }

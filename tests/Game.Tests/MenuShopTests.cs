@@ -66,18 +66,20 @@ public class MenuShopTests
     {
         using var game = new HostRun();
         game.Save("inventoryCases", "[{\"type\":1,\"optaining\":0,\"loadTime\":0}]");
-        game.Save("inventoryCards", "[{\"type\":0,\"carGroup\":1,\"stage\":2,\"count\":3},{\"type\":6,\"carGroup\":0,\"stage\":1,\"count\":1}]");
-        var screens = game.Screens("call InventoryManager Display", "show", "call InventoryManager FilterInventory 4", "show",
+        game.Save("inventoryCards", "[{\"type\":0,\"carGroup\":1,\"stage\":2,\"count\":3},{\"type\":6,\"carGroup\":0,\"stage\":1,\"count\":1},{\"type\":13,\"carGroup\":2,\"stage\":1,\"count\":1}]");
+        var screens = game.Screens("call InventoryManager Display", "show", "call InventoryManager FilterInventory 2", "show",
             "click Canvas/Inventory/Tabs/ALL", "click Canvas/Inventory/Container/CASE", "wait 2.2", "show");
         Assert.Contains("Canvas/Inventory/Container/CASE/Name: SILVER", screens[0]);
         Assert.Contains("Canvas/Inventory/Container/UPGRADE/Count/value: x3", screens[0]);
         Assert.Contains("Canvas/Inventory/Container/CUSTOMIZATION/Name: PAINT", screens[0]);
+        Assert.Contains("Canvas/Inventory/Container/BLUEPRINT/Name: BLUEPRINT", screens[0]);
         Assert.DoesNotContain("Inventory/Container/UPGRADE", screens[1]);
         Assert.DoesNotContain("Inventory/Container/CASE", screens[1]);
-        Assert.Contains("Canvas/Inventory/Container/CUSTOMIZATION/Name: PAINT", screens[1]);
+        Assert.DoesNotContain("Inventory/Container/CUSTOMIZATION", screens[1]);
+        Assert.Contains("Canvas/Inventory/Container/BLUEPRINT/Name: BLUEPRINT", screens[1]);
 
         var cards = JArray.Parse((string)game.Saved["inventoryCards"]);
-        Assert.Equal(3 + 3 + 1, cards.Sum(c => (int)c["count"]));
+        Assert.Equal(3 + 3 + 1 + 1, cards.Sum(c => (int)c["count"]));
         Assert.Empty(JArray.Parse((string)game.Saved["inventoryCases"]));
         Assert.Equal(3, screens[2].Split('\n').Count(l => l.StartsWith("Canvas/CaseOpening/CaseInbox/Cards/") && l.Contains("/Name: ")));
         Assert.DoesNotContain("Inventory/Container/CASE", screens[2]);

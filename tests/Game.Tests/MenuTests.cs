@@ -22,17 +22,21 @@ public class MenuTests
     }
 
     [Fact]
-    public void PromotionShowsItsPricesAndCountdownAndBuyingGoesToTheStore()
+    public void PromotionShowsOnTheHomeHubUntilClosedAndBuyingGoesToTheStore()
     {
         using var game = new HostRun();
-        var screens = game.Screens("wait 0.1", "call PromotionController pickPromotion", "call PromotionController display", "wait 3", "show",
-            "call PromotionController buttonBuyClicked", "show", "call PromotionController display", "wait 1", "show");
+        var screens = game.Screens("wait 3", "show", "click Canvas/Promotion/container/box/close", "show",
+            "click Canvas/Home/garage", "click Canvas/TopMenu/container/back", "wait 3", "show");
         Assert.Contains("Canvas/Promotion/container/box/price: $1.99", screens[0]);
         Assert.Contains("Canvas/Promotion/container/box/oldPrice: $4.99", screens[0]);
         Assert.Contains("Canvas/Promotion/container/box/timeLeft: 01:27", screens[0]);
-        Assert.Contains("open URL https://example.com/store/bike-pack", screens[1]);
         Assert.DoesNotContain("Canvas/Promotion", screens[1]);
+        Assert.Contains("Canvas/Home/garage", screens[2]);
         Assert.DoesNotContain("Canvas/Promotion", screens[2]);
+
+        screens = game.Screens("wait 3", "click Canvas/Promotion/container/box/buy", "show");
+        Assert.Contains("open URL https://example.com/store/bike-pack", screens[0]);
+        Assert.DoesNotContain("Canvas/Promotion", screens[0]);
         Assert.False(game.Saved.ContainsKey("golds"));
     }
 

@@ -116,12 +116,13 @@ public class OnlineTests
         using var game = RaceTests.FreeRide(gameType: 0);
         game.Save("playerName", "Ayla");
         StoreRun(game, 36f);
-        var screens = game.Screens(Race.Concat(new[] { "wait 40", "show", "click Canvas/Online/raceEnd/continue", "wait 1",
+        var screens = game.Screens(Race.Concat(new[] { "wait 40", "where Canvas/Online/raceEnd/racers/result1/car", "show", "click Canvas/Online/raceEnd/continue", "wait 1",
             "click Canvas/GameOver/container/home", "wait 1", "click Canvas/Map/container/online/room1", "click " + Room + "room/find", "wait 3.5", "show" }).ToArray());
         Assert.Contains("Canvas/Online/raceEnd/winner/label: YOU WIN!", screens[0]);
         foreach (var line in new[] { "result1/name: Ayla", "result1/info/level: Level 1", "result1/pr: 270", "result2/name: Deniz", "result2/info/level: Level 7", "result2/pr: 180" })
             Assert.Contains("Canvas/Online/raceEnd/racers/" + line, screens[0]);
         Assert.Matches(@"result1/time: 00:2\d:\d\d", screens[0]);
+        Assert.Matches(@"result1/car: .* texture .* 247x174", screens[0]);
         Assert.Equal(1, (int)game.Saved["wins"]);
         var saved = Stored(game).Last()["run"];
         Assert.Equal("Ayla", (string)saved["Player"]["Name"]);

@@ -9,7 +9,7 @@ public class ProfileTests
         game.Save("playerXP", 250);
         game.Save("playerVipLevel", 2);
         game.Save("vipPoint", 40);
-        var screens = game.Screens("call ProfileMenuManager Display", "show", "call ProfileMenuManager OnMissionsButtonClick", "show",
+        var screens = game.Screens("click Canvas/TopMenu/container/profile", "show", "call ProfileMenuManager OnMissionsButtonClick", "show",
             "call ProfileMenuManager OnDailyMissionsButtonClick", "show", "call ProfileMenuManager OnSettingsButtonClick", "show",
             "call ProfileMenuManager OnAchievementsButtonClick", "show", "call ProfileMenuManager OnProfileButtonClick", "show");
         foreach (var line in new[] { "playerName: Ayla", "level: SEVİYE 1", "levelXp: 250", "vipLevelCurrent: LEVEL 2", "vipLevelNext: LEVEL 3", "vipProgress: 40" })
@@ -22,19 +22,27 @@ public class ProfileTests
     }
 
     [Fact]
-    public void MissionsListWithTheirPrizesAndCollectingChangesNothing()
+    public void MissionsListTheirPrizesAndACompletedOnePaysOnce()
     {
         using var game = new HostRun();
+        const string missions = "Canvas/Profile/panelMissions/content/";
         var screens = game.Screens("call ProfileMenuManager Display", "call ProfileMenuManager OnMissionsButtonClick", "show",
-            "click Canvas/Profile/panelMissions/content/Mission(Clone)/buttonCollect", "call ProfileMenuManager OnDailyMissionsButtonClick", "show",
-            "click Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/buttonCollect");
-        Assert.Contains("Canvas/Profile/panelMissions/content/Mission(Clone)/title: EPIC JOURNEY I", screens[0]);
-        Assert.Contains("Canvas/Profile/panelMissions/content/Mission(Clone)/desc: Reach level 6", screens[0]);
-        Assert.Contains("Canvas/Profile/panelMissions/content/Mission(Clone)/prizeValue: 72500", screens[0]);
+            "click " + missions + "Mission(Clone)/buttonCollect", "click " + missions + "Mission(Clone)#5/buttonCollect", "show",
+            "call ProfileMenuManager OnDailyMissionsButtonClick", "show", "click Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/buttonCollect");
+        Assert.Contains(missions + "Mission(Clone)/title: EPIC JOURNEY I", screens[0]);
+        Assert.Contains(missions + "Mission(Clone)/desc: Reach level 6", screens[0]);
+        Assert.Contains(missions + "Mission(Clone)/prizeValue: 72500", screens[0]);
         Assert.Equal(5, screens[0].Split('\n').Count(l => l.Contains("/Mission(Clone)/title: ")));
-        Assert.Contains("Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/title: COMPLETE 10 RACE", screens[1]);
-        Assert.Contains("Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/desc: 3/5", screens[1]);
-        Assert.False(game.Saved.ContainsKey("coins"));
+        Assert.Equal(4, screens[1].Split('\n').Count(l => l.Contains("/Mission(Clone)/title: ")));
+        Assert.DoesNotContain("EPIC JOURNEY V\n", screens[1]);
+        Assert.Contains("Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/title: COMPLETE 10 RACE", screens[2]);
+        Assert.Contains("Canvas/Profile/panelDailyMissions/content/DailyMission(Clone)/desc: 3/5", screens[2]);
+        Assert.Equal(72500, (int)game.Saved["coins"]);
+        Assert.False(game.Saved.ContainsKey("inventoryCases"));
+
+        screens = game.Screens("call ProfileMenuManager Display", "call ProfileMenuManager OnMissionsButtonClick", "show");
+        Assert.Equal(4, screens[0].Split('\n').Count(l => l.Contains("/Mission(Clone)/title: ")));
+        Assert.Equal(72500, (int)game.Saved["coins"]);
     }
 
     [Fact]
@@ -51,6 +59,7 @@ public class ProfileTests
         Assert.Equal(0.4, (double)game.Saved["sfxVolume"], 3);
         Assert.Equal(0.25, (double)game.Saved["musicVolume"], 3);
         Assert.Contains("Canvas/Popup/container/title: TEBRİKLER", screens[1]);
+        Assert.Contains("Canvas/Popup/container/title: TEBRİKLER", game.Run("call ApplicationController pushNotificationReceived {\"freeCoin\":5}", "show"));
     }
 
     [Fact]
@@ -75,6 +84,15 @@ public class ProfileTests
         Assert.Equal(0, (int)game.Saved["shouldDisplayTrainerForMap"]);
         game.Run();
         Assert.Equal(0, (int)game.Saved["shouldDisplayTrainerForMap"]);
+
+        screens = game.Screens("call TrainerController display FreeMode", "wait 1.1", "call TrainerController buttonNextClicked", "show",
+            "call TrainerController buttonNextClicked", "wait 1", "call TrainerController display PoliceMode", "wait 1.1", "call TrainerController buttonNextClicked", "show",
+            "call MapController display false", "toggle Canvas/Map/container/regions/Desert on", "show", "toggle Canvas/Map/container/scroll/map/Desert/1 on", "show");
+        Assert.Contains("Canvas/Trainer/container/box/label: In <color=#FF9933>free ride</color> you ride as far as your fuel takes you.", screens[0]);
+        Assert.Contains("Canvas/Trainer/container/box/label: In a <color=#3366FF>police chase</color> you must escape the police.", screens[1]);
+        Assert.Contains("Canvas/Map/container/races/title: DESERT CREW", screens[2]);
+        Assert.Contains("Canvas/Map/container/raceInfo/mode: 2. FULL NITRO RACE", screens[3]);
+        Assert.Contains("Canvas/Map/container/raceInfo/comment: Every near pass fills your nitro", screens[3]);
     }
 
     [Fact]
