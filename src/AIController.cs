@@ -469,8 +469,9 @@ public class AIController : MonoBehaviour
 				else if (num < 1f)
 				{
 					float value2 = frontSpeed * 0.9f;
-					if (frontSpeed <= this.speed && num > -100f && HandleLaneChange(frontSpeed, num))
+					if (frontSpeed <= this.speed && num > -100f)
 					{
+						HandleLaneChange(frontSpeed, num);
 						targetSpeed = value2;
 						this.speed = targetSpeed;
 						emergencyBrake = true;

@@ -35,9 +35,10 @@ public class AllCarsController : MonoBehaviour
 	/// process. Each catalogue entry's index is set to its array position.
 	/// </summary>
 	void Awake() {
-		if (_instance) {
+		if (_instance && _instance != this) {
 			DestroyObject(gameObject);
 		} else {
+			_instance = this;
 			DontDestroyOnLoad(gameObject);
 			foreach (var car in cars) {
 				car.uniqueId = car.model;
@@ -68,8 +69,7 @@ public class AllCarsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The setter never runs in Awake, so until first access this finds the live object by search
-	/// and caches it.
+	/// Awake sets it; a read before that finds the live object by search and caches it.
 	/// </summary>
 	public static AllCarsController instance {
 		get {
@@ -188,9 +188,8 @@ public class AllCarsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the first free suffix, so with "M_1" and "M_2" owned the new id is "M_2"→"M_3". A
-	/// collision resets i to 0, which then re-scans from index 1, not 0. The numbered name is built
-	/// but the car keeps carName.
+	/// Picks the first free suffix, so with "M_1" and "M_2" owned the new id is "M_3". A collision
+	/// re-scans the whole list from index 0. The numbered name is built but the car keeps carName.
 	/// </summary>
 	public string AddToMyCars(string carModel, string carName) {
 		int counter = 1;
@@ -201,7 +200,7 @@ public class AllCarsController : MonoBehaviour
 				counter++;
 				uniqueId = carModel + "_" + counter;
 				name = carName + " " + counter;
-				i = 0;
+				i = -1;
 			}
 		}
 		CarData newCar = new CarData(GetCarWithModel(carModel)) {

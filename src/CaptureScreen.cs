@@ -39,6 +39,7 @@ public class CaptureScreen : MonoBehaviour {
 			PlayerPrefs.SetInt("screenshotID", i);
 			if (captureOneShot) {
 				startOnPlay = false;
+				Time.captureFramerate = 0;
 			}
 		}
 
@@ -68,6 +69,7 @@ public class CaptureScreen : MonoBehaviour {
 
 		// Encode texture into PNG
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 
 
 

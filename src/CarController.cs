@@ -190,13 +190,13 @@ public class CarController : MonoBehaviour
                     mat.SetFloat("_Gloss", 0.5f + bodyColor.reflection * 0.5f);
                     // Assigning the shader and then swapping it by name gives the Opponent version
                     // of the plain or decal body shader.
-                    if(decal.folder=="0"){
+                    if(bodyDecal.folder=="0"){
                         mat.shader = bodyShader;
                         mat.shader = Shader.Find(mat.shader.name.Replace("Car","Opponent"));
                     } else {
                         mat.shader = bodyWithDecalShader;
-                        mat.SetTexture("_DecalTex",Resources.Load("Decals/"+decal.folder+"/decal") as Texture2D);
-                        mat.SetColor("_DecalColor",decal.color);
+                        mat.SetTexture("_DecalTex",Resources.Load("Decals/"+bodyDecal.folder+"/decal") as Texture2D);
+                        mat.SetColor("_DecalColor",bodyDecal.color);
                         mat.shader = Shader.Find(mat.shader.name.Replace("Car","Opponent"));
                     }
                     
@@ -769,8 +769,7 @@ public class CarController : MonoBehaviour
         rearAxle.position = new Vector3(TrafficController.instance.getPosXForLane(startLaneIndex, axleZ), 0f, axleZ);
         rearAxle.rotation = Quaternion.identity;
 
-        // The first argument is posZ, so the X position gets the Z value here.
-        carTransform.position = new Vector3(posZ, 0f, resetZ ? 0f : carTransform.position.z);
+        carTransform.position = new Vector3(TrafficController.instance.getPosXForLane(startLaneIndex, posZ), 0f, resetZ ? 0f : carTransform.position.z);
     }
 
     public void RealignCar() {
@@ -806,6 +805,7 @@ public class CarController : MonoBehaviour
         currentStrafeSpeed = 1f;
         currentLaneIndex = startLaneIndex;
         currentGear = 1;
+        isChangingGear = false;
         steeringAngle = 0f;
         
         currentBlinkDuration = 0f;
@@ -833,7 +833,10 @@ public class CarController : MonoBehaviour
     
     private void MakeVulnerable() {
         for(int i = 0; i < renderers.Length; i++) {
-            renderers[i].enabled = true;
+            // Ignores childs that needs to be hidden
+            if (renderers[i].gameObject.name != "light_ground" && renderers[i].gameObject.name != "far_lights" && renderers[i].gameObject.name != "stop_left" && renderers[i].gameObject.name != "stop_right" && renderers[i].gameObject.name != "stop_middle") {
+                renderers[i].enabled = true;
+            }
         }
 
         SetStopLights(true);
@@ -1017,9 +1020,9 @@ public class CarController : MonoBehaviour
         if (currentSpeed < speedAtGears[currentGear] - 20) {
             if (currentGear > 1){
                 currentGear--;
+                StartCoroutine(GearDown(RpmForSpeed()));
+                PlayMuzzle();
             }
-            StartCoroutine(GearDown(RpmForSpeed()));
-            PlayMuzzle();
         }
 
         if(!isChangingGear) {
@@ -1125,13 +1128,15 @@ public class CarController : MonoBehaviour
             // Headlight if abstract logic
             if (carStatus == CarStatus.BLINKING) {
 
-                // Each time more than 0.1 s has passed, every renderer is toggled, including
-                // lights that ResetCar keeps hidden. MakeVulnerable turns them all back on after
-                // one second.
+                // Each time more than 0.1 s has passed, every renderer is toggled, except the
+                // lights that ResetCar keeps hidden. MakeVulnerable turns them back on after one
+                // second.
                 if (currentBlinkDuration > singleblinkDuration) {
                     int length = renderers.Length;
                     for (int i=0; i<length; i++) {
-                        renderers[i].enabled = !renderers[i].enabled;
+                        if (renderers[i].gameObject.name != "light_ground" && renderers[i].gameObject.name != "far_lights" && renderers[i].gameObject.name != "stop_left" && renderers[i].gameObject.name != "stop_right" && renderers[i].gameObject.name != "stop_middle") {
+                            renderers[i].enabled = !renderers[i].enabled;
+                        }
                     }
 
                     currentBlinkDuration = 0f;

@@ -45,9 +45,9 @@ public class CarRenderController : MonoBehaviour
 
         GameObject obj = loadCar(carData.CarModel, carData);
 
-        // This overload creates a fresh render texture each call rather than using the temporary
-        // pool.
-        RenderTexture orthoRenderTexture = new RenderTexture(pixelX, pixelY, 24, RenderTextureFormat.ARGB32);
+        // Taken from the temporary pool and returned with ReleaseTemporary once its pixels have
+        // been copied.
+        RenderTexture orthoRenderTexture = RenderTexture.GetTemporary(pixelX, pixelY, 24, RenderTextureFormat.ARGB32);
         Texture2D finalTexture = new Texture2D(pixelX, pixelY, TextureFormat.ARGB32, false);
         RenderTexture.active = orthoRenderTexture;
         renderCam.targetTexture = orthoRenderTexture;
@@ -62,6 +62,7 @@ public class CarRenderController : MonoBehaviour
         finalTexture.ReadPixels(new Rect(0, 0, orthoRenderTexture.width, orthoRenderTexture.height), 0, 0);
         finalTexture.Apply();
 
+        RenderTexture.ReleaseTemporary(orthoRenderTexture);
         obj.SetActive(false);
         Destroy(obj);
         garageCarContainer.SetActive(true);

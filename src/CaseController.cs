@@ -480,8 +480,7 @@ public class CaseController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// While idle, the free-case timers refresh about once a second. Both share lastTimerUpdate, so
-	/// when both are pending only the first refreshes in a given second.
+	/// While idle, the free-case timers refresh about once a second, each on its own throttle.
 	/// </summary>
 	private void Update()
 	{
@@ -492,9 +491,9 @@ public class CaseController : MonoBehaviour
 				this.lastTimerUpdate = Time.time;
 				this.updateFreeStandardCaseTimer();
 			}
-			if (!this.freePremiumCaseReady && this.lastTimerUpdate < Time.time - 1f)
+			if (!this.freePremiumCaseReady && this.lastPremiumTimerUpdate < Time.time - 1f)
 			{
-				this.lastTimerUpdate = Time.time;
+				this.lastPremiumTimerUpdate = Time.time;
 				this.updateFreePremiumCaseTimer();
 			}
 			return;
@@ -679,6 +678,8 @@ public class CaseController : MonoBehaviour
 	private bool freePremiumCaseReady;
 
 	private float lastTimerUpdate;
+
+	private float lastPremiumTimerUpdate;
 
 	private const int standardCasePrice = 100;
 

@@ -65,11 +65,13 @@ public class ControlSettingsController : MonoBehaviour
 
 	private void UpdateValues()
 	{
-		// Resetting the flag lets the next slider drag send one analytics event. Setting the
-		// slider value here may itself fire sensitivityChanged.
-		this.isSensivityChanged = false;
+		// Resetting the flag after setting the slider lets the next slider drag send one analytics
+		// event, even where setting the value here fired sensitivityChanged.
 		this.sensitivitySlider.value = DataController.instance.sensitivity;
+		this.isSensivityChanged = false;
 		UnityEngine.Debug.Log(this.sensitivitySlider.value);
+		this.speedUnitKMHToggle.isOn = DataController.instance.speedUnitKMH;
+		this.speedUnitMPHToggle.isOn = !DataController.instance.speedUnitKMH;
 		ControlMode controlMode = DataController.instance.controlMode;
 		int i = 0;
 		while (i < this.controlToggles.Length)

@@ -105,9 +105,9 @@ public class DailyLoginBonusController : MonoBehaviour {
 			nextBonusDayNumber = (lastClaimedDailyLoginBonusDayNumber + 1);
 		}
 		else if(DateTime.Now.Date > nextLoginBonusDate.Date){
-			// Missed day: streak falls back to the start of the current week, e.g. day 12 gives
-			// 12/7*7+1 = 8, day 6 gives 1. Day 28 gives 29, past the calendar.
-			nextBonusDayNumber = (nextBonusDayNumber/7)*7 + 1;
+			// Missed day: streak falls back to the start of the last claimed day's week, e.g. day
+			// 12 gives 12/7*7+1 = 8, day 6 gives 1. Day 28 gives 29, past the calendar.
+			nextBonusDayNumber = (lastClaimedDailyLoginBonusDayNumber/7)*7 + 1;
 			nextLoginBonusDate = DateTime.Now.Date;
 			// Keeps stored state consistent with the reset so the next claim lands on the reset
 			// day.

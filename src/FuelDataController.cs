@@ -100,8 +100,8 @@ public class FuelDataController
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("fuelCount", fuels);
         // Example: spending 2 with a 6 minute renew time moves the full date 12 minutes later. If
-        // the old date is past, it moves forward from that past time.
-        FuelFullDate = FuelFullDate.AddMinutes(fuelRenewTime() * fuel);
+        // the old date is past, it moves forward from now.
+        FuelFullDate = (FuelFullDate > DateTime.Now ? FuelFullDate : DateTime.Now).AddMinutes(fuelRenewTime() * fuel);
 
 
 
@@ -180,9 +180,9 @@ public class FuelDataController
 
         fuels = maxFuel - (int)fuelEarned;
 
-        // More time left than a full tank covers: the tank is treated as full.
+        // More time left than a full tank covers: the tank is empty.
         if (fuels < 0)
-            FullFuel();
+            fuels = 0;
 
 
     }

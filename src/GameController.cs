@@ -381,7 +381,7 @@ public class GameController : MonoBehaviour
 		{
 			this.racingUIController.ResetRace();
 		}
-		else if (GameType.Racing == ApplicationController.currentGameType)
+		else if (GameType.Multiplayer == ApplicationController.currentGameType)
 		{
 			this.multiplayerUIController.resetRace();
 		}
@@ -405,6 +405,7 @@ public class GameController : MonoBehaviour
 		GameController.selfScore = 0f;
 		GameController.finalNearPassCount = 0;
 		GameController.finalHighspeedDuration = 0f;
+		GameController.finalMaxSpeed = 0f;
 		GameController.currentOppositeLaneDuration = 0f;
 		GameController.currentHighSpeedDuration = 0f;
 		GameController.finalWrongLaneDuration = 0f;
@@ -562,7 +563,7 @@ public class GameController : MonoBehaviour
     {
 		if (GameController.gameStatus == GameStatus.INGAME || GameController.gameStatus == GameStatus.STARTING)
 		{
-			if ((double)GameController.carController.getDistance() > (double)MultiplayerConnection.SelectedRoomType.TargetDistance)
+			if (0 < MultiplayerConnection.SelectedRoomType.TargetDistance && (double)GameController.carController.getDistance() > (double)MultiplayerConnection.SelectedRoomType.TargetDistance)
 			{
 				this.recordTargetFinished();
 				MultiplayerConnection.GameData.SelfFinished = true;
@@ -824,13 +825,13 @@ public class GameController : MonoBehaviour
 	{
 		if (GameController.carController.carData.currentFuel >= RacingController.instance.currentGang.fuelPerRace)
 		{
-			GameController.carController.carData.useFuel(RacingController.instance.currentGang.fuelPerRace);
 			if (GameController.gameStatus == GameStatus.PAUSED)
 			{
 				PopupController.display("PLEASE CONFIRM", "Are you sure you want to restart the game?");
 				PopupController.addButton("CANCEL", null, PopupButtonColor.GRAY);
 				PopupController.addButton("YES", delegate
 				{
+					GameController.carController.carData.useFuel(RacingController.instance.currentGang.fuelPerRace);
 					this.pauseController.Hide();
 					GameController.gameStatus = GameStatus.STARTING;
 					if (GameController.gameRestarted != null)
@@ -842,6 +843,7 @@ public class GameController : MonoBehaviour
 				}, PopupButtonColor.YELLOW);
 				return;
 			}
+			GameController.carController.carData.useFuel(RacingController.instance.currentGang.fuelPerRace);
 			this.gameOverController.Hide();
 			this.racingUIController.Hide();
 			this.hideFlagAnimation();

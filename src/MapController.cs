@@ -868,7 +868,7 @@ public class MapController : MonoBehaviour {
 			prizeClaimed = true;
 		}
 		else	prizeCoin.text = tempRaceData.prizeCoin + "©";
-        isDone = true;
+        isDone = prizeClaimed;
 
 		mapGarageUpgrade.SetActive (false);
 
@@ -884,8 +884,8 @@ public class MapController : MonoBehaviour {
 			if (RacingController.instance.currentGang.levelType == LevelType.City && RacingController.instance.currentGang.lastRaceId == RacingController.instance.currentGang.races.Length) {
 				bossData = RacingController.instance.getRacerDataFromName(RacerLabels.Player);
             }
-			bossPhoto.SetNativeSize();
             bossPhoto.sprite = bossData.avatar.avatar;
+			bossPhoto.SetNativeSize();
             bossName.text = bossData.avatar.name;
 
             if (bossData.avatar.avatar.name == "avatar20" && isLocked) {

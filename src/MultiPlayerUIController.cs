@@ -246,7 +246,7 @@ public class MultiPlayerUIController : MonoBehaviour {
 		}
 
 		// Check if race ended
-		if (!racerCursor.raceEnded && (distance >= totalRaceDistance)) {
+		if (!racerCursor.raceEnded && totalRaceDistance > 0 && (distance >= totalRaceDistance)) {
 			racerReachedFinish(racerCursor);
 		}
 

@@ -78,6 +78,7 @@ public class PromotionController : MonoBehaviour {
 		if(www.error == null) {
 			image.texture = www.textureNonReadable;
 			updateValues();
+			popupAnimation.enabled = true;
 			popupAnimation.Play("popupOpen");
 			instance.enabled = true;
 		}

@@ -179,8 +179,8 @@ public class RaceMenuManager : MonoBehaviour {
 
         // Spreads the races across the visible width less 200 px margins on each side, with a
         // floor of 250 px. With 5 races in a 1400 px parent: (1400-400)/4 = 250. A gang with a
-        // single race divides by zero; the float result is Infinity, and Max keeps it.
-        float widthIncrease = Mathf.Max((parentRect.width - 400) / (gang.races.Length - 1), 250);
+        // single race divides by one.
+        float widthIncrease = Mathf.Max((parentRect.width - 400) / Mathf.Max(gang.races.Length - 1, 1), 250);
 
         for (int i = 0; i < gang.races.Length; i++)
         {
@@ -244,7 +244,7 @@ public class RaceMenuManager : MonoBehaviour {
                 }
                 else
                 {
-                    raceLine.sprite = raceLineDotted;
+                    raceLine.sprite = raceLineNormal;
                     raceLine.color = GameColors.racePointDone;
                 }
             }

@@ -38,7 +38,7 @@ public class RacingController : MonoBehaviour {
 	void Awake() {
 		// A second copy, for example from reloading a scene, destroys itself so the first one and
 		// its loaded progress remain.
-		if(_instance != null){
+		if(_instance != null && _instance != this){
 			DestroyObject(gameObject);
 			return;
 		}

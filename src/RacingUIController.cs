@@ -212,7 +212,7 @@ public class RacingUIController : MonoBehaviour
 			this.racerCursors[i].cursorRect.gameObject.SetActive(true);
 		}		
 		
-		ShowMessage("<color=FF0000>"+RacingController.instance.raceModes[RacingController.instance.currentRace.raceMode.ToString().ToLower()]+"</color>", 3f);
+		ShowMessage("<color=#FF0000>"+RacingController.instance.raceModes[RacingController.instance.currentRace.raceMode.ToString().ToLower()]+"</color>", 3f);
 
 	}
 	
@@ -719,7 +719,8 @@ public class RacingUIController : MonoBehaviour
 	
 	private void ShowMessage(string messageKey, float time = 3f) {
 		messageLabel.text = messageKey;
-		// Each message schedules its own hide after the given time.
+		// Each message schedules its own hide after the given time, replacing an earlier one.
+		CancelInvoke("HideMessage");
 		Invoke("HideMessage", time);
 	}
 	

@@ -60,6 +60,8 @@ public class TireStudio : MonoBehaviour {
         // Restores on-screen rendering.
         Camera.main.targetTexture = null;
         byte[] bytes = image.EncodeToPNG();
+        Destroy(rt);
+        Destroy(image);
         // Overwrites any existing icon.
         File.WriteAllBytes("Assets/Resources/Tires/"+cars[current]+"/icon.png", bytes);
     }

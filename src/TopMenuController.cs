@@ -167,7 +167,7 @@ public class TopMenuController : MonoBehaviour
     // Golds
     void updateGolds()
     {
-        goldsLabel.text=DataController.instance.golds.ToString();
+        goldsLabel.text=DataController.instance.golds.ToString("N0");
     }
 
     void updateFuels()

@@ -253,9 +253,8 @@ public class TutorialController : MonoBehaviour {
 				brakeBGGO.SetActive(false);
 				gasLabel.color = Color.white;
 				brakeLabel.color = new Color32 (255, 255, 255, 128);
+				buttonGO.SetActive (true);
 			}
-
-			buttonGO.SetActive (true);
 		}
 	}
 

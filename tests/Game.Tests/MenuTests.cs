@@ -26,13 +26,14 @@ public class MenuTests
     {
         using var game = new HostRun();
         var screens = game.Screens("wait 3", "show", "click Canvas/Promotion/container/box/close", "show",
-            "click Canvas/Home/garage", "click Canvas/TopMenu/container/back", "wait 3", "show");
+            "click Canvas/Home/garage", "click Canvas/TopMenu/container/back", "wait 3", "show", "call PromotionController display", "wait 1", "show");
         Assert.Contains("Canvas/Promotion/container/box/price: $1.99", screens[0]);
         Assert.Contains("Canvas/Promotion/container/box/oldPrice: $4.99", screens[0]);
         Assert.Contains("Canvas/Promotion/container/box/timeLeft: 01:27", screens[0]);
         Assert.DoesNotContain("Canvas/Promotion", screens[1]);
         Assert.Contains("Canvas/Home/garage", screens[2]);
         Assert.DoesNotContain("Canvas/Promotion", screens[2]);
+        Assert.Contains("Canvas/Promotion/container/box/price: $1.99", screens[3]);
 
         screens = game.Screens("wait 3", "click Canvas/Promotion/container/box/buy", "show");
         Assert.Contains("open URL https://example.com/store/bike-pack", screens[0]);
@@ -65,6 +66,10 @@ public class MenuTests
         Assert.Equal(2, (int)game.Saved["selectedWeather_Winter"]);
         Assert.Single(RaceTests.Where(screens[0], "Rain(Clone)"));
         Assert.Equal(1f, RaceTests.Where(screens[0], "Canvas/Police/container")[0][6]);
+
+        screens = game.Screens("wait 0.1", "call MapController display false", "toggle Canvas/Map/container/regions/Forest on",
+            "toggle Canvas/Map/container/scroll/map/Forest/0 on", "show");
+        Assert.Contains("Canvas/Map/container/raceInfo/race/label: RACE", screens[0]);
     }
 
     [Fact]
@@ -124,7 +129,7 @@ public class MenuTests
         Assert.Contains("Canvas/RaceMenu/raceInfo/cars/scooter_50_1/PRank/value: 150", screens[3]);
         Assert.Contains("Canvas/RaceMenu/raceInfo/cars/scooter_50_1/Fuel/value: 5", screens[3]);
         Assert.Contains("Canvas/RaceMenu/raceInfo/race/label: RACE", screens[3]);
-        Assert.Contains("Canvas/Racing/hud/message: <color=FF0000>TIMED RACE</color>", screens[4]);
+        Assert.Contains("Canvas/Racing/hud/message: <color=#FF0000>TIMED RACE</color>", screens[4]);
         Assert.Equal(4, (int)game.Saved["fuel_scooter_50_1"]);
 
         game.Save("fuel_scooter_50_1", 0);
@@ -161,6 +166,12 @@ public class MenuTests
         Assert.Equal(-4f, cameras[1][2], 1);
         Assert.Contains("Canvas/CarProperties/Name: Enduro 250", screens[4]);
         Assert.Contains("Canvas/Home/gangs/label: GANGS", screens[5]);
+
+        // The new copy takes the first free number, whatever the order of the owned copies.
+        game.Save("myCarIds", "[{\"uniqueId\":\"enduro_250_2\",\"model\":\"enduro_250\",\"name\":\"Enduro 250\"},{\"uniqueId\":\"enduro_250_1\",\"model\":\"enduro_250\",\"name\":\"Enduro 250\"}]");
+        game.Save("inventoryCards", "[{\"type\":13,\"carGroup\":1,\"stage\":1,\"count\":7},{\"type\":12,\"carGroup\":1,\"stage\":1,\"count\":5}]");
+        game.Run("wait 0.1", "click Canvas/Home/showroom", "click Canvas/CarList/list/enduro_250", "click Canvas/GetButton");
+        Assert.Contains("\"uniqueId\":\"enduro_250_3\"", (string)game.Saved["myCarIds"]);
     }
 
     [Fact]

@@ -113,7 +113,8 @@ public class RaceTests
             "where sport_600(Clone)", "show", "click Canvas/Pause/container/controls", "toggle Canvas/ControlSettings/container/Buttons on",
             "slide Canvas/ControlSettings/container/sensitivity 0.8", "toggle Canvas/ControlSettings/container/mph on", "click Canvas/ControlSettings/container/close",
             "click Canvas/Pause/container/resume", "wait 1", "show", "wait 3", "where sport_600(Clone)", "call InputController pauseButtonClicked",
-            "click Canvas/Pause/container/restart", "show", "click Canvas/Popup/container/buttons/button2", "wait 0.5", "where sport_600(Clone)",
+            "click Canvas/Pause/container/restart", "click Canvas/Popup/container/buttons/button1", "click Canvas/Pause/container/restart", "show",
+            "click Canvas/Popup/container/buttons/button1", "wait 0.5", "where sport_600(Clone)",
             "call InputController pauseButtonClicked", "click Canvas/Pause/container/restart", "show", "call InputController homeButtonClicked", "show");
         var paused = Where(screens[0], "sport_600(Clone)");
         Assert.Equal(paused[0][2], paused[1][2]);
@@ -122,6 +123,7 @@ public class RaceTests
         Assert.Contains("Canvas/InGame/hud/speedUnit: MPH", screens[1]);
         Assert.True(Where(screens[2], "sport_600(Clone)")[0][2] > paused[0][2] + 20);
         Assert.Contains("Canvas/Popup/container/title: PLEASE CONFIRM", screens[2]);
+        Assert.Contains("Canvas/Popup/container/buttons/button1/label: YES", screens[2]);
         Assert.True(Where(screens[3], "sport_600(Clone)")[0][2] < 10);
         Assert.Equal(0, (int)game.Saved["fuel_sport_600_1"]);
         Assert.Contains("Canvas/Fuel/container/currentFuel: 0/5", screens[3]);
@@ -129,6 +131,15 @@ public class RaceTests
         Assert.Equal(1, (int)game.Saved["controlMode"]);
         Assert.Equal(0.8, (double)game.Saved["sensitivity"], 3);
         Assert.Equal(0, (int)game.Saved["speedUnitKMH"]);
+
+        // A restart while a gear change runs, and the controls showing the saved unit.
+        game.Save("fuel_sport_600_1", 1);
+        var output = game.Run("load game", "wait 4", "key UpArrow down", "wait 0.9", "call InputController pauseButtonClicked",
+            "click Canvas/Pause/container/controls", "toggle Canvas/ControlSettings/container/kmh on", "click Canvas/ControlSettings/container/close",
+            "click Canvas/Pause/container/restart", "click Canvas/Popup/container/buttons/button2", "key UpArrow up", "wait 4", "key UpArrow down", "wait 3",
+            "where sport_600(Clone)");
+        Assert.True(Where(output, "sport_600(Clone)")[0][2] > 100);
+        Assert.Equal(1, (int)game.Saved["speedUnitKMH"]);
     }
 
     [Fact]

@@ -44,6 +44,12 @@ public class StartTests
         Assert.Equal(1000, (int)game.Saved["coins"]);
         Assert.DoesNotContain("collect/label", shown);
         Assert.Matches(@"containerBonus/waitTime: \d\d:\d\d:\d\d", shown);
+
+        // A missed day falls back to the start of the last claimed day's week.
+        game.Save("lastClaimedDailyLoginBonusDayNumber", 12);
+        game.Save("nextLoginBonusDate", DateTime.Now.Date.AddDays(-2).ToShortDateString());
+        game.Run("call DailyLoginBonusController buttonClaimNowClicked");
+        Assert.Equal(8, (int)game.Saved["lastClaimedDailyLoginBonusDayNumber"]);
     }
 
     [Fact]
