@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
-/// <summary>Issue 3: the top bar, fuel, the store, the inventory and the case wheel.</summary>
+/// <summary>The top bar, fuel, the store, the inventory and the case wheel.</summary>
 public class MenuShopTests
 {
     [Fact]

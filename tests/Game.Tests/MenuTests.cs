@@ -1,4 +1,4 @@
-/// <summary>Issue 6: the menus that lead into a race.</summary>
+/// <summary>The menus that lead into a race.</summary>
 public class MenuTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
-/// <summary>Issue 8: the online race against a recorded opponent, from the map's rooms to the results.</summary>
+/// <summary>The online race against a recorded opponent, from the map's rooms to the results.</summary>
 public class OnlineTests
 {
     const string Room = "Canvas/Map/container/roomInfo/";

@@ -1,4 +1,4 @@
-/// <summary>Issue 4: the profile window, the trainer, the country dropdown, the social panel and the small controls.</summary>
+/// <summary>The profile window, the trainer, the country dropdown, the social panel and the small controls.</summary>
 public class ProfileTests
 {
     [Fact]

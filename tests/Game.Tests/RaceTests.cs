@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-/// <summary>Issue 5: the race scene in free mode, from the start to the results.</summary>
+/// <summary>The race scene in free mode, from the start to the results.</summary>
 public class RaceTests
 {
     /// <summary>A player in free mode with the given bike, the tutorials done unless asked.</summary>

@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 
-/// <summary>Issue 7: races against the gangs, the daily race, police and customizable games, from the menu to the results and back.</summary>
+/// <summary>Races against the gangs, the daily race, police and customizable games, from the menu to the results and back.</summary>
 public class RacingTests
 {
     /// <summary>Opens a gang's race (both counted from 1) in the race menu, starts it and waits out the countdown.</summary>

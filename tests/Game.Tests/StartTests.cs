@@ -1,4 +1,4 @@
-/// <summary>Issue 2: the start, push rewards, the daily login bonus, the popup and the exit dialog.</summary>
+/// <summary>The start, push rewards, the daily login bonus, the popup and the exit dialog.</summary>
 public class StartTests
 {
     [Fact]
