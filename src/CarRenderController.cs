@@ -43,7 +43,7 @@ public class CarRenderController : MonoBehaviour
         // camera, and it is shown again afterwards.
         garageCarContainer.SetActive (false);
 
-        GameObject obj = loadCar(carData.CarModel, carData);
+        GameObject carObject = loadCar(carData.CarModel, carData);
 
         // Taken from the temporary pool and returned with ReleaseTemporary once its pixels have
         // been copied.
@@ -63,8 +63,8 @@ public class CarRenderController : MonoBehaviour
         finalTexture.Apply();
 
         RenderTexture.ReleaseTemporary(orthoRenderTexture);
-        obj.SetActive(false);
-        Destroy(obj);
+        carObject.SetActive(false);
+        Destroy(carObject);
         garageCarContainer.SetActive(true);
 
         return finalTexture;
@@ -77,25 +77,25 @@ public class CarRenderController : MonoBehaviour
         {
             carContainer.GetChild(0).gameObject.SetActive(false);
         }
-        GameObject obj = Instantiate(Resources.Load<GameObject>("Cars/" + carModel), carContainer);
-        CarController controller = obj.GetComponent<CarController>();
+        GameObject carObject = Instantiate(Resources.Load<GameObject>("Cars/" + carModel), carContainer);
+        CarController controller = carObject.GetComponent<CarController>();
         controller.SetStopLights(false);
         controller.SetLights(false);
         controller.SetMirrors(false);
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localRotation = Quaternion.identity;
+        carObject.transform.localPosition = Vector3.zero;
+        carObject.transform.localRotation = Quaternion.identity;
 
         controller.SetBodyColor(AllCarsController.instance.allBodyColors[carData.BodyColorID]);
         controller.SetBodyDecal(AllCarsController.instance.allBodyDecals[carData.BodyDecalID]);
         controller.SetTires(AllCarsController.instance.tires[carData.TireID]);
 
-        return obj;
+        return carObject;
     }
     public Texture2D getCarTexture(CarData carData)
     {
         garageCarContainer.SetActive (false);
 
-        GameObject obj = loadCar(carData);
+        GameObject carObject = loadCar(carData);
 
         // Taken from the temporary pool and returned with ReleaseTemporary once its pixels have
         // been copied.
@@ -112,8 +112,8 @@ public class CarRenderController : MonoBehaviour
         finalTexture.Apply();
 
         RenderTexture.ReleaseTemporary(orthoRenderTexture);
-        obj.SetActive(false);
-        Destroy(obj);
+        carObject.SetActive(false);
+        Destroy(carObject);
         garageCarContainer.SetActive(true);
 
         return finalTexture;
@@ -124,10 +124,10 @@ public class CarRenderController : MonoBehaviour
         {
             carContainer.GetChild(0).gameObject.SetActive(false);
         }
-        GameObject obj = Instantiate(Resources.Load<GameObject>("Cars/" + carData.model), carContainer);
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localRotation = Quaternion.identity;
-        CarController controller = obj.GetComponent<CarController>();
+        GameObject carObject = Instantiate(Resources.Load<GameObject>("Cars/" + carData.model), carContainer);
+        carObject.transform.localPosition = Vector3.zero;
+        carObject.transform.localRotation = Quaternion.identity;
+        CarController controller = carObject.GetComponent<CarController>();
         controller.carData = carData;
         controller.SetStopLights(false);
         controller.SetLights(false);
@@ -137,7 +137,7 @@ public class CarRenderController : MonoBehaviour
         controller.SetBodyDecal(AllCarsController.instance.allBodyDecals[controller.carData.currentBodyDecal.index]);
         controller.SetTires(AllCarsController.instance.tires[controller.carData.currentTire.index]);
 
-        return obj;
+        return carObject;
     }
 
     /// <summary>
