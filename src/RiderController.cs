@@ -98,10 +98,10 @@ public class RiderController : MonoBehaviour {
 		riderPelvis.localPosition = new Vector3(pelvisPivot.localPosition.x + (dirFactor*raiseHandsAmmount)*0.005f, pelvisPivot.localPosition.y, pelvisPivot.localPosition.z);
 		
 		if(!editMode){
-			float j = 1f;
+			float spineLeanScale = 1f;
 			// The spine leans up to 1 unit along its own forward at full speed. Its x is then
 			// replaced by the steering offset.
-			spinePos = spineBasePos + spinePivot.forward * (spinesBackAmmount * j) * speedFactor;
+			spinePos = spineBasePos + spinePivot.forward * (spinesBackAmmount * spineLeanScale) * speedFactor;
 			spinePos.x = -dirFactor*raiseHandsAmmount*0.01f;
 			spinePivot.localPosition = Vector3.Lerp(spinePivot.localPosition, spinePos, Time.deltaTime*10f);
 		}
