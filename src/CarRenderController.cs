@@ -31,9 +31,9 @@ public class CarRenderController : MonoBehaviour
         _instance = this;
         // Thumbnail size scales with screen height from a 720-pixel reference, e.g. at height 1080
         // it is 370x261.
-        float multiplayer = Screen.height / 720f;
-        pixelX = (int)(247 * multiplayer);
-        pixelY = (int)(174 * multiplayer);
+        float screenScale = Screen.height / 720f;
+        pixelX = (int)(247 * screenScale);
+        pixelY = (int)(174 * screenScale);
         renderQueue = new List<RenderQueue>();
     }
 
