@@ -446,11 +446,11 @@ public class MultiPlayerUIController : MonoBehaviour {
 
 
 			// Each event serialises to exactly 11 bytes, so event i starts at byte i × 11.
-			byte[] partBytes = new byte[GameController.multiplayerDataEvents.ToArray().Length * 11];
+			byte[] partBytes = new byte[GameController.multiplayerDataEvents.ToArray().Length * IngameData.Size];
 
 			for (int i = 0; i < GameController.multiplayerDataEvents.Count; i++)
 			{
-				Buffer.BlockCopy(GameController.multiplayerDataEvents[i].Serialize(), 0, partBytes, i * 11, 11);
+				Buffer.BlockCopy(GameController.multiplayerDataEvents[i].Serialize(), 0, partBytes, i * IngameData.Size, IngameData.Size);
 			}
 		
 
@@ -484,11 +484,11 @@ public class MultiPlayerUIController : MonoBehaviour {
 			if (racerCursor.label == RacerLabels.Player) {
 
 				// Get racer data
-				RacerData playerData2 = RacingController.instance.getPlayerData();
+				RacerData playerRacerData = RacingController.instance.getPlayerData();
 
 				// Set values
-				GetChild.Image(raceResults[i], "photo").sprite = playerData2.avatar.avatar;
-				GetChild.Text (raceResults [i], "name").text = playerData2.avatar.name;
+				GetChild.Image(raceResults[i], "photo").sprite = playerRacerData.avatar.avatar;
+				GetChild.Text (raceResults [i], "name").text = playerRacerData.avatar.name;
 				// finalPos is 1-based, so it is at least 1 here and indexes numberSprites
 				// directly.
 				GetChild.Image(raceResults[i], "number").sprite = numberSprites[racerCursor.finalPos - 1];
