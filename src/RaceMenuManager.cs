@@ -357,18 +357,18 @@ public class RaceMenuManager : MonoBehaviour {
 
     /// <summary>
     /// Turns a content x into a ScrollRect normalized position. The viewport width is estimated as
-    /// the screen aspect times the content height. w is content/(content - viewport), which
+    /// the screen aspect times the content height. stretchFactor is content/(content - viewport), which
     /// stretches the offset from center so that pos = content/2 gives 0.5. Example: content 2000,
-    /// height 500 and aspect 2 give viewport 1000 and w = 2. Then pos 1500 gives 0.5 + 0.25*2 =
+    /// height 500 and aspect 2 give viewport 1000 and stretchFactor = 2. Then pos 1500 gives 0.5 + 0.25*2 =
     /// 1.0. If the content is no wider than the viewport, the result is inverted or infinite.
     /// </summary>
     float ScrollToPosition(float pos, Vector2 size)
     {
         float contentWidth = size.x;
-        float width = (float)Screen.width / (float)Screen.height;
-        float w = (contentWidth / (contentWidth - width*size.y));
+        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float stretchFactor = (contentWidth / (contentWidth - screenAspect*size.y));
         float rate = pos / size.x;
-        return 0.5f + (rate - 0.5f) * w;
+        return 0.5f + (rate - 0.5f) * stretchFactor;
     }
 
     IEnumerator CarClickedDelayed()
