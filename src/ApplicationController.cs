@@ -194,15 +194,15 @@ public class ApplicationController : MonoBehaviour
 			// Convert.ToInt32 throws if the value is missing a number or exceeds int range.
 			int ticketAmount = Convert.ToInt32(data["freeTicket"]);
 			DataController.instance.tickets += ticketAmount;
-			PopupController.display(LocalizationManager.GetTranslation("congratulations", true), LocalizationManager.GetTranslation("pushfreeticket", true).Replace(" % 1", ticketAmount.ToString()));
-			PopupController.addButton(LocalizationManager.GetTranslation("ok", true), null, PopupButtonColor.YELLOW);
+			PopupController.display(LocalizationManager.GetTranslation("congratulations"), LocalizationManager.GetTranslation("pushfreeticket").Replace(" % 1", ticketAmount.ToString()));
+			PopupController.addButton(LocalizationManager.GetTranslation("ok"));
 		}
 
 		if (data.ContainsKey("freeCoin")) {
 			int coinAmount = Convert.ToInt32(data["freeCoin"]);
 			DataController.instance.addCoins(coinAmount, CoinTransactionType.PUSH);
-			PopupController.display(LocalizationManager.GetTranslation("congratulations", true), LocalizationManager.GetTranslation("coinsadded", true));
-			PopupController.addButton(LocalizationManager.GetTranslation("ok", true), null, PopupButtonColor.YELLOW);
+			PopupController.display(LocalizationManager.GetTranslation("congratulations"), LocalizationManager.GetTranslation("coinsadded"));
+			PopupController.addButton(LocalizationManager.GetTranslation("ok"));
 		}
 
 		// A free car needs both keys. freeDuration is in seconds and is added to the current epoch
