@@ -181,10 +181,9 @@ public class DailyLoginBonusController : MonoBehaviour {
 		if (canClaimBonus) {
 			updateDays ();
 		} else {
-			DateTime dt1=nextLoginBonusDate.Date;
-			TimeSpan remaining1=dt1 - DateTime.Now;
+			TimeSpan remaining=nextLoginBonusDate.Date - DateTime.Now;
 			// Days folded into hours so waits over a day still read as total hours.
-			waitTimeLeftLabel.text = string.Format("{0:00}:{1:00}:{2:00}",  remaining1.Hours+remaining1.Days*24, remaining1.Minutes, remaining1.Seconds);
+			waitTimeLeftLabel.text = string.Format("{0:00}:{1:00}:{2:00}",  remaining.Hours+remaining.Days*24, remaining.Minutes, remaining.Seconds);
 
 
 		}
