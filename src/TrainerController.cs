@@ -257,7 +257,7 @@ public class TrainerController : MonoBehaviour {
 		// The centre is normalised by width on both axes, with y shifted by half of (width minus
 		// height), which keeps the circle round on a non-square screen. For example, on 1920x1080
 		// the screen point (960, 540) maps to (0.5, 0.5).
-		Vector4 center = new Vector4(position.x / (float)uiCamera.pixelWidth, (position.y + (float)(uiCamera.pixelWidth - uiCamera.pixelHeight) / 2f) / (float)uiCamera.pixelWidth);
+		Vector4 center = new Vector4(position.x / uiCamera.pixelWidth, (position.y + (uiCamera.pixelWidth - uiCamera.pixelHeight) / 2f) / uiCamera.pixelWidth);
 
 		maskMaterial.SetVector(centerPropertyID, center);
 		maskMaterial.SetFloat(radiusPropertyID, 2f);
