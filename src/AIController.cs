@@ -388,33 +388,33 @@ public class AIController : MonoBehaviour
 	private void DrawDebugLines(Transform trans, float distanceToFrontCar, Color color)
 	{
 		Vector3 position = trans.position;
-		Vector3 vector = trans.position + trans.forward * distanceToFrontCar;
-		float num = 0.3f;
-		num = color.r * 0.1f;
-		num = color.g * 0.1f;
-		num = color.b * 0.1f;
-		position.y = num;
-		vector.y = num;
-		Debug.DrawLine(position, vector, color);
+		Vector3 endPosition = trans.position + trans.forward * distanceToFrontCar;
+		float lineHeight = 0.3f;
+		lineHeight = color.r * 0.1f;
+		lineHeight = color.g * 0.1f;
+		lineHeight = color.b * 0.1f;
+		position.y = lineHeight;
+		endPosition.y = lineHeight;
+		Debug.DrawLine(position, endPosition, color);
 	}
 
 	/// <summary>
-	/// Sets targetSpeed from the car ahead each step. The look-ahead distance num3 grows with
-	/// speed: at speed 150, num2=1 and num3=70 (105 in action mode). num4 is the closer braking
-	/// distance, and the closing speed is added to it below.
+	/// Sets targetSpeed from the car ahead each step. The lookAheadDistance grows with speed: at
+	/// speed 150, speedRatio=1 and lookAheadDistance=70 (105 in action mode). brakingDistance is
+	/// the closer distance, and the closing speed is added to it below.
 	/// </summary>
 	private void CheckFrontCar()
 	{
-		float num2 = Mathf.Clamp(speed / 150f, 0.5f, 2f);
-		float num3 = (num2 * 50f + 20f) * ((!actionMode) ? 1f : 1.5f);
-		float num4 = num2 * 20f * ((!actionMode) ? 1f : 0.5f);
-		bool flag = WillChangeLane(1);
-		bool flag2 = WillChangeLane(2);
+		float speedRatio = Mathf.Clamp(speed / 150f, 0.5f, 2f);
+		float lookAheadDistance = (speedRatio * 50f + 20f) * (actionMode ? 1.5f : 1f);
+		float brakingDistance = speedRatio * 20f * (actionMode ? 0.5f : 1f);
+		bool passedLooseRoll = WillChangeLane(1);
+		bool passedStrictRoll = WillChangeLane(2);
 		emergencyBrake = false;
 		if (actionMode)
 		{
-			flag = true;
-			flag2 = true;
+			passedLooseRoll = true;
+			passedStrictRoll = true;
 			if (laneChangeTryTime < 2f)
 			{
 				targetSpeed = topSpeed;
@@ -432,75 +432,73 @@ public class AIController : MonoBehaviour
 		// oncoming cars because they move toward -Z.
 		if (trafficController.getNextCar(this, out var distance, out var frontSpeed, out var frontCrashed))
 		{
-			float num;
+			float frontGap;
 			if (isSameDirection)
 			{
-				num = distance - positionZ - halfLength;
+				frontGap = distance - positionZ - halfLength;
 			}
 			else
 			{
-				num = positionZ - halfLength - distance;
+				frontGap = positionZ - halfLength - distance;
 			}
 			if (frontCrashed)
 			{
-				flag = true;
-				flag2 = true;
+				passedLooseRoll = true;
+				passedStrictRoll = true;
 			}
-			if (num < num3)
+			if (frontGap < lookAheadDistance)
 			{
-				float b = Mathf.Clamp(this.speed - frontSpeed, 1f, 200f);
-				num4 += b;
+				float closingSpeed = Mathf.Clamp(this.speed - frontSpeed, 1f, 200f);
+				brakingDistance += closingSpeed;
 				if (actionMode)
 				{
-					num4 *= 0.3f;
+					brakingDistance *= 0.3f;
 				}
 				// Already overlapping: speed snaps straight to half the front car's speed instead
 				// of easing down. A gap beyond -100 is ignored.
-				if (num <= 0f)
+				if (frontGap <= 0f)
 				{
-					float value = frontSpeed * 0.5f;
-					if (frontSpeed <= this.speed && num > -100f)
+					if (frontSpeed <= this.speed && frontGap > -100f)
 					{
-						targetSpeed = value;
+						targetSpeed = frontSpeed * 0.5f;
 						this.speed = targetSpeed;
 						emergencyBrake = true;
 					}
 				}
-				else if (num < 1f)
+				else if (frontGap < 1f)
 				{
-					float value2 = frontSpeed * 0.9f;
-					if (frontSpeed <= this.speed && num > -100f)
+					if (frontSpeed <= this.speed && frontGap > -100f)
 					{
-						HandleLaneChange(frontSpeed, num);
-						targetSpeed = value2;
+						HandleLaneChange(frontSpeed, frontGap);
+						targetSpeed = frontSpeed * 0.9f;
 						this.speed = targetSpeed;
 						emergencyBrake = true;
 					}
 				}
-				else if (num < num4)
+				else if (frontGap < brakingDistance)
 				{
-					if (flag2 && frontSpeed < topSpeed && HandleLaneChange(frontSpeed, num))
+					if (passedStrictRoll && frontSpeed < topSpeed && HandleLaneChange(frontSpeed, frontGap))
 					{
 						targetSpeed = topSpeed;
 					}
 					else
 					{
-						float num5 = frontSpeed * 0.9f;
-						if (num5 <= this.speed)
+						float followSpeed = frontSpeed * 0.9f;
+						if (followSpeed <= this.speed)
 						{
-							targetSpeed = num5;
+							targetSpeed = followSpeed;
 							emergencyBrake = true;
 						}
 					}
 				}
-				else if (num > num4 + 3f)
+				else if (frontGap > brakingDistance + 3f)
 				{
-					if (actionMode && flag2 && frontSpeed < topSpeed)
+					if (actionMode && passedStrictRoll && frontSpeed < topSpeed)
 					{
-						HandleLaneChange(frontSpeed, num);
+						HandleLaneChange(frontSpeed, frontGap);
 					}
 				}
-				else if (flag && frontSpeed < topSpeed && HandleLaneChange(frontSpeed, num))
+				else if (passedLooseRoll && frontSpeed < topSpeed && HandleLaneChange(frontSpeed, frontGap))
 				{
 					targetSpeed = topSpeed;
 				}
@@ -555,42 +553,42 @@ public class AIController : MonoBehaviour
 			return false;
 		}
 		int newLaneIndex = -1;
-		int[] array = FindLaneToSwitch();
+		int[] adjacentLanes = FindLaneToSwitch();
 		float speed = 0f;
 		float distance = 0f;
-		float speed2 = 0f;
-		float distance2 = 0f;
+		float bestSpeed = 0f;
+		float bestDistance = 0f;
 		if (actionMode)
 		{
 			if (currentLaneIndex == 0)
 			{
 				if (trafficController.getAICarInArea(1, this, out speed, out distance))
 				{
-					if (distance > distance2)
+					if (distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 1;
 						}
 					}
 					if (trafficController.getAICarInArea(2, this, out speed, out distance))
 					{
-						if (distance > distance2)
+						if (distance > bestDistance)
 						{
-							speed2 = speed;
-							distance2 = distance;
-							if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+							bestSpeed = speed;
+							bestDistance = distance;
+							if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 							{
 								newLaneIndex = 2;
 							}
 						}
-						if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > distance2)
+						if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > bestDistance)
 						{
-							speed2 = speed;
-							distance2 = distance;
-							if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+							bestSpeed = speed;
+							bestDistance = distance;
+							if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 							{
 								newLaneIndex = 3;
 							}
@@ -602,30 +600,30 @@ public class AIController : MonoBehaviour
 			{
 				if (trafficController.getAICarInArea(2, this, out speed, out distance))
 				{
-					if (distance > distance2)
+					if (distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 2;
 						}
 					}
-					if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > distance2)
+					if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 3;
 						}
 					}
 				}
-				if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > distance2)
+				if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > bestDistance)
 				{
-					speed2 = speed;
-					distance2 = distance;
-					if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+					bestSpeed = speed;
+					bestDistance = distance;
+					if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 					{
 						newLaneIndex = 0;
 					}
@@ -635,30 +633,30 @@ public class AIController : MonoBehaviour
 			{
 				if (ApplicationController.currentLaneType == LaneType.Twoway && trafficController.getAICarInArea(1, this, out speed, out distance))
 				{
-					if (distance > distance2)
+					if (distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 1;
 						}
 					}
-					if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > distance2)
+					if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 0;
 						}
 					}
 				}
-				if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > distance2)
+				if (trafficController.getAICarInArea(3, this, out speed, out distance) && distance > bestDistance)
 				{
-					speed2 = speed;
-					distance2 = distance;
-					if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+					bestSpeed = speed;
+					bestDistance = distance;
+					if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 					{
 						newLaneIndex = 3;
 					}
@@ -666,31 +664,31 @@ public class AIController : MonoBehaviour
 			}
 			else if (currentLaneIndex == 3 && trafficController.getAICarInArea(2, this, out speed, out distance))
 			{
-				if (distance > distance2)
+				if (distance > bestDistance)
 				{
-					speed2 = speed;
-					distance2 = distance;
-					if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+					bestSpeed = speed;
+					bestDistance = distance;
+					if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 					{
 						newLaneIndex = 2;
 					}
 				}
 				if (ApplicationController.currentLaneType == LaneType.Twoway && trafficController.getAICarInArea(1, this, out speed, out distance))
 				{
-					if (distance > distance2)
+					if (distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 1;
 						}
 					}
-					if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > distance2)
+					if (trafficController.getAICarInArea(0, this, out speed, out distance) && distance > bestDistance)
 					{
-						speed2 = speed;
-						distance2 = distance;
-						if (distance2 > frontCarDistance || speed2 > frontCarSpeed)
+						bestSpeed = speed;
+						bestDistance = distance;
+						if (bestDistance > frontCarDistance || bestSpeed > frontCarSpeed)
 						{
 							newLaneIndex = 0;
 						}
@@ -700,11 +698,11 @@ public class AIController : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < adjacentLanes.Length; i++)
 			{
-				if (array[i] != currentLaneIndex && trafficController.getAICarInArea(array[i], this, out speed, out distance) && distance > frontCarDistance)
+				if (adjacentLanes[i] != currentLaneIndex && trafficController.getAICarInArea(adjacentLanes[i], this, out speed, out distance) && distance > frontCarDistance)
 				{
-					newLaneIndex = array[i];
+					newLaneIndex = adjacentLanes[i];
 				}
 			}
 		}
@@ -729,19 +727,19 @@ public class AIController : MonoBehaviour
 		{
 			return false;
 		}
-		int[] array = FindLaneToSwitch();
+		int[] adjacentLanes = FindLaneToSwitch();
 		float speed = 0f;
 		float distance = 0f;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < adjacentLanes.Length; i++)
 		{
 			if (newLaneIndex == -1)
 			{
-				if (array[i] != currentLaneIndex && trafficController.getAICarInArea(array[i], this, out speed, out distance))
+				if (adjacentLanes[i] != currentLaneIndex && trafficController.getAICarInArea(adjacentLanes[i], this, out speed, out distance))
 				{
-					return ChangeLane(array[i]);
+					return ChangeLane(adjacentLanes[i]);
 				}
 			}
-			else if (array[i] == newLaneIndex && trafficController.getAICarInArea(newLaneIndex, this, out speed, out distance))
+			else if (adjacentLanes[i] == newLaneIndex && trafficController.getAICarInArea(newLaneIndex, this, out speed, out distance))
 			{
 				return ChangeLane(newLaneIndex);
 			}
@@ -750,10 +748,10 @@ public class AIController : MonoBehaviour
 		// instead.
 		if (newLaneIndex > -1)
 		{
-			int num = ((newLaneIndex > currentLaneIndex) ? (currentLaneIndex + 1) : (currentLaneIndex - 1));
-			if (trafficController.getAICarInArea(num, this, out speed, out distance))
+			int stepLaneIndex = ((newLaneIndex > currentLaneIndex) ? (currentLaneIndex + 1) : (currentLaneIndex - 1));
+			if (trafficController.getAICarInArea(stepLaneIndex, this, out speed, out distance))
 			{
-				return ChangeLane(num);
+				return ChangeLane(stepLaneIndex);
 			}
 		}
 		return false;
@@ -773,11 +771,11 @@ public class AIController : MonoBehaviour
 			nextLaneId = newLaneIndex;
 			if (type == AIType.RACER)
 			{
-				laneChangeDuration = Mathf.Clamp(speed / trafficSpeed / 200f, 1f, 2.5f) * (float)Mathf.Abs(currentLaneIndex - targetLaneIndex);
+				laneChangeDuration = Mathf.Clamp(speed / trafficSpeed / 200f, 1f, 2.5f) * Mathf.Abs(currentLaneIndex - targetLaneIndex);
 			}
 			else if (actionMode)
 			{
-				laneChangeDuration = Mathf.Clamp(speed / trafficSpeed / 100f, 1.5f, 3f) * (float)Mathf.Abs(currentLaneIndex - targetLaneIndex);
+				laneChangeDuration = Mathf.Clamp(speed / trafficSpeed / 100f, 1.5f, 3f) * Mathf.Abs(currentLaneIndex - targetLaneIndex);
 			}
 			else
 			{
@@ -840,8 +838,8 @@ public class AIController : MonoBehaviour
 			{
 				if (currentBlinkDuration > singleblinkDuration)
 				{
-					int num = renderers.Length;
-					for (int i = 0; i < num; i++)
+					int rendererCount = renderers.Length;
+					for (int i = 0; i < rendererCount; i++)
 					{
 						renderers[i].enabled = !renderers[i].enabled;
 					}
@@ -864,8 +862,8 @@ public class AIController : MonoBehaviour
 			}
 			if (_canBlink)
 			{
-				float num2 = Time.time - signalsBeginTime;
-				if (num2 % (blinkerDuration * 2f) < blinkerDuration)
+				float signalsElapsedTime = Time.time - signalsBeginTime;
+				if (signalsElapsedTime % (blinkerDuration * 2f) < blinkerDuration)
 				{
 					blinkerLeft.enabled = true;
 					blinkerRight.enabled = true;
@@ -940,47 +938,47 @@ public class AIController : MonoBehaviour
 			}
 			Vector3 position = aiTransform.position;
 			// speedFactor converts speed units per second into world units per second.
-			float num3 = speed * Time.deltaTime * speedFactor;
+			float distanceThisStep = speed * Time.deltaTime * speedFactor;
 			if (!isSameDirection)
 			{
-				num3 = 0f - num3;
+				distanceThisStep = -distanceThisStep;
 			}
-			position.z += num3;
+			position.z += distanceThisStep;
 			position.y = TrafficController.instance.getPosY(position.z);
-			float num4 = 0f;
+			float skidAmount = 0f;
 			if (isSwitchingLane)
 			{
-				float num5 = Time.time - laneChangeMovementBeginTime;
-				float posXForLane = TrafficController.instance.getPosXForLane(nextLaneId, position.z);
-				float posXForLane2 = TrafficController.instance.getPosXForLane(previousLaneId, position.z);
+				float laneChangeElapsedTime = Time.time - laneChangeMovementBeginTime;
+				float nextLaneX = TrafficController.instance.getPosXForLane(nextLaneId, position.z);
+				float previousLaneX = TrafficController.instance.getPosXForLane(previousLaneId, position.z);
 				// Lateral position is eased between the two lanes' X at the current Z, so the path
 				// follows road curvature while changing lanes.
-				position.x = EaseInOutQuad(num5, posXForLane2, posXForLane - posXForLane2, laneChangeDuration);
+				position.x = EaseInOutQuad(laneChangeElapsedTime, previousLaneX, nextLaneX - previousLaneX, laneChangeDuration);
 				if (DataController.instance.qualityLevel > 1 && actionMode)
 				{
 					if (previousLaneId > nextLaneId)
 					{
-						num4 = EaseInOutQuad(num5, 1f, -2f, laneChangeDuration);
+						skidAmount = EaseInOutQuad(laneChangeElapsedTime, 1f, -2f, laneChangeDuration);
 					}
 					else
 					{
-						num4 = EaseInOutQuad(num5, -1f, 2f, laneChangeDuration);
+						skidAmount = EaseInOutQuad(laneChangeElapsedTime, -1f, 2f, laneChangeDuration);
 					}
-					num4 /= laneChangeDuration;
+					skidAmount /= laneChangeDuration;
 					if (trails.Length > 0)
 					{
 						for (int j = 0; j < trails.Length; j++)
 						{
-							trails[j].time = Mathf.Sin((float)Math.PI * (num5 / laneChangeDuration)) * 0.1f;
+							trails[j].time = Mathf.Sin(Mathf.PI * (laneChangeElapsedTime / laneChangeDuration)) * 0.1f;
 						}
 					}
 				}
-				float num7 = Time.time - laneChangeMovementBeginTime;
+				float blinkerElapsedTime = Time.time - laneChangeMovementBeginTime;
 				if (_canBlink)
 				{
 					if (nextLaneId < previousLaneId)
 					{
-						if (num7 % (blinkerDuration * 2f) < blinkerDuration)
+						if (blinkerElapsedTime % (blinkerDuration * 2f) < blinkerDuration)
 						{
 							if (!blinkerLeft.enabled)
 							{
@@ -992,7 +990,7 @@ public class AIController : MonoBehaviour
 							blinkerLeft.enabled = false;
 						}
 					}
-					else if (num7 % (blinkerDuration * 2f) < blinkerDuration)
+					else if (blinkerElapsedTime % (blinkerDuration * 2f) < blinkerDuration)
 					{
 						if (!blinkerRight.enabled)
 						{
@@ -1007,7 +1005,7 @@ public class AIController : MonoBehaviour
 				// The switch ends only when X lands within 0.01 of the target lane. The ease
 				// overshoots once time passes laneChangeDuration, so this check is what stops the
 				// motion.
-				if (Mathf.Abs(position.x - posXForLane) < 0.01f)
+				if (Mathf.Abs(position.x - nextLaneX) < 0.01f)
 				{
 					isSwitchingLane = false;
 					if (_canBlink)
@@ -1035,11 +1033,11 @@ public class AIController : MonoBehaviour
 			Vector3 normalized = (position - aiTransform.position).normalized;
 			if (normalized != Vector3.zero)
 			{
-				Quaternion b = Quaternion.LookRotation(normalized);
-				aiTransform.rotation = Quaternion.Slerp(aiTransform.rotation, b, Time.deltaTime * 10f);
+				Quaternion targetRotation = Quaternion.LookRotation(normalized);
+				aiTransform.rotation = Quaternion.Slerp(aiTransform.rotation, targetRotation, Time.deltaTime * 10f);
 				if (DataController.instance.qualityLevel > 1 && actionMode)
 				{
-					bodyContainer.localRotation = Quaternion.Lerp(bodyContainer.localRotation, Quaternion.Euler(0f - accelerationAngle, bodyContainer.localEulerAngles.y, num4 * skidAngle), Time.deltaTime * 5f);
+					bodyContainer.localRotation = Quaternion.Lerp(bodyContainer.localRotation, Quaternion.Euler(-accelerationAngle, bodyContainer.localEulerAngles.y, skidAmount * skidAngle), Time.deltaTime * 5f);
 				}
 			}
 			aiTransform.position = position;
@@ -1060,11 +1058,11 @@ public class AIController : MonoBehaviour
 		// distanceToPlayer between -3 and -0.3.
 		if (carController.currentSpeed >= 100f && carController.carStatus == CarStatus.NORMAL && canGiveScore && positionZ > 0f && distanceToPlayer > -3f && distanceToPlayer < -0.3f)
 		{
-			float num8 = Mathf.Abs(aiTransform.position.x - playerTransform.position.x);
+			float lateralGap = Mathf.Abs(aiTransform.position.x - playerTransform.position.x);
 			canGiveScore = false;
 			// The lateral gap must be under both half-widths plus 0.8. The sign passed tells on
 			// which side the car was passed.
-			if (num8 < halfWidth + carController.halfWidth + 0.8f)
+			if (lateralGap < halfWidth + carController.halfWidth + 0.8f)
 			{
 				if (aiTransform.position.x > playerTransform.position.x)
 				{
@@ -1097,14 +1095,14 @@ public class AIController : MonoBehaviour
 		{
 			if (lastCollision == CollisionType.NONE)
 			{
-				float num = carController.rect.max.x - rect.min.x;
-				float num2 = rect.max.x - carController.rect.min.x;
-				float num3 = rect.max.y - carController.rect.min.y;
-				float num4 = carController.rect.max.y - rect.min.y;
+				float leftOverlap = carController.rect.max.x - rect.min.x;
+				float rightOverlap = rect.max.x - carController.rect.min.x;
+				float frontOverlap = rect.max.y - carController.rect.min.y;
+				float backOverlap = carController.rect.max.y - rect.min.y;
 				// The side with the smaller penetration decides the contact. A shallow Z overlap
 				// means a front or back hit, otherwise a left or right hit. Rect.y holds world Z
 				// here.
-				if (Mathf.Min(num3, num4) < Mathf.Min(num2, num))
+				if (Mathf.Min(frontOverlap, backOverlap) < Mathf.Min(rightOverlap, leftOverlap))
 				{
 					if (rect.center.y > carController.rect.center.y)
 					{
@@ -1151,12 +1149,12 @@ public class AIController : MonoBehaviour
 			}
 			if (isSameDirection)
 			{
-				float num = shakingCurve.Evaluate(aiTransform.position.z / totalRoadLenght);
+				float shakeHeight = shakingCurve.Evaluate(aiTransform.position.z / totalRoadLenght);
 				if (type == AIType.SPORT || type == AIType.POLICE)
 				{
-					num *= 0.7f;
+					shakeHeight *= 0.7f;
 				}
-				bodyContainer.localPosition = new Vector3(bodyContainer.localPosition.x, num, bodyContainer.localPosition.z);
+				bodyContainer.localPosition = new Vector3(bodyContainer.localPosition.x, shakeHeight, bodyContainer.localPosition.z);
 			}
 		}
 		if (isSameDirection && ApplicationController.currentGameType != GameType.Multiplayer)
@@ -1191,8 +1189,8 @@ public class AIController : MonoBehaviour
 		{
 			if (currentBlinkDuration > singleblinkDuration)
 			{
-				int num = renderers.Length;
-				for (int i = 0; i < num; i++)
+				int rendererCount = renderers.Length;
+				for (int i = 0; i < rendererCount; i++)
 				{
 					renderers[i].enabled = !renderers[i].enabled;
 				}
@@ -1215,8 +1213,8 @@ public class AIController : MonoBehaviour
 		}
 		if (_canBlink)
 		{
-			float num2 = Time.time - signalsBeginTime;
-			if (num2 % (blinkerDuration * 2f) < blinkerDuration)
+			float signalsElapsedTime = Time.time - signalsBeginTime;
+			if (signalsElapsedTime % (blinkerDuration * 2f) < blinkerDuration)
 			{
 				blinkerLeft.enabled = true;
 				blinkerRight.enabled = true;
@@ -1277,7 +1275,7 @@ public class AIController : MonoBehaviour
 	{
 		if (availableColors.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, availableColors.Length);
+			int colorIndex = UnityEngine.Random.Range(0, availableColors.Length);
 			for (int i = 0; i < renderers.Length; i++)
 			{
 				if (renderers[i].name.Contains("body") || renderers[i].name.Contains("wheel"))
@@ -1296,8 +1294,8 @@ public class AIController : MonoBehaviour
 	{
 		if (availableColors.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, availableColors.Length);
-			Color color = availableColors[num];
+			int colorIndex = UnityEngine.Random.Range(0, availableColors.Length);
+			Color color = availableColors[colorIndex];
 			for (int i = 0; i < renderers.Length; i++)
 			{
 				if (renderers[i].name.Contains("body") || renderers[i].name.Contains("wheel"))
@@ -1338,12 +1336,12 @@ public class AIController : MonoBehaviour
 
 	private void OnEnable()
 	{
-		DataController.sfxVolumeChanged += new DataController.sfxVolumeChangedDelegate(volumeChanged);
+		DataController.sfxVolumeChanged += volumeChanged;
 	}
 
 	private void OnDisable()
 	{
-		DataController.sfxVolumeChanged -= new DataController.sfxVolumeChangedDelegate(volumeChanged);
+		DataController.sfxVolumeChanged -= volumeChanged;
 	}
 
 	public float getDistance()
@@ -1408,7 +1406,7 @@ public class AIController : MonoBehaviour
 			return changeInValue / 2f * time * time + startValue;
 		}
 		time -= 1f;
-		return (0f - changeInValue) / 2f * (time * (time - 2f) - 1f) + startValue;
+		return -changeInValue / 2f * (time * (time - 2f) - 1f) + startValue;
 	}
 
 	private void OnDrawGizmosSelected()
