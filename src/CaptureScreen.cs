@@ -24,19 +24,19 @@ public class CaptureScreen : MonoBehaviour {
 		else
 			Time.captureFramerate = 0;
 
-		i = PlayerPrefs.GetInt("screenshotID", 0);
+		screenshotIndex = PlayerPrefs.GetInt("screenshotID", 0);
 
 	}
 	
 	// Update is called once per frame
-	int i = 0;
+	int screenshotIndex = 0;
 	void Update () {
 
 		// When captureOneShot is off, a screenshot is taken every frame until R is pressed.
 		if (startOnPlay) {
-			StartCoroutine (TakeScreenshot (savePath, fileName + "-" + i));
-			i++;
-			PlayerPrefs.SetInt("screenshotID", i);
+			StartCoroutine (TakeScreenshot (savePath, fileName + "-" + screenshotIndex));
+			screenshotIndex++;
+			PlayerPrefs.SetInt("screenshotID", screenshotIndex);
 			if (captureOneShot) {
 				startOnPlay = false;
 				Time.captureFramerate = 0;
