@@ -100,8 +100,8 @@ public class GameController : MonoBehaviour
 		}
 		else
 		{
-			GameObject traffic2 = UnityEngine.Object.Instantiate(Resources.Load("General/TrafficController")) as GameObject;
-			this.trafficController = traffic2.GetComponent<TrafficController>();
+			GameObject traffic = UnityEngine.Object.Instantiate(Resources.Load("General/TrafficController")) as GameObject;
+			this.trafficController = traffic.GetComponent<TrafficController>();
 		}
 		if (GameType.Racing == ApplicationController.currentGameType)
 		{
@@ -113,8 +113,8 @@ public class GameController : MonoBehaviour
 			}
 			else if (this.racingController.currentRace.rain)
 			{
-				GameObject effectGO2 = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
-				effectGO2.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
+				GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
+				effectGO.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
 			}
 		}
 		else
@@ -133,32 +133,31 @@ public class GameController : MonoBehaviour
 			{
 				if (DataController.instance.customizableModeWeatherMode == "snow")
 				{
-					GameObject effectGO3 = UnityEngine.Object.Instantiate(Resources.Load("Effects/Snow")) as GameObject;
-					effectGO3.GetComponent<SnowController>().SetQuality(DataController.instance.qualityLevel);
+					GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("Effects/Snow")) as GameObject;
+					effectGO.GetComponent<SnowController>().SetQuality(DataController.instance.qualityLevel);
 				}
 				else if (DataController.instance.customizableModeWeatherMode == "rain")
 				{
-					GameObject effectGO4 = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
-					effectGO4.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
+					GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
+					effectGO.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
 				}
 			}
 			else if (LevelType.Winter == ApplicationController.currentLevelType)
 			{
 				if (ApplicationController.currentWeatherType == WeatherType.Day)
 				{
-					GameObject effectGO5 = UnityEngine.Object.Instantiate(Resources.Load("Effects/Snow")) as GameObject;
-					effectGO5.GetComponent<SnowController>().SetQuality(DataController.instance.qualityLevel);
+					GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("Effects/Snow")) as GameObject;
+					effectGO.GetComponent<SnowController>().SetQuality(DataController.instance.qualityLevel);
 				}
 				else if (WeatherType.Night == ApplicationController.currentWeatherType)
 				{
-					GameObject effectGO6 = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
-					effectGO6.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
+					GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("Effects/Rain")) as GameObject;
+					effectGO.GetComponent<RainController>().SetQuality(DataController.instance.qualityLevel);
 				}
 			}
 		}
 		this.levelController = UnityEngine.Object.FindObjectOfType<LevelController>();
-		CarData myCar = AllCarsController.currentMyCarData;
-		GameController.carController = CarController.InstantiatePlayer(myCar);
+		GameController.carController = CarController.InstantiatePlayer(AllCarsController.currentMyCarData);
 		if (GameType.Multiplayer == ApplicationController.currentGameType)
 		{
 			if (0 < MultiplayerConnection.SelectedRoomType.TargetDistance)
@@ -269,7 +268,7 @@ public class GameController : MonoBehaviour
 
 	public void playSparkParticleAtPos(Vector3 position, bool isSelf)
 	{
-		this.sparkParticleGO.transform.SetParent((!isSelf) ? GameController.opponentController.transform : GameController.carController.transform, true);
+		this.sparkParticleGO.transform.SetParent(isSelf ? GameController.carController.transform : GameController.opponentController.transform, true);
 		this.sparkParticleGO.transform.localPosition = position;
 		this.sparkParticleGO.transform.localRotation = Quaternion.identity;
 		this.stopSparkParticle();
@@ -355,10 +354,10 @@ public class GameController : MonoBehaviour
 			this.displayConnectionLostAndEndGame();
 		}
 		Time.timeScale = 1f;
-		GameStatus temp = GameController.gameStatus;
+		GameStatus previousStatus = GameController.gameStatus;
 		GameController.gameStatus = GameStatus.INGAME;
 		GameController.gameStartTime = Time.time;
-		if (GameStatus.PAUSED == temp)
+		if (GameStatus.PAUSED == previousStatus)
 		{
 			if (GameController.gameResumed != null)
 			{
@@ -425,7 +424,7 @@ public class GameController : MonoBehaviour
 		{
 			if (GameType.Racing == ApplicationController.currentGameType)
 			{
-				if (GameController.instance.racingController.currentRace.distance < (float)GameController.instance.levelController.levelLength)
+				if (GameController.instance.racingController.currentRace.distance < GameController.instance.levelController.levelLength)
 				{
 					float posZ = GameController.instance.racingController.currentRace.distance;
 					GameController.instance.finishLine.transform.position = new Vector3(TrafficController.instance.getPosX(posZ), TrafficController.instance.getPosY(posZ), posZ);
@@ -437,10 +436,10 @@ public class GameController : MonoBehaviour
 			}
 			else if (GameType.Multiplayer == ApplicationController.currentGameType)
 			{
-				if (MultiplayerConnection.SelectedRoomType.TargetDistance * 1000f < (float)GameController.instance.levelController.levelLength)
+				if (MultiplayerConnection.SelectedRoomType.TargetDistance * 1000f < GameController.instance.levelController.levelLength)
 				{
-					float posZ2 = MultiplayerConnection.SelectedRoomType.TargetDistance * 1000f;
-					GameController.instance.finishLine.transform.position = new Vector3(TrafficController.instance.getPosX(posZ2), TrafficController.instance.getPosY(posZ2), posZ2);
+					float posZ = MultiplayerConnection.SelectedRoomType.TargetDistance * 1000f;
+					GameController.instance.finishLine.transform.position = new Vector3(TrafficController.instance.getPosX(posZ), TrafficController.instance.getPosY(posZ), posZ);
 				}
 				else
 				{
@@ -489,11 +488,11 @@ public class GameController : MonoBehaviour
 
 	private void Update()
 	{
-		if (1 < GameController.selfScoreMultiplier && 4f + GameController.lastSelfNearPassTime < Time.time)
+		if (1 < GameController.selfScoreMultiplier && GameController.nearPassMaximumDuration + GameController.lastSelfNearPassTime < Time.time)
 		{
 			GameController.selfScoreMultiplier = 1;
 		}
-		if (1 < GameController.opponentScoreMultiplier && 4f + GameController.lastOpponentNearPassTime < Time.time)
+		if (1 < GameController.opponentScoreMultiplier && GameController.nearPassMaximumDuration + GameController.lastOpponentNearPassTime < Time.time)
 		{
 			GameController.opponentScoreMultiplier = 1;
 		}
@@ -563,7 +562,7 @@ public class GameController : MonoBehaviour
     {
 		if (GameController.gameStatus == GameStatus.INGAME || GameController.gameStatus == GameStatus.STARTING)
 		{
-			if (0 < MultiplayerConnection.SelectedRoomType.TargetDistance && (double)GameController.carController.getDistance() > (double)MultiplayerConnection.SelectedRoomType.TargetDistance)
+			if (0 < MultiplayerConnection.SelectedRoomType.TargetDistance && GameController.carController.getDistance() > MultiplayerConnection.SelectedRoomType.TargetDistance)
 			{
 				this.recordTargetFinished();
 				MultiplayerConnection.GameData.SelfFinished = true;
@@ -667,7 +666,7 @@ public class GameController : MonoBehaviour
 		{
 			return 1f;
 		}
-		return (4f + GameController.lastSelfNearPassTime - Time.time) / 4f;
+		return (GameController.nearPassMaximumDuration + GameController.lastSelfNearPassTime - Time.time) / GameController.nearPassMaximumDuration;
 	}
 
 	public static float getOpponentScoreMultiplierTimeLeftPercent()
@@ -676,7 +675,7 @@ public class GameController : MonoBehaviour
 		{
 			return 1f;
 		}
-		return (4f + GameController.lastOpponentNearPassTime - Time.time) / 4f;
+		return (GameController.nearPassMaximumDuration + GameController.lastOpponentNearPassTime - Time.time) / GameController.nearPassMaximumDuration;
 	}
 
 	public void recordCrash(CollisionType collisionType, AIController aiController, bool carCrashed)
@@ -817,8 +816,8 @@ public class GameController : MonoBehaviour
 	{
 		GameController.gameStatus = GameStatus.GAMEOVER;
 		Time.timeScale = 0f;
-		PopupController.display(LocalizationManager.GetTranslation("connectionlost", true, 0, true, false, null, null), LocalizationManager.GetTranslation("youaredisconnected", true, 0, true, false, null, null));
-		PopupController.addButton(LocalizationManager.GetTranslation("ok", true, 0, true, false, null, null), new UnityEngine.Events.UnityAction(this.homeButtonClicked), PopupButtonColor.YELLOW);
+		PopupController.display(LocalizationManager.GetTranslation("connectionlost"), LocalizationManager.GetTranslation("youaredisconnected"));
+		PopupController.addButton(LocalizationManager.GetTranslation("ok"), this.homeButtonClicked, PopupButtonColor.YELLOW);
 	}
 
 	private void restartButtonClicked()
@@ -959,7 +958,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		GameController.lastSelfNearPassTime = Time.time;
-		GameController.selfScore += 100f * (float)GameController.selfScoreMultiplier;
+		GameController.selfScore += GameController.nearPassScore * GameController.selfScoreMultiplier;
 		GameController.selfScoreMultiplier++;
 		GameController.instance.recordMultiplierChange();
 		GameController.maxScoreMultiplier = Mathf.Max(GameController.maxScoreMultiplier, GameController.selfScoreMultiplier);
@@ -1041,7 +1040,7 @@ public class GameController : MonoBehaviour
 
 	public static int getFinalNearPassCoins()
 	{
-		return (int)((float)GameController.finalNearPassCount * 20f);
+		return (int)(GameController.finalNearPassCount * 20f);
 	}
 
 	public static int getFinalHighSpeedCoins()
