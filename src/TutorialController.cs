@@ -88,12 +88,12 @@ public class TutorialController : MonoBehaviour {
 	void OnEnable()
 	{
 		// While a nitro panel is open, pressing nitro dismisses it.
-		InputController.nitroPressed += new InputController.nitroPressedHandler(nitroPressed);	
+		InputController.nitroPressed += nitroPressed;	
 	}
 	
 	void OnDisable()
 	{
-		InputController.nitroPressed -= new InputController.nitroPressedHandler(nitroPressed);
+		InputController.nitroPressed -= nitroPressed;
 	}
 	
 	
