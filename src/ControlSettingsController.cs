@@ -24,7 +24,7 @@ public class ControlSettingsController : MonoBehaviour
 	{
 		get
 		{
-			return !(ControlSettingsController.instance == null) && ControlSettingsController.instance.container.activeSelf;
+			return ControlSettingsController.instance != null && ControlSettingsController.instance.container.activeSelf;
 		}
 	}
 
