@@ -55,60 +55,60 @@ public class CaseController : MonoBehaviour
 	/// </summary>
 	private CasePiece chooseWinningPiece(CasePieceData[] pieceDatas)
 	{
-		List<CasePieceData> list = new List<CasePieceData>();
+		List<CasePieceData> drawPool = new List<CasePieceData>();
 		for (int i = 0; i < pieceDatas.Length; i++)
 		{
 			for (int j = 0; j < pieceDatas[i].chance; j++)
 			{
-				list.Add(pieceDatas[i]);
+				drawPool.Add(pieceDatas[i]);
 			}
 		}
-		CasePieceData casePieceData = list[UnityEngine.Random.Range(0, list.Count)];
+		CasePieceData drawnData = drawPool[UnityEngine.Random.Range(0, drawPool.Count)];
 		// Fisher-Yates shuffle of the child pieces, so which of several matching pieces wins
 		// varies between spins.
-		CasePiece[] componentsInChildren = base.GetComponentsInChildren<CasePiece>();
-		for (int k = 0; k < componentsInChildren.Length; k++)
+		CasePiece[] pieces = base.GetComponentsInChildren<CasePiece>();
+		for (int k = 0; k < pieces.Length; k++)
 		{
-			int num = UnityEngine.Random.Range(k, componentsInChildren.Length);
-			CasePiece casePiece = componentsInChildren[k];
-			componentsInChildren[k] = componentsInChildren[num];
-			componentsInChildren[num] = casePiece;
+			int swapIndex = UnityEngine.Random.Range(k, pieces.Length);
+			CasePiece swappedPiece = pieces[k];
+			pieces[k] = pieces[swapIndex];
+			pieces[swapIndex] = swappedPiece;
 		}
-		CasePiece casePiece2 = null;
+		CasePiece winner = null;
 		// The loop keeps the last match rather than the first; after the shuffle this is still a
 		// random match. If no child matches, null is returned, and startMovement dereferences it.
-		for (int l = 0; l < componentsInChildren.Length; l++)
+		for (int l = 0; l < pieces.Length; l++)
 		{
-			CasePiece casePiece3 = componentsInChildren[l];
-			if (casePiece3.data.type == casePieceData.type && casePiece3.data.frequency == casePieceData.frequency)
+			CasePiece piece = pieces[l];
+			if (piece.data.type == drawnData.type && piece.data.frequency == drawnData.frequency)
 			{
-				casePiece2 = casePiece3;
+				winner = piece;
 			}
 		}
-		if (casePiece2 != null)
+		if (winner != null)
 		{
 			// Card contents are rolled fresh on every win. Int Range excludes its upper bound:
 			// stars 1 to 5, level 1 to 49, blueprint amount 1 to 4.
-			casePiece2.data.cardData = new CaseCardData();
-			if (casePiece2.data.type == CardTypes.BLUEPRINT)
+			winner.data.cardData = new CaseCardData();
+			if (winner.data.type == CardTypes.BLUEPRINT)
 			{
-				casePiece2.data.cardData.type = casePiece2.data.type;
-				casePiece2.data.cardData.carGroup = CarGroups.C;
-				casePiece2.data.cardData.carModel = AllCarsController.instance.cars[UnityEngine.Random.Range(0, AllCarsController.instance.cars.Count)].model;
-				casePiece2.data.cardData.star = UnityEngine.Random.Range(1, 6);
-				casePiece2.data.cardData.level = UnityEngine.Random.Range(1, 50);
-				casePiece2.data.cardData.amount = UnityEngine.Random.Range(1, 5);
+				winner.data.cardData.type = winner.data.type;
+				winner.data.cardData.carGroup = CarGroups.C;
+				winner.data.cardData.carModel = AllCarsController.instance.cars[UnityEngine.Random.Range(0, AllCarsController.instance.cars.Count)].model;
+				winner.data.cardData.star = UnityEngine.Random.Range(1, 6);
+				winner.data.cardData.level = UnityEngine.Random.Range(1, 50);
+				winner.data.cardData.amount = UnityEngine.Random.Range(1, 5);
 			}
 			else
 			{
-				casePiece2.data.cardData.type = casePiece2.data.type;
-				casePiece2.data.cardData.carGroup = CarGroups.C;
-				casePiece2.data.cardData.star = UnityEngine.Random.Range(1, 6);
-				casePiece2.data.cardData.level = UnityEngine.Random.Range(1, 50);
-				casePiece2.data.cardData.amount = 1;
+				winner.data.cardData.type = winner.data.type;
+				winner.data.cardData.carGroup = CarGroups.C;
+				winner.data.cardData.star = UnityEngine.Random.Range(1, 6);
+				winner.data.cardData.level = UnityEngine.Random.Range(1, 50);
+				winner.data.cardData.amount = 1;
 			}
 		}
-		return casePiece2;
+		return winner;
 	}
 
 	public void display()
@@ -194,11 +194,11 @@ public class CaseController : MonoBehaviour
 		{
 			// The price is charged here, before openStandardCase, which can still return early on
 			// isBusy; the isBusy check at the top of this method keeps those two apart.
-			if (DataController.instance.coins < 100)
+			if (DataController.instance.coins < CaseController.standardCasePrice)
 			{
-				PopupController.display(LocalizationManager.GetTranslation("warning", true, 0, true, false, null, null), LocalizationManager.GetTranslation("notenoughcoinsforitem", true, 0, true, false, null, null));
-				PopupController.addButton(LocalizationManager.GetTranslation("cancel", true, 0, true, false, null, null), null, PopupButtonColor.GRAY);
-				PopupController.addButton(LocalizationManager.GetTranslation("buy", true, 0, true, false, null, null), delegate()
+				PopupController.display(LocalizationManager.GetTranslation("warning"), LocalizationManager.GetTranslation("notenoughcoinsforitem"));
+				PopupController.addButton(LocalizationManager.GetTranslation("cancel"), null, PopupButtonColor.GRAY);
+				PopupController.addButton(LocalizationManager.GetTranslation("buy"), delegate()
 				{
 					this.buttonBuyCoinsClicked();
 				}, PopupButtonColor.YELLOW);
@@ -206,7 +206,7 @@ public class CaseController : MonoBehaviour
 				this.currentPieces.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				return;
 			}
-			DataController.instance.removeCoins(100, CoinTransactionType.MINIGAME);
+			DataController.instance.removeCoins(CaseController.standardCasePrice, CoinTransactionType.MINIGAME);
 			this.openStandardCase();
 		}
 	}
@@ -242,25 +242,24 @@ public class CaseController : MonoBehaviour
 		{
 			// Integer division: VIP level 1 gives 150 minutes and level 4 gives 37. A VIP level of
 			// 0 throws divide-by-zero.
-			DataController.instance.nextFreePremiumCaseDate = DateTime.Now.AddMinutes((double)(150 / DataController.instance.playerVipLevel));
+			DataController.instance.nextFreePremiumCaseDate = DateTime.Now.AddMinutes(150 / DataController.instance.playerVipLevel);
 			this.freePremiumCaseReady = false;
 			this.openPremiumCase();
 		}
 		else
 		{
-			if (DataController.instance.tickets < 10)
+			if (DataController.instance.tickets < CaseController.premiumCasePrice)
 			{
-				PopupController.display(LocalizationManager.GetTranslation("warning", true, 0, true, false, null, null), LocalizationManager.GetTranslation("noticketsleft", true, 0, true, false, null, null));
-				PopupController.addButton(LocalizationManager.GetTranslation("cancel", true, 0, true, false, null, null), null, PopupButtonColor.GRAY);
-				PopupController.addButton(LocalizationManager.GetTranslation("buy", true, 0, true, false, null, null), delegate()
+				PopupController.display(LocalizationManager.GetTranslation("warning"), LocalizationManager.GetTranslation("noticketsleft"));
+				PopupController.addButton(LocalizationManager.GetTranslation("cancel"), null, PopupButtonColor.GRAY);
+				PopupController.addButton(LocalizationManager.GetTranslation("buy"), delegate()
 				{
 					this.buttonBuyTicketsClicked();
 				}, PopupButtonColor.YELLOW);
 				this.currentPieces.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				return;
 			}
-			DataController instance = DataController.instance;
-			instance.tickets -= 10;
+			DataController.instance.tickets -= CaseController.premiumCasePrice;
 			this.openPremiumCase();
 		}
 	}
@@ -295,29 +294,29 @@ public class CaseController : MonoBehaviour
 	public void startMovement()
 	{
 		CaseController.isSpining = true;
-		float num = 0f;
-		foreach (float num2 in this.lastSpeeds)
+		float speedSum = 0f;
+		foreach (float speed in this.lastSpeeds)
 		{
-			num += num2;
+			speedSum += speed;
 		}
-		float num3 = 0f;
+		float averageSpeed = 0f;
 		// An empty lastSpeeds leaves the average at 0, and the clamp only applies when there are
 		// samples.
 		if (this.lastSpeeds.Count > 0)
 		{
-			num3 = num / (float)this.lastSpeeds.Count;
-			num3 = Mathf.Clamp(num3, -12f, -1f);
+			averageSpeed = speedSum / this.lastSpeeds.Count;
+			averageSpeed = Mathf.Clamp(averageSpeed, -12f, -1f);
 		}
 		this.hasStartedSpinning = Time.time;
 		// Float Range includes both bounds, so a spin lasts 10 to 13 seconds.
 		this.totalSpinDuration = UnityEngine.Random.Range(10f, 13f);
 		this.spinEndTime = this.hasStartedSpinning + this.totalSpinDuration;
-		this.winningPiece = this.chooseWinningPiece((!this.isPremiumCase) ? this.standartPieceDatas : this.premiumPieceDatas);
+		this.winningPiece = this.chooseWinningPiece(this.isPremiumCase ? this.premiumPieceDatas : this.standartPieceDatas);
 		this.startPos = this.currentPieces.anchoredPosition.x;
 		// Target equals the winner's x, plus as many whole strip lengths as fit into 10000, plus
 		// jitter. With totalLength 3000 that adds 9000. The jitter lets the wheel stop off-centre
 		// within the card. totalLength must not be zero.
-		this.finalPos = this.winningPiece.transform.localPosition.x + this.totalLength * (float)Mathf.FloorToInt(10000f / this.totalLength) + UnityEngine.Random.Range(-94f, 120f);
+		this.finalPos = this.winningPiece.transform.localPosition.x + this.totalLength * Mathf.FloorToInt(10000f / this.totalLength) + UnityEngine.Random.Range(-94f, 120f);
 		if (this.isPremiumCase)
 		{
 			DataController.instance.premiumCaseOpenCount++;
@@ -334,7 +333,7 @@ public class CaseController : MonoBehaviour
 	/// </summary>
 	public static CarData getRandomUnlockedCar()
 	{
-		List<CarData> list = new List<CarData>();
+		List<CarData> weightedCars = new List<CarData>();
 		foreach (CarData carData in AllCarsController.instance.cars)
 		{
 			if (carData.isAvailable)
@@ -343,16 +342,16 @@ public class CaseController : MonoBehaviour
 				{
 					if (DataController.instance.isGarageItemPurchased(carData.model, tire))
 					{
-						list.Add(carData);
+						weightedCars.Add(carData);
 					}
 				}
 			}
 		}
-		if (list.Count == 0)
+		if (weightedCars.Count == 0)
 		{
 			return AllCarsController.instance.cars[0];
 		}
-		return list[UnityEngine.Random.Range(0, list.Count)];
+		return weightedCars[UnityEngine.Random.Range(0, weightedCars.Count)];
 	}
 
 	/// <summary>
@@ -361,11 +360,11 @@ public class CaseController : MonoBehaviour
 	/// </summary>
 	public static CarData getNextLockedCar()
 	{
-		foreach (CarData result in AllCarsController.instance.cars)
+		foreach (CarData car in AllCarsController.instance.cars)
 		{
-			if (!result.isAvailable)
+			if (!car.isAvailable)
 			{
-				return result;
+				return car;
 			}
 		}
 		return AllCarsController.instance.cars[AllCarsController.instance.cars.Count - 1];
@@ -443,11 +442,11 @@ public class CaseController : MonoBehaviour
 
 	private void updateFreeStandardCaseTimer()
 	{
-		TimeSpan timeSpan = DataController.instance.nextFreeStandardCaseDate - DateTime.Now;
+		TimeSpan timeLeft = DataController.instance.nextFreeStandardCaseDate - DateTime.Now;
 		// Days are folded into hours, so 1 day and 2 hours shows as 26:00:00. Once the time has
 		// passed the parts are negative.
-		this.standardCaseTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timeSpan.Hours + timeSpan.Days * 24, timeSpan.Minutes, timeSpan.Seconds);
-		if (timeSpan.TotalSeconds <= 0.0)
+		this.standardCaseTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timeLeft.Hours + timeLeft.Days * 24, timeLeft.Minutes, timeLeft.Seconds);
+		if (timeLeft.TotalSeconds <= 0.0)
 		{
 			this.freeStandardCaseReady = true;
 			this.updateStandardCaseBalloons();
@@ -458,14 +457,14 @@ public class CaseController : MonoBehaviour
 	{
 		this.standardCaseTimerBalloon.SetActive(!this.freeStandardCaseReady);
 		this.standardCaseCollectBalloon.SetActive(this.freeStandardCaseReady);
-		this.standardCasePriceLabel.text = ((!this.freeStandardCaseReady) ? ("© " + 100) : LocalizationManager.GetTranslation("free", true, 0, true, false, null, null));
+		this.standardCasePriceLabel.text = (this.freeStandardCaseReady ? LocalizationManager.GetTranslation("free") : ("© " + CaseController.standardCasePrice));
 	}
 
 	private void updateFreePremiumCaseTimer()
 	{
-		TimeSpan timeSpan = DataController.instance.nextFreePremiumCaseDate - DateTime.Now;
-		this.premiumCaseTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timeSpan.Hours + timeSpan.Days * 24, timeSpan.Minutes, timeSpan.Seconds);
-		if (timeSpan.TotalSeconds <= 0.0)
+		TimeSpan timeLeft = DataController.instance.nextFreePremiumCaseDate - DateTime.Now;
+		this.premiumCaseTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timeLeft.Hours + timeLeft.Days * 24, timeLeft.Minutes, timeLeft.Seconds);
+		if (timeLeft.TotalSeconds <= 0.0)
 		{
 			this.freePremiumCaseReady = true;
 			this.updatePremiumCaseBalloons();
@@ -476,7 +475,7 @@ public class CaseController : MonoBehaviour
 	{
 		this.premiumCaseTimerBalloon.SetActive(!this.freePremiumCaseReady);
 		this.premiumCaseCollectBalloon.SetActive(this.freePremiumCaseReady);
-		this.premiumCasePriceLabel.text = ((!this.freePremiumCaseReady) ? ("® " + 10) : LocalizationManager.GetTranslation("free", true, 0, true, false, null, null));
+		this.premiumCasePriceLabel.text = (this.freePremiumCaseReady ? LocalizationManager.GetTranslation("free") : ("® " + CaseController.premiumCasePrice));
 	}
 
 	/// <summary>
@@ -503,11 +502,11 @@ public class CaseController : MonoBehaviour
 		{
 			if (Time.time < this.spinEndTime)
 			{
-				float x = this.currentPieces.anchoredPosition.x;
+				float previousX = this.currentPieces.anchoredPosition.x;
 				// Position follows the curve and wraps with modulo totalLength, so the strip
 				// loops; the velocity is in pixels per second, positive when moving left.
 				this.currentPieces.anchoredPosition = new Vector2((this.wheelAnimation.Evaluate((Time.time - this.hasStartedSpinning) / this.totalSpinDuration) * -1f * (this.finalPos + this.startPos) + this.startPos) % this.totalLength, this.currentPieces.anchoredPosition.y);
-				this.currentWheelVelocity = (x - this.currentPieces.anchoredPosition.x) / Time.deltaTime;
+				this.currentWheelVelocity = (previousX - this.currentPieces.anchoredPosition.x) / Time.deltaTime;
 			}
 			else
 			{
