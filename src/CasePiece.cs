@@ -26,8 +26,8 @@ public class CasePiece : MonoBehaviour
 	{
 		this.frequencyLabel.enabled = true;
 		// Localisation keys are the lowercased enum names.
-		this.frequencyLabel.text = LocalizationManager.GetTranslation(this.data.frequency.ToString().ToLower(), true, 0, true, false, null, null);
-		this.titleLabel.text = LocalizationManager.GetTranslation(this.data.type.ToString().ToLower(), true, 0, true, false, null, null);
+		this.frequencyLabel.text = LocalizationManager.GetTranslation(this.data.frequency.ToString().ToLower());
+		this.titleLabel.text = LocalizationManager.GetTranslation(this.data.type.ToString().ToLower());
 		this.levelLabel.text = "?";
 		this.levelLabel.color = new Color(0f, 0f, 0f, 0.3f);
 		this.cardIcon.enabled = false;
@@ -89,7 +89,7 @@ public class CasePiece : MonoBehaviour
 				this.bg.sprite = CaseController.instance.cardNitroSprite;
 				this.cardIcon.sprite = CaseController.instance.iconNitroSprite;
 			}
-			this.cardLabel.text = LocalizationManager.GetTranslation("card", true, 0, true, false, null, null);
+			this.cardLabel.text = LocalizationManager.GetTranslation("card");
 			UnityEngine.Object.DestroyImmediate(this.carTexture.gameObject);
 		}
 	}
