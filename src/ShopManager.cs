@@ -57,9 +57,9 @@ public class ShopManager : MonoBehaviour {
 
     public void TabButtonClicked(int tabID)
     {
-        foreach (GameObject obj in TabButtons)
+        foreach (GameObject tabButton in TabButtons)
         {
-            obj.GetComponent<Button>().interactable = true;
+            tabButton.GetComponent<Button>().interactable = true;
         }
 
         GoldPackagesTab.SetActive(false);
@@ -173,10 +173,10 @@ public class ShopManager : MonoBehaviour {
             CurrentCardGO.transform.localPosition   = new Vector3(CurrentCardGO.transform.localPosition.x, CurrentCardGO.transform.localPosition.y, 0);
             // The preview cards are random each time and are not the case's real drops. With stage
             // 0, every star is hidden.
-            Card Car                                = new Card { type = CaseOpeningManager.RandomEnumValue<CardTypes>(), carGroup = CaseOpeningManager.RandomEnumValue<CarGroups>(), stage = 0, count = 1 };
+            Card previewCard                        = new Card { type = CaseOpeningManager.RandomEnumValue<CardTypes>(), carGroup = CaseOpeningManager.RandomEnumValue<CarGroups>(), stage = 0, count = 1 };
 
-            SetCardInfos(CurrentCardGO, Car);
-            SetCardStageStars(GetChild.Object(CurrentCardGO, "Stars"), Car.stage);
+            SetCardInfos(CurrentCardGO, previewCard);
+            SetCardStageStars(GetChild.Object(CurrentCardGO, "Stars"), previewCard.stage);
         }
 
     }
