@@ -113,8 +113,8 @@ public class CaseOpeningManager : MonoBehaviour
     /// </summary>
     public static T RandomEnumValue<T>()
     {
-        var v = System.Enum.GetValues(typeof(T));
-        return (T)v.GetValue(Random.Range(0, v.Length));
+        var values = System.Enum.GetValues(typeof(T));
+        return (T)values.GetValue(Random.Range(0, values.Length));
     }
 
 
@@ -122,7 +122,7 @@ public class CaseOpeningManager : MonoBehaviour
     /// Runs twice: fade in (0 to 1), then fade out (1 to 0), and after the fade out the cards are
     /// shown. The last frame may stop just short of the end alpha.
     /// </summary>
-    IEnumerator CaseOpenAnimation(Image c, int startAlpha, int endAlpha, Card[] cards)
+    IEnumerator CaseOpenAnimation(Image caseBox, int startAlpha, int endAlpha, Card[] cards)
     {
         float duration = 1f;
 
@@ -131,13 +131,13 @@ public class CaseOpeningManager : MonoBehaviour
         while (Time.time < endTime)
         {
             float alpha = Mathf.Lerp(startAlpha, endAlpha, (Time.time - startTime) / duration);
-            c.color = new Color(c.color.r, c.color.g, c.color.b, alpha);
+            caseBox.color = new Color(caseBox.color.r, caseBox.color.g, caseBox.color.b, alpha);
             yield return new WaitForEndOfFrame();
         }
 
         if (startAlpha == 0)
         {
-            StartCoroutine(CaseOpenAnimation(c, 1, 0, cards));
+            StartCoroutine(CaseOpenAnimation(caseBox, 1, 0, cards));
         }
         else
         {
