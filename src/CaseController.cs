@@ -194,7 +194,7 @@ public class CaseController : MonoBehaviour
 		{
 			// The price is charged here, before openStandardCase, which can still return early on
 			// isBusy; the isBusy check at the top of this method keeps those two apart.
-			if (DataController.instance.coins < CaseController.standardCasePrice)
+			if (DataController.instance.coins < 100)
 			{
 				PopupController.display(LocalizationManager.GetTranslation("warning"), LocalizationManager.GetTranslation("notenoughcoinsforitem"));
 				PopupController.addButton(LocalizationManager.GetTranslation("cancel"), null, PopupButtonColor.GRAY);
@@ -206,7 +206,7 @@ public class CaseController : MonoBehaviour
 				this.currentPieces.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				return;
 			}
-			DataController.instance.removeCoins(CaseController.standardCasePrice, CoinTransactionType.MINIGAME);
+			DataController.instance.removeCoins(100, CoinTransactionType.MINIGAME);
 			this.openStandardCase();
 		}
 	}
@@ -248,7 +248,7 @@ public class CaseController : MonoBehaviour
 		}
 		else
 		{
-			if (DataController.instance.tickets < CaseController.premiumCasePrice)
+			if (DataController.instance.tickets < 10)
 			{
 				PopupController.display(LocalizationManager.GetTranslation("warning"), LocalizationManager.GetTranslation("noticketsleft"));
 				PopupController.addButton(LocalizationManager.GetTranslation("cancel"), null, PopupButtonColor.GRAY);
@@ -259,7 +259,8 @@ public class CaseController : MonoBehaviour
 				this.currentPieces.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				return;
 			}
-			DataController.instance.tickets -= CaseController.premiumCasePrice;
+			DataController instance = DataController.instance;
+			instance.tickets -= 10;
 			this.openPremiumCase();
 		}
 	}
@@ -457,7 +458,7 @@ public class CaseController : MonoBehaviour
 	{
 		this.standardCaseTimerBalloon.SetActive(!this.freeStandardCaseReady);
 		this.standardCaseCollectBalloon.SetActive(this.freeStandardCaseReady);
-		this.standardCasePriceLabel.text = (this.freeStandardCaseReady ? LocalizationManager.GetTranslation("free") : ("© " + CaseController.standardCasePrice));
+		this.standardCasePriceLabel.text = (this.freeStandardCaseReady ? LocalizationManager.GetTranslation("free") : ("© " + 100));
 	}
 
 	private void updateFreePremiumCaseTimer()
@@ -475,7 +476,7 @@ public class CaseController : MonoBehaviour
 	{
 		this.premiumCaseTimerBalloon.SetActive(!this.freePremiumCaseReady);
 		this.premiumCaseCollectBalloon.SetActive(this.freePremiumCaseReady);
-		this.premiumCasePriceLabel.text = (this.freePremiumCaseReady ? LocalizationManager.GetTranslation("free") : ("® " + CaseController.premiumCasePrice));
+		this.premiumCasePriceLabel.text = (this.freePremiumCaseReady ? LocalizationManager.GetTranslation("free") : ("® " + 10));
 	}
 
 	/// <summary>
