@@ -308,10 +308,10 @@ public class CaseController : MonoBehaviour
 			averageSpeed = speedSum / this.lastSpeeds.Count;
 			averageSpeed = Mathf.Clamp(averageSpeed, -12f, -1f);
 		}
-		this.hasStartedSpinning = Time.time;
+		this.spinStartTime = Time.time;
 		// Float Range includes both bounds, so a spin lasts 10 to 13 seconds.
 		this.totalSpinDuration = UnityEngine.Random.Range(10f, 13f);
-		this.spinEndTime = this.hasStartedSpinning + this.totalSpinDuration;
+		this.spinEndTime = this.spinStartTime + this.totalSpinDuration;
 		this.winningPiece = this.chooseWinningPiece(this.isPremiumCase ? this.premiumPieceDatas : this.standartPieceDatas);
 		this.startPos = this.currentPieces.anchoredPosition.x;
 		// Target equals the winner's x, plus as many whole strip lengths as fit into 10000, plus
@@ -372,13 +372,13 @@ public class CaseController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clearing hasStartedSpinning stops Update from restarting this coroutine every frame once the
+	/// Clearing spinStartTime stops Update from restarting this coroutine every frame once the
 	/// spin has ended.
 	/// </summary>
 	private IEnumerator displayResult()
 	{
 		MenuSoundController.stopMiniGameMusic(true);
-		this.hasStartedSpinning = 0f;
+		this.spinStartTime = 0f;
 		yield return new WaitForSeconds(1f);
 		this.fadeSprite.enabled = true;
 		this.fadeSprite.color = new Color(1f, 1f, 1f, 0f);
@@ -498,15 +498,15 @@ public class CaseController : MonoBehaviour
 			}
 			return;
 		}
-		// A hasStartedSpinning of 0 marks the pause between the spin ending and the reveal.
-		if (this.hasStartedSpinning > 0f)
+		// A spinStartTime of 0 marks the pause between the spin ending and the reveal.
+		if (this.spinStartTime > 0f)
 		{
 			if (Time.time < this.spinEndTime)
 			{
 				float previousX = this.currentPieces.anchoredPosition.x;
 				// Position follows the curve and wraps with modulo totalLength, so the strip
 				// loops; the velocity is in pixels per second, positive when moving left.
-				this.currentPieces.anchoredPosition = new Vector2((this.wheelAnimation.Evaluate((Time.time - this.hasStartedSpinning) / this.totalSpinDuration) * -1f * (this.finalPos + this.startPos) + this.startPos) % this.totalLength, this.currentPieces.anchoredPosition.y);
+				this.currentPieces.anchoredPosition = new Vector2((this.wheelAnimation.Evaluate((Time.time - this.spinStartTime) / this.totalSpinDuration) * -1f * (this.finalPos + this.startPos) + this.startPos) % this.totalLength, this.currentPieces.anchoredPosition.y);
 				this.currentWheelVelocity = (previousX - this.currentPieces.anchoredPosition.x) / Time.deltaTime;
 			}
 			else
@@ -647,7 +647,7 @@ public class CaseController : MonoBehaviour
 	[HideInInspector]
 	public bool isBusy;
 
-	private float hasStartedSpinning;
+	private float spinStartTime;
 
 	private float totalSpinDuration;
 

@@ -176,9 +176,9 @@ public class FuelDataController
 
 
         // Units still missing, rounded up: 7 minutes left with 6 minute units gives 2 missing.
-        float fuelEarned = Mathf.Ceil((float)differenceSeconds / (fuelRenewTime() * 60));
+        float missingFuel = Mathf.Ceil((float)differenceSeconds / (fuelRenewTime() * 60));
 
-        fuels = maxFuel - (int)fuelEarned;
+        fuels = maxFuel - (int)missingFuel;
 
         // More time left than a full tank covers: the tank is empty.
         if (fuels < 0)

@@ -40,7 +40,7 @@ public class ShopManager : MonoBehaviour {
     /// </summary>
     public int[] casePrices;
 
-    private CaseTypes selectedCardType = new CaseTypes();
+    private CaseTypes selectedCaseType = new CaseTypes();
 
     public void Display(StoreTypes storeType)
     {
@@ -121,7 +121,7 @@ public class ShopManager : MonoBehaviour {
         CaseInfo.SetActive(true);
         CagesTab.SetActive(false);
         VIPLevel.SetActive(false);
-        selectedCardType = (CaseTypes)type;
+        selectedCaseType = (CaseTypes)type;
         string cardName = string.Empty;
         int cardCount   = 0;
         Color txtColor  = Color.white;
