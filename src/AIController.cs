@@ -254,7 +254,7 @@ public class AIController : MonoBehaviour
 			carController = ScenarioController.carController;
 		}
 		playerTransform = carController.carTransform;
-		aiTransform = base.transform;
+		aiTransform = transform;
 		if (aiTransform.Find("body") != null)
 		{
 			bodyContainer = aiTransform.Find("body").transform;
@@ -1412,6 +1412,6 @@ public class AIController : MonoBehaviour
 	private void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawWireCube(base.transform.position + new Vector3(0f, 0.75f, 0f), new Vector3(halfWidth * 2f, 1.5f, halfLength * 2f));
+		Gizmos.DrawWireCube(transform.position + new Vector3(0f, 0.75f, 0f), new Vector3(halfWidth * 2f, 1.5f, halfLength * 2f));
 	}
 }

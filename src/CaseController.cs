@@ -43,7 +43,7 @@ public class CaseController : MonoBehaviour
 		CaseController._instance = this;
 		this.currentPieces = this.standartPieces;
 		this.lastSpeeds = new List<float>();
-		foreach (CasePiece piece in base.GetComponentsInChildren<CasePiece>(true))
+		foreach (CasePiece piece in this.GetComponentsInChildren<CasePiece>(true))
 		{
 			piece.prepare();
 		}
@@ -66,7 +66,7 @@ public class CaseController : MonoBehaviour
 		CasePieceData drawnData = drawPool[UnityEngine.Random.Range(0, drawPool.Count)];
 		// Fisher-Yates shuffle of the child pieces, so which of several matching pieces wins
 		// varies between spins.
-		CasePiece[] pieces = base.GetComponentsInChildren<CasePiece>();
+		CasePiece[] pieces = this.GetComponentsInChildren<CasePiece>();
 		for (int k = 0; k < pieces.Length; k++)
 		{
 			int swapIndex = UnityEngine.Random.Range(k, pieces.Length);
@@ -228,7 +228,7 @@ public class CaseController : MonoBehaviour
 		this.currentPieces = this.standartPieces;
 		this.wheelAnimator.Play("standartCaseOpen");
 		// Starts the spin half a second later, giving the open animation time to play.
-		base.Invoke("startMovement", 0.5f);
+		this.Invoke("startMovement", 0.5f);
 	}
 
 	public void buttonPremiumCaseClicked()
@@ -278,7 +278,7 @@ public class CaseController : MonoBehaviour
 		this.premiumPieces.gameObject.SetActive(true);
 		this.currentPieces = this.premiumPieces;
 		this.wheelAnimator.Play("premiumCaseOpen");
-		base.Invoke("startMovement", 0.5f);
+		this.Invoke("startMovement", 0.5f);
 	}
 
 	private void hideBalloons()
@@ -511,7 +511,7 @@ public class CaseController : MonoBehaviour
 			}
 			else
 			{
-				base.StartCoroutine(this.displayResult());
+				this.StartCoroutine(this.displayResult());
 			}
 			// At low speed the tick plays each time the pin swings back past upright. At high
 			// speed ticks are timed from velocity instead, e.g. 246.3 / 1000 gives a tick every

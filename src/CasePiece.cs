@@ -100,12 +100,12 @@ public class CasePiece : MonoBehaviour
 	/// </summary>
 	public IEnumerator scaleBackAnimation()
 	{
-		Go.to(base.transform, 1f, new GoTweenConfig().localPosition(this.originalPosition, false).setEaseType(GoEaseType.CircInOut));
-		Go.to(base.transform, 1f, new GoTweenConfig().scale(Vector3.one, false).setEaseType(GoEaseType.CircInOut));
+		Go.to(this.transform, 1f, new GoTweenConfig().localPosition(this.originalPosition, false).setEaseType(GoEaseType.CircInOut));
+		Go.to(this.transform, 1f, new GoTweenConfig().scale(Vector3.one, false).setEaseType(GoEaseType.CircInOut));
 		yield return new WaitForSeconds(1f);
 		CaseController.fadeOutBG(true);
-		base.transform.SetParent(CaseController.instance.currentPieces, true);
-		base.transform.SetAsFirstSibling();
+		this.transform.SetParent(CaseController.instance.currentPieces, true);
+		this.transform.SetAsFirstSibling();
 		yield break;
 	}
 
@@ -113,15 +113,15 @@ public class CasePiece : MonoBehaviour
 	{
 		// Reparenting keeps the world position, so the card lifts out of the strip in place before
 		// scaling.
-		base.transform.SetParent(CaseController.instance.container.transform, true);
-		base.transform.localScale = Vector3.one;
-		base.StartCoroutine(this.scaleAnimation());
+		this.transform.SetParent(CaseController.instance.container.transform, true);
+		this.transform.localScale = Vector3.one;
+		this.StartCoroutine(this.scaleAnimation());
 	}
 
 	public void closeClicked()
 	{
-		base.StartCoroutine(this.turnBackAnimation());
-		base.StartCoroutine(this.scaleBackAnimation());
+		this.StartCoroutine(this.turnBackAnimation());
+		this.StartCoroutine(this.scaleBackAnimation());
 	}
 
 	private void scaleBackAndTurnInstantly()
@@ -134,7 +134,7 @@ public class CasePiece : MonoBehaviour
 
 	private IEnumerator turnBackAnimation()
 	{
-		Go.to(base.transform, 0.5f, new GoTweenConfig().localRotation(new Vector3(0f, 90f, 0f), false).setEaseType(GoEaseType.CircIn));
+		Go.to(this.transform, 0.5f, new GoTweenConfig().localRotation(new Vector3(0f, 90f, 0f), false).setEaseType(GoEaseType.CircIn));
 		yield return new WaitForSeconds(0.5f);
 		yield break;
 	}
@@ -145,10 +145,10 @@ public class CasePiece : MonoBehaviour
 	/// </summary>
 	private IEnumerator scaleAnimation()
 	{
-		this.originalPosition = base.transform.localPosition;
-		Go.to(base.transform, 1f, new GoTweenConfig().scale(new Vector3(1.3f, 1.3f, 1.3f), false).setEaseType(GoEaseType.ElasticOut));
+		this.originalPosition = this.transform.localPosition;
+		Go.to(this.transform, 1f, new GoTweenConfig().scale(new Vector3(1.3f, 1.3f, 1.3f), false).setEaseType(GoEaseType.ElasticOut));
 		yield return new WaitForSeconds(2f);
-		Go.to(base.transform, 0.3f, new GoTweenConfig().localRotation(new Vector3(0f, 90f, 0f), false).setEaseType(GoEaseType.CircIn));
+		Go.to(this.transform, 0.3f, new GoTweenConfig().localRotation(new Vector3(0f, 90f, 0f), false).setEaseType(GoEaseType.CircIn));
 		yield return new WaitForSeconds(1f);
 		if (this.data.type == CardTypes.BLUEPRINT)
 		{
@@ -201,9 +201,9 @@ public class CasePiece : MonoBehaviour
 				this.stars[i].sprite = CaseController.instance.iconStarNull;
 			}
 		}
-		Go.to(base.transform, 0.3f, new GoTweenConfig().localRotation(new Vector3(0f, 0f, 0f), false).setEaseType(GoEaseType.CircOut));
+		Go.to(this.transform, 0.3f, new GoTweenConfig().localRotation(new Vector3(0f, 0f, 0f), false).setEaseType(GoEaseType.CircOut));
 		yield return new WaitForSeconds(3f);
-		base.StartCoroutine(this.scaleBackAnimation());
+		this.StartCoroutine(this.scaleBackAnimation());
 		yield break;
 	}
 

@@ -42,7 +42,7 @@ public class ControlSettingsController : MonoBehaviour
 	{
 		this.container.SetActive(true);
 		// Values are reapplied one frame after showing, in addition to Start.
-		base.StartCoroutine(this.DisplayDelayed());
+		this.StartCoroutine(this.DisplayDelayed());
 	}
 
 	public IEnumerator DisplayDelayed()

@@ -735,7 +735,7 @@ public class GameController : MonoBehaviour
 	public void endGame()
 	{
 		GameController.carController.Invoke("StopCar", 1f);
-		base.Invoke("DisplayGameOver", 1f);
+		this.Invoke("DisplayGameOver", 1f);
 	}
 
 	public void playerMadeCrash(CollisionType collisionType)
@@ -788,7 +788,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		GameController.connectionLostEnumerator = this.displayConnectionLostAndEndGameEnumerator();
-		base.StartCoroutine(GameController.connectionLostEnumerator);
+		this.StartCoroutine(GameController.connectionLostEnumerator);
 	}
 
 	private void hideConnectionLost()
@@ -797,7 +797,7 @@ public class GameController : MonoBehaviour
 		{
 			return;
 		}
-		base.StopCoroutine(GameController.connectionLostEnumerator);
+		this.StopCoroutine(GameController.connectionLostEnumerator);
 		this.connectionLostLabel.SetActive(false);
 		GameController.connectionLostEnumerator = null;
 	}
