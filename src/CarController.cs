@@ -812,6 +812,7 @@ public class CarController : MonoBehaviour
         totalBlinkDuration = 0f;
         totalDistance = 0f;
         totalGasDuration = 0f;
+        previousCarPositionData = nextCarPositionData = null;
 
         totalGasPressedDuration = 0f;
         totalNitroPressedDuration = 0f;

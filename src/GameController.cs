@@ -375,7 +375,17 @@ public class GameController : MonoBehaviour
 	{
 		Time.timeScale = 1f;
 		GameController.carController.ResetCar();
-		this.trafficController.ResetTraffic();
+		if (GameType.Multiplayer == ApplicationController.currentGameType)
+		{
+			GameController.opponentController.ResetCar();
+			GameController.opponentController.TurnExhaustOff();
+			this.multiplayerTrafficController.ResetTraffic();
+			MultiplayerConnection.GameData.MultiplayerData.Rewind();
+		}
+		else
+		{
+			this.trafficController.ResetTraffic();
+		}
 		if (GameType.Racing == ApplicationController.currentGameType)
 		{
 			this.racingUIController.ResetRace();
@@ -414,6 +424,7 @@ public class GameController : MonoBehaviour
 		GameController.ticketContinueCount = 0;
 		GameController.multiplayerSelfFinishTime = 0f;
 		GameController.multiplayerOpponentFinishTime = 0f;
+		GameController.nextIngameData = null;
 		GameController.eliminatedPolice = 0;
 		GameController.isNitroUsed = false;
 		GameController.isNitroDown = false;

@@ -44,20 +44,39 @@ public class MultiPlayerTrafficController : MonoBehaviour {
 			float z = ai.aiTransform.position.z;
 			if (z < playerZ - 100f || z >= playerZ + period - 100f) {
 				ai.multiplayerOffset += z < playerZ - 100f ? 1 : -1;
-				ai.gameObject.SetActive(!ai.multiplayerCrashedOffsets.Contains(ai.multiplayerOffset));
-				ai.isCrashed = false;
-				ai.isColliderEnabled = true;
-				ai.canGiveScore = true;
-				ai.currentBlinkDuration = ai.totalBlinkDuration = 0f;
-				foreach (MeshRenderer r in ai.renderers) {
-					r.enabled = true;
-				}
-				ai.speed = ai.targetSpeed;
+				Renew(ai);
 			}
 			if (!ai.isCrashed) {
 				z = period * (ai.multiplayerIndex / (float)carCount + ai.multiplayerOffset) + ai.targetSpeed * 0.36f * runTime - carController.totalDistance;
 				ai.aiTransform.position = new Vector3(TrafficController.instance.getPosXForLane(ai.currentLaneIndex, z), TrafficController.instance.getPosY(z), z);
 			}
 		}
+	}
+
+	/// <summary>The traffic as at the race's start, for a restart.</summary>
+	public void ResetTraffic() {
+		gameObject.SetActive(true);
+		runTime = 0f;
+		foreach (AIController ai in aiControllers) {
+			ai.multiplayerOffset = 0;
+			ai.multiplayerCrashedOffsets.Clear();
+			// Where a new car stands, inside the band around the player, so that FixedUpdate
+			// places it at its first repetition.
+			ai.aiTransform.position = Vector3.zero;
+			Renew(ai);
+		}
+	}
+
+	/// <summary>Puts a car back on the road uncrashed at its repetition, unless it crashed there.</summary>
+	private void Renew(AIController ai) {
+		ai.gameObject.SetActive(!ai.multiplayerCrashedOffsets.Contains(ai.multiplayerOffset));
+		ai.isCrashed = false;
+		ai.isColliderEnabled = true;
+		ai.canGiveScore = true;
+		ai.currentBlinkDuration = ai.totalBlinkDuration = 0f;
+		foreach (MeshRenderer r in ai.renderers) {
+			r.enabled = true;
+		}
+		ai.speed = ai.targetSpeed;
 	}
 }

@@ -49,6 +49,7 @@ public class MultiplayerConnection : MonoBehaviour {
 	public class Recorded {
 		private float[] track;
 		private byte[] events;
+		private int firstSample;
 		private int nextSample;
 		private int nextEvent;
 
@@ -60,9 +61,15 @@ public class MultiplayerConnection : MonoBehaviour {
 			// its last start on.
 			for (int i = 5; i < track.Length; i += 5) {
 				if (track[i] < track[i - 5]) {
-					nextSample = i / 5;
+					nextSample = firstSample = i / 5;
 				}
 			}
+		}
+
+		/// <summary>Reads the run again from its start, for a restart of the race.</summary>
+		public void Rewind() {
+			nextSample = firstSample;
+			nextEvent = 0;
 		}
 
 		public bool HasIngameDataLeft {

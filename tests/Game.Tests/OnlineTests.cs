@@ -111,6 +111,29 @@ public class OnlineTests
     }
 
     [Fact]
+    public void ARestartFromPauseOrFromTheResultsReplaysTheOpponentFromItsStartToTheResultsAgain()
+    {
+        using var game = RaceTests.FreeRide(gameType: 0);
+        StoreRun(game, 50f, Event(4, 5f, 1), Event(4, 7f, 0), Event(3, 20f));
+        // After the 3 s countdown, 1 s and then 5.6 s of the race.
+        var restarted = new[] { "key UpArrow up", "key UpArrow down", "wait 4", "where enduro_250(Clone)", "where enduro_250(Clone)/muzzle/exhaust(Clone)/fire",
+            "where MultiPlayerTrafficController(Clone)/sedan(Clone)", "wait 4.6", "where enduro_250(Clone)/muzzle/exhaust(Clone)/fire", "wait 30", "show" };
+        // Paused while the opponent's nitro is on.
+        var screens = game.Screens(Race.Concat(new[] { "wait 4", "call InputController pauseButtonClicked", "click Canvas/Pause/container/restart",
+            "click Canvas/Popup/container/buttons/button2" }).Concat(restarted)
+            .Concat(new[] { "click Canvas/Online/raceEnd/continue", "wait 1", "click Canvas/GameOver/container/restart" }).Concat(restarted).ToArray());
+        foreach (var screen in screens.Take(2))
+        {
+            Assert.InRange(RaceTests.Where(screen, "enduro_250(Clone)")[0][2], 0.7f + 50f * 0.8f, 0.7f + 50f * 1.3f);
+            Assert.Equal(new[] { false, true }, Regex.Matches(screen, @"exhaust\(Clone\)/fire: .*").Select(m => m.Value.EndsWith("playing")));
+            Assert.Contains("Canvas/Online/raceEnd/loser/label: YOU LOSE!", screen);
+            Assert.Matches(@"result2/time: 00:(19:9|20:0)", screen);
+        }
+        // The traffic starts again as at the race's start, each time.
+        Assert.Equal(RaceTests.Where(screens[0], "sedan(Clone)"), RaceTests.Where(screens[1], "sedan(Clone)"));
+    }
+
+    [Fact]
     public void AWinShowsBothRacersCountsAndIsSavedForTheNextSearch()
     {
         using var game = RaceTests.FreeRide(gameType: 0);
